@@ -1,0 +1,10 @@
+/*
+ * Native ad formats, with custom template as the only member.
+ */
+namespace GoogleMobileAds.Api
+{
+    public enum NativeAdType
+    {
+        CustomTemplate,
+    }
+}
