@@ -4,7 +4,7 @@ using UnityEngine;
 public class GuideTile
 {
 	Vector2 coords = new Vector2();	// 해당 normal <-> ex 매칭이 안되므로 좌표값을 계속 가지도록 (이건 태블릿 도안의 타일 좌표값이다)
-	EGuideTileState state = EGuideTileState.None;
+	EGuideTileState state = EGuideTileState.NotExist;
 	
 	public Vector2 Coords
 	{
@@ -27,7 +27,7 @@ public class GuideTile
 		{
 			case EGuideTileState.Tile:			spriteName = cTemporaryLockedTileSpriteName;	break;
 			
-			case EGuideTileState.None:			spriteName = cCommonSpriteName;					break;
+			case EGuideTileState.NotExist:			spriteName = cCommonSpriteName;					break;
 		}		
 		return spriteName;
 	}

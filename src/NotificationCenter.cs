@@ -117,7 +117,7 @@ public class NotificationCenter : SceneSingleton<NotificationCenter> {
 	}
 
 	// Interfaces
-	public void AddObserver (Observer observer, string message, GameObject sender) {
+	public void AddObserver (Observer observer, string message, GameObject sender = null) {
 		Observing observing = null;
 		List<Observing> observingList = null;
 

@@ -6,7 +6,6 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
-using Torvotor.PulsarEngine.Foundation.Notifications;
 
 public class NotificationQueue : SceneSingleton<NotificationQueue> {
     List<Notification> items = new List<Notification>();

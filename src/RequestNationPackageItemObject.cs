@@ -1,8 +1,4 @@
 using UnityEngine;
-using UnityEngine.Networking;
-using SimpleJSON;
-using PathologicalGames;
-using DG.Tweening;
 
 public class RequestNationPackageItemObject : MonoBehaviour
 {

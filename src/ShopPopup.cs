@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.SocialPlatforms;
-using PathologicalGames;
-using DG.Tweening;
 using UnityEngine.Purchasing;
 
 

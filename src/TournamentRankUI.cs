@@ -35,7 +35,7 @@ public class TournamentRankUI : MonoBehaviour
 	{
 	}
 
-	public void SetRankUser(int rank, RankUser user, OnTournamentRankUIErrorCallback callback)
+	public void SetRankUser(int rank, RankUser user, OnTournamentRankUIErrorCallback callback = null)
 	{
 		this.callback = callback;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Ionic.Zlib;
 
 using System;
 public class TournamentSuccessPopup : MonoBehaviour 

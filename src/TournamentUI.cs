@@ -633,7 +633,7 @@ public class TournamentUI : MonoBehaviour {
         EAdsResult result = (EAdsResult)notification.userInfo["result"];
         string zoneId = (string)notification.userInfo["zoneId"];
         Dictionary<string, int> watchCountDict = (Dictionary<string, int>)notification.userInfo["watchCountDict"];
-        if (result == EAdsResult.AdsShowOK && zoneId.Equals("TournamentEnter")) {
+        if (result == EAdsResult.Finished && zoneId.Equals("TournamentEnter")) {
             if(SceneSingleton<GameManager>.Instance.isGameMode) {
                 return;
             }
