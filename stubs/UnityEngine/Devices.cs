@@ -1,0 +1,188 @@
+// Stand-in for the Unity engine: audio (no sound), meshes and renderers (data only), the Android Java bridge (calls recorded) and screen capture (a blank PNG).
+using System.Collections.Generic;
+using System.IO;
+using BigGustave;
+
+namespace UnityEngine
+{
+	public sealed class AudioClip : Object
+	{
+		int samples, frequency;
+
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+		{
+			return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
+		}
+
+		public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
+	}
+
+	public sealed class AudioSource : Behaviour
+	{
+		[SerializeField] AudioClip m_Clip;
+		[SerializeField] bool m_Loop;
+		[SerializeField] float m_Volume = 1f;
+		[SerializeField] float m_Pitch = 1f;
+		bool playing;
+		float playStart;
+
+		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
+		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
+		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
+		public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
+
+		// Playing until the clip's length has passed (on the unscaled clock), or until Stop when looping.
+		public bool isPlaying { get { return playing && m_Clip != null && (m_Loop || (Time.unscaledTime - playStart) * Mathf.Abs(m_Pitch) < m_Clip.length); } }
+
+		public void Play()
+		{
+			playing = true;
+			playStart = Time.unscaledTime;
+		}
+
+		public void Stop()
+		{
+			playing = false;
+		}
+
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+		{
+		}
+	}
+
+	public sealed class Mesh : Object
+	{
+		public Vector3[] vertices { get; set; } = new Vector3[0];
+		public int[] triangles { get; set; } = new int[0];
+		public Vector2[] uv { get; set; } = new Vector2[0];
+		public Color[] colors { get; set; } = new Color[0];
+		public Vector3[] normals { get; set; } = new Vector3[0];
+
+		public void Clear(bool keepVertexLayout = true)
+		{
+			vertices = new Vector3[0];
+			triangles = new int[0];
+			uv = new Vector2[0];
+			colors = new Color[0];
+			normals = new Vector3[0];
+		}
+
+		internal Mesh Copy()
+		{
+			return new Mesh { name = name + " Instance", vertices = vertices, triangles = triangles, uv = uv, colors = colors, normals = normals };
+		}
+	}
+
+	public sealed class MeshFilter : Component
+	{
+		[SerializeField] Mesh m_Mesh;
+		bool own;
+
+		// As in Unity, the first get gives this filter its own mesh (a copy of a shared one, or a new one).
+		public Mesh mesh
+		{
+			get
+			{
+				if (!own)
+				{
+					m_Mesh = m_Mesh == null ? new Mesh() : m_Mesh.Copy();
+					own = true;
+				}
+				return m_Mesh;
+			}
+			set
+			{
+				m_Mesh = value;
+				own = true;
+			}
+		}
+	}
+
+	public sealed class Material : Object
+	{
+		public int renderQueue { get; set; } = 2000;
+		public Texture mainTexture { get; set; }
+		public Color color { get; set; } = Color.white;
+
+		internal Material Copy()
+		{
+			return new Material { name = name + " (Instance)", renderQueue = renderQueue, mainTexture = mainTexture, color = color };
+		}
+	}
+
+	public class Renderer : Component
+	{
+		[SerializeField] Material m_Material;
+		[SerializeField] bool m_Enabled = true;
+		bool own;
+
+		// As in Unity, the first get gives this renderer its own material.
+		public Material material
+		{
+			get
+			{
+				if (!own)
+				{
+					m_Material = m_Material == null ? new Material() : m_Material.Copy();
+					own = true;
+				}
+				return m_Material;
+			}
+			set
+			{
+				m_Material = value;
+				own = true;
+			}
+		}
+
+		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+	}
+
+	public class MeshRenderer : Renderer
+	{
+	}
+
+	public sealed class TrailRenderer : Renderer
+	{
+		[SerializeField] float m_Time = 5f;
+
+		public float time { get { return m_Time; } set { m_Time = value; } }
+	}
+
+	public class AndroidJavaObject
+	{
+		// host-facing: every CallStatic, in order.
+		public static readonly List<(string className, string methodName, object[] args)> Calls = new List<(string className, string methodName, object[] args)>();
+
+		protected string className;
+
+		public void CallStatic(string methodName, params object[] args)
+		{
+			Calls.Add((className, methodName, args));
+			Debug.Log("AndroidJavaClass " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
+		}
+
+		internal static void HostReset()
+		{
+			Calls.Clear();
+		}
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className)
+		{
+			this.className = className;
+		}
+	}
+
+	public static class ScreenCapture
+	{
+		// A blank (black) PNG of the screen's size; a relative path goes under persistentDataPath, as on a device.
+		public static void CaptureScreenshot(string filename)
+		{
+			string path = Path.Combine(Application.persistentDataPath, filename);
+			File.WriteAllBytes(path, PngBuilder.Create(Screen.width, Screen.height, false).Save());
+		}
+	}
+}

@@ -1,0 +1,212 @@
+// Stand-in for the Unity engine: Camera (screen to world), Ray, RaycastHit, Collider, BoxCollider and Physics raycasts.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public struct Ray
+	{
+		Vector3 m_Origin, m_Direction;
+
+		public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
+
+		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
+		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+
+		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
+
+		public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Collider collider { get; internal set; }
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+	}
+
+	public class Collider : Component
+	{
+		[SerializeField]
+		bool m_Enabled = true;
+
+		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+	}
+
+	public class BoxCollider : Collider
+	{
+		[SerializeField]
+		Vector3 m_Center;
+		[SerializeField]
+		Vector3 m_Size = Vector3.one;
+
+		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+		public Vector3 size { get { return m_Size; } set { m_Size = value; } }
+
+		// The ray's entry into the box (oriented, scaled and placed by the transform), or false when it
+		// misses, starts inside or enters beyond maxDistance.
+		internal bool Hit(Ray ray, float maxDistance, out RaycastHit hit)
+		{
+			hit = new RaycastHit();
+			// Both points go through the full inverse transform (scale included), so a ray parameter
+			// in local space is the same world distance along the normalized world ray.
+			Vector3 o = transform.InverseTransformPoint(ray.origin);
+			Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
+			float[] lo = { o.x, o.y, o.z }, ld = { d.x, d.y, d.z };
+			float[] min = { m_Center.x - m_Size.x / 2f, m_Center.y - m_Size.y / 2f, m_Center.z - m_Size.z / 2f };
+			float[] max = { m_Center.x + m_Size.x / 2f, m_Center.y + m_Size.y / 2f, m_Center.z + m_Size.z / 2f };
+			float near = float.NegativeInfinity, far = float.PositiveInfinity;
+			int axis = 0;
+			float sign = -1f;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(ld[i]) < 1e-12f)
+				{
+					if (lo[i] < min[i] || lo[i] > max[i])
+						return false;
+					continue;
+				}
+				float t1 = (min[i] - lo[i]) / ld[i], t2 = (max[i] - lo[i]) / ld[i];
+				if (Math.Min(t1, t2) > near)
+				{
+					near = Math.Min(t1, t2);
+					axis = i;
+					sign = ld[i] > 0f ? -1f : 1f;
+				}
+				far = Math.Min(far, Math.Max(t1, t2));
+			}
+			if (near > far || near < 0f || near > maxDistance)
+				return false;
+			Vector3 n = Vector3.zero;
+			if (axis == 0) n.x = sign; else if (axis == 1) n.y = sign; else n.z = sign;
+			hit.point = ray.GetPoint(near);
+			hit.normal = transform.rotation * n;
+			hit.distance = near;
+			hit.collider = this;
+			return true;
+		}
+	}
+
+	public static class Physics
+	{
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity); }
+
+		// The nearest hit.
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			bool found = false;
+			foreach (RaycastHit h in Cast(ray, maxDistance))
+			{
+				if (!found || h.distance < hitInfo.distance)
+					hitInfo = h;
+				found = true;
+			}
+			return found;
+		}
+
+		// Every hit, in no particular order.
+		public static RaycastHit[] RaycastAll(Ray ray) { return Cast(ray, Mathf.Infinity).ToArray(); }
+
+		// Against every enabled BoxCollider on an active GameObject.
+		static List<RaycastHit> Cast(Ray ray, float maxDistance)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
+			foreach (Object o in Object.FindObjectsOfType(typeof(BoxCollider)))
+			{
+				BoxCollider box = (BoxCollider)o;
+				RaycastHit hit;
+				if (box.enabled && box.gameObject.activeInHierarchy && box.Hit(ray, maxDistance, out hit))
+					hits.Add(hit);
+			}
+			return hits;
+		}
+	}
+
+	// Looks along its transform's forward (z) axis; the screen is Screen.width x Screen.height pixels
+	// with (0,0) at the bottom left. Position and rotation of the transform count, its scale does not.
+	public sealed class Camera : Behaviour
+	{
+		[SerializeField]
+		bool m_Orthographic;
+		[SerializeField]
+		float m_OrthographicSize = 5f;
+		[SerializeField]
+		float m_FieldOfView = 60f;
+		[SerializeField]
+		float m_NearClipPlane = 0.3f;
+		[SerializeField]
+		float m_FarClipPlane = 1000f;
+		// 0: follow the screen's aspect.
+		[SerializeField]
+		float m_Aspect;
+
+		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
+		// Half the view's height in world units.
+		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
+		// The vertical view angle in degrees.
+		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
+		public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
+		public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
+		public float aspect
+		{
+			get { return m_Aspect > 0f ? m_Aspect : Screen.width / (float)Screen.height; }
+			set { m_Aspect = value; }
+		}
+
+		// The first enabled camera on an active GameObject tagged "MainCamera".
+		public static Camera main
+		{
+			get
+			{
+				foreach (Object o in Object.FindObjectsOfType(typeof(Camera)))
+				{
+					Camera c = (Camera)o;
+					if (c.enabled && c.gameObject.activeInHierarchy && c.gameObject.tag == "MainCamera")
+						return c;
+				}
+				return null;
+			}
+		}
+
+		// Camera-local x and y of a screen point at distance 1 (perspective) or at any distance (orthographic).
+		Vector2 ViewOffset(Vector3 screen)
+		{
+			float nx = screen.x / Screen.width * 2f - 1f, ny = screen.y / Screen.height * 2f - 1f;
+			float half = m_Orthographic ? m_OrthographicSize : (float)Math.Tan(m_FieldOfView * Mathf.Deg2Rad / 2f);
+			return new Vector2(nx * half * aspect, ny * half);
+		}
+
+		Vector3 Local(Vector2 offset, float z)
+		{
+			return m_Orthographic ? new Vector3(offset.x, offset.y, z) : new Vector3(offset.x * z, offset.y * z, z);
+		}
+
+		// A ray from the near clip plane through the screen point.
+		public Ray ScreenPointToRay(Vector3 pos)
+		{
+			Vector2 v = ViewOffset(pos);
+			Quaternion rot = transform.rotation;
+			Vector3 origin = transform.position + rot * Local(v, m_NearClipPlane);
+			Vector3 dir = m_Orthographic ? rot * Vector3.forward : rot * new Vector3(v.x, v.y, 1f);
+			return new Ray(origin, dir);
+		}
+
+		// position.z is the distance in front of the camera.
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			return transform.position + transform.rotation * Local(ViewOffset(position), position.z);
+		}
+
+		// Screen pixels, with z the distance in front of the camera.
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			float half = m_Orthographic ? m_OrthographicSize : (float)Math.Tan(m_FieldOfView * Mathf.Deg2Rad / 2f) * local.z;
+			float nx = local.x / (half * aspect), ny = local.y / half;
+			return new Vector3((nx + 1f) / 2f * Screen.width, (ny + 1f) / 2f * Screen.height, local.z);
+		}
+	}
+}
