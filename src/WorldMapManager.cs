@@ -30,6 +30,16 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 	private GameObject sharePopupPrefab;
 	[SerializeField]
 	private GameObject buyEventPopupPrefab;
+	[SerializeField]
+	private GameObject eventNotiPopupPrefab;
+	[SerializeField]
+	private GameObject shopPopupPrefab;
+	[SerializeField]
+	private GameObject nationPackagePopupPrefab;
+	[SerializeField]
+	private GameObject worldMapOptionPopupPrefab;
+	[SerializeField]
+	private GameObject exitPopupPrefab;
 
 	[SerializeField]
 	private UILabel labelMine;
@@ -68,6 +78,12 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 		{
 			currentAppearedPopup = NGUITools.AddChild(popupParent, nicknamePopupPrefab);
 		}
+		// The event notice once a run, when no other popup is up.
+		else if (Singleton<FlagManager>.Instance.isFirstEventNotiPoup)
+		{
+			Singleton<FlagManager>.Instance.isFirstEventNotiPoup = false;
+			currentAppearedPopup = NGUITools.AddChild(popupParent, eventNotiPopupPrefab);
+		}
 
 		if (gameManager.selectEventOnWorldMap)
 		{
@@ -84,8 +100,9 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 				gameManager.tournamentDataList = tournaments;
 
 				Tournament tournament = GetOpenTournament();
-				if (tournament != null && currentAppearedPopup == null && pmaTourNotiPopupPrefab != null)
+				if (tournament != null && currentAppearedPopup == null && Singleton<FlagManager>.Instance.isFirstPMATourNotiPoup)
 				{
+					Singleton<FlagManager>.Instance.isFirstPMATourNotiPoup = false;
 					currentAppearedPopup = NGUITools.AddChild(popupParent, pmaTourNotiPopupPrefab);
 					currentAppearedPopup.GetComponent<PMATourNotiPopup>().SetTournamentData(tournament);
 				}
@@ -328,6 +345,28 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 		gameManager.gameTournament = tournament;
 		gameManager.gameReplay = replayData;
 		SceneManager.LoadScene("Game");
+	}
+
+	// The world map's buttons; the shop and the package popups go back to the pool when closed.
+	public void OnShopButtonClicked()
+	{
+		GameObjectPool.Instantiate(shopPopupPrefab).transform.parent = popupParent.transform;
+	}
+
+	public void OnNationPackageButtonClicked()
+	{
+		GameObjectPool.Instantiate(nationPackagePopupPrefab).transform.parent = popupParent.transform;
+	}
+
+	public void OnOptionButtonClicked()
+	{
+		NGUITools.AddChild(popupParent, worldMapOptionPopupPrefab);
+	}
+
+	// The back key on the world map.
+	public void OnExitButtonClicked()
+	{
+		NGUITools.AddChild(popupParent, exitPopupPrefab);
 	}
 
 	// The paint button: paint mode on and off.

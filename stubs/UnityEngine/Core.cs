@@ -140,6 +140,7 @@ namespace UnityEngine
 				foreach (Type t in new[] { req.m_Type0, req.m_Type1 })
 					if (t != null && GetComponent(t) == null) AddComponent(t);
 			Component c = (Component)Activator.CreateInstance(type, true);
+			World.InitSerialized(c);
 			Attach(c);
 			World.Refresh(c);
 			return c;

@@ -21,6 +21,8 @@ namespace UnityEngine
 		/// <summary>An empty world with its own persistent data folder, time 0, a fixed Random seed.</summary>
 		public static void Reset(string persistentDataPath)
 		{
+			foreach (GameObject go in World.objects.ToArray())
+				if (go.transform.m_Parent == null && !go.m_Destroyed) World.DestroyGameObject(go);
 			World.objects.Clear();
 			World.behaviours.Clear();
 			World.coroutines.Clear();
@@ -264,6 +266,7 @@ namespace UnityEngine
 			{
 				if (c is Transform || c.m_Destroyed) continue;
 				Component cc = (Component)Activator.CreateInstance(c.GetType(), true);
+				InitSerialized(cc);
 				copy.Attach(cc);
 				map[c] = cc;
 			}
@@ -282,6 +285,20 @@ namespace UnityEngine
 			for (Type t = from.GetType(); t != null && t != typeof(Object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (Serialized(f)) f.SetValue(to, CopyValue(f.GetValue(from), map));
+		}
+
+		/// <summary>As Unity's serializer does, a new component's serialized strings, lists and arrays are not null.</summary>
+		internal static void InitSerialized(Component c)
+		{
+			for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!Serialized(f) || f.GetValue(c) != null) continue;
+					Type ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue(c, "");
+					else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+				}
 		}
 
 		static bool Serialized(FieldInfo f)

@@ -1,0 +1,34 @@
+// The start's engine part shared with the tests: an empty world, the server stand-in, scenes by name.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Host
+{
+	static GameServer.Server server;
+
+	// A new world: the engine's state, this run's saved data folder, and the scene builders.
+	public static void Reset(string persistentDataPath)
+	{
+		Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+		EngineHost.Reset(persistentDataPath);
+		Scenes.Register();
+	}
+
+	// The server stand-in on 127.0.0.1, fresh each time; the setting that points the game at it.
+	public static void StartServer()
+	{
+		if (server != null)
+			server.Stop();
+		server = new GameServer.Server();
+		NetworkHandler.SERVER_IP = server.Start();
+	}
+
+	// Loads a scene as the engine does at the next frame, and runs that frame.
+	public static void Load(string scene)
+	{
+		SceneManager.LoadScene(scene);
+		EngineHost.Frame();
+	}
+}

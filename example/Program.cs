@@ -1,0 +1,114 @@
+// The start: does the engine's part. Builds the named scene, runs frames, and reads commands:
+//   tap <Component> <method> [args]   call a handler of the active component of that type (a button's tap)
+//   type <object> <text>             type into the active input field (a label) of that name
+//   key <KeyCode>                     press and release a key
+//   click <x> <y>                     press and release the mouse at a screen point
+//   wait <seconds>                    run frames for that long
+//   load <scene>                      load a scene
+//   print                             the active objects with their labels' texts and sprites' names
+//   quit
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		Host.Reset(System.IO.Path.Combine(AppContext.BaseDirectory, "save"));
+		Host.StartServer();
+		Host.Load(args.Length > 0 ? args[0] : "WorldMap");
+		EngineHost.Run(1f);
+		Console.Write(Screen());
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+				continue;
+			if (words[0] == "quit")
+				break;
+			try
+			{
+				Console.Write(Command(words));
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("error: " + (e.InnerException ?? e).Message);
+			}
+		}
+	}
+
+	public static string Command(string[] words)
+	{
+		switch (words[0])
+		{
+			case "tap":
+				Tap(words[1], words[2], words.Skip(3).ToArray());
+				break;
+			case "type":
+				UnityEngine.Object.FindObjectsOfType<UILabel>().Last(l => l.name == words[1]).text = string.Join(" ", words.Skip(2));
+				break;
+			case "key":
+				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1]);
+				Input.SetKey(key, true);
+				EngineHost.Frame();
+				Input.SetKey(key, false);
+				break;
+			case "click":
+				Input.mousePosition = new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0);
+				Input.SetMouseButton(0, true);
+				EngineHost.Frame();
+				Input.SetMouseButton(0, false);
+				break;
+			case "wait":
+				EngineHost.Run(float.Parse(words[1]));
+				return "";
+			case "load":
+				Host.Load(words[1]);
+				break;
+			case "print":
+				return Screen();
+			default:
+				return "unknown command\n";
+		}
+		EngineHost.Run(0.5f);
+		return "";
+	}
+
+	// A button's tap: the handler of the topmost active component of that type, with its arguments.
+	public static object Tap(string component, string method, params string[] args)
+	{
+		MonoBehaviour target = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(m => m.GetType().Name == component);
+		if (target == null)
+			throw new ArgumentException("no active " + component);
+		MethodInfo m = target.GetType().GetMethods().First(x => x.Name == method && x.GetParameters().Length == args.Length);
+		object[] values = m.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
+		return m.Invoke(target, values);
+	}
+
+	// The screen: each active object that shows something, with its label's text or its sprite's name.
+	public static string Screen()
+	{
+		StringBuilder text = new StringBuilder();
+		foreach (MonoBehaviour popup in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(m => m.GetType().Name.EndsWith("Popup")))
+			text.AppendLine(Path(popup.transform) + " (" + popup.GetType().Name + ")");
+		foreach (UIWidget w in UnityEngine.Object.FindObjectsOfType<UIWidget>())
+		{
+			string shown = w is UILabel label ? "\"" + label.text + "\"" : w is UISprite sprite ? "[" + sprite.spriteName + "]" : w.mainTexture != null ? "<" + w.mainTexture.name + ">" : null;
+			if (!string.IsNullOrEmpty(shown) && shown != "\"\"" && shown != "[]")
+				text.AppendLine(Path(w.transform) + " " + shown);
+		}
+		foreach (UnityEngine.UI.Text t in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
+			text.AppendLine(Path(t.transform) + " \"" + t.text + "\"");
+		return text.ToString();
+	}
+
+	static string Path(Transform t)
+	{
+		return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+	}
+}

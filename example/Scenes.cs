@@ -1,0 +1,205 @@
+// The scenes, built as their scene files would be (engine scenes are not written): objects with the
+// game's components, their fields filled, prefabs for what the code instantiates.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public static class Scenes
+{
+	public static readonly string[] Flags = { "Argentina", "Brazil", "Canada", "Default", "Egypt", "France", "Germany", "Japan", "Korea", "Mexico", "Spain", "United States" };
+
+	public static void Register()
+	{
+		EngineHost.RegisterScene("WorldMap", WorldMap);
+		EngineHost.RegisterScene("Game", Game);
+		EngineHost.RegisterScene("MapEdit", MapEdit);
+		EngineHost.RegisterScene("PixelColor", PixelColor);
+		EngineHost.RegisterScene("SimpleZip", SimpleZip);
+	}
+
+	// Every sprite name the code sets or the data names, 16x16 cells of one texture; buttons have borders.
+	static UIAtlas MakeAtlas(GameObject root)
+	{
+		UIAtlas atlas = Builder.Child(root, "Atlas").AddComponent<UIAtlas>();
+		atlas.texture = new Texture2D(512, 512);
+		string[] names = { "Default", "bt_buy", "bt_play_1x", "bt_play_2x", "bt_small_blue", "bt_sound_off", "bt_sound_on", "bt_using",
+			"bt_vibe_off", "bt_vibe_on", "btn_notice_off", "btn_notice_on", "btn_sound_off", "btn_sound_on", "icon_mine", "icon_mine02",
+			"icon_star", "icon_star02", "ui_tab01", "ui_tab02", "block_grid", "block_lock", "block_lock_minimap", "white" };
+		names = names.Concat(Flags).Concat(Enumerable.Range(0, 4).SelectMany(i => new[] { "plate_thumb_" + i, "plate_pattern_" + i })).Distinct().ToArray();
+		for (int i = 0; i < names.Length; i++)
+			atlas.spriteList.Add(new UISpriteData { name = names[i], x = i % 32 * 16, y = i / 32 * 16, width = 16, height = 16, borderLeft = 4, borderRight = 4, borderTop = 4, borderBottom = 4 });
+		return atlas;
+	}
+
+	// Engine objects: the atlas, a UI camera (one world unit a pixel, NGUI's near and far planes) and the UI root.
+	static GameObject Common(out GameObject ui)
+	{
+		GameObject root = Builder.Root("Common");
+		Builder.Atlas = MakeAtlas(root);
+		Camera camera = Builder.Add<Camera>(Builder.Child(root, "Main Camera"));
+		camera.tag = "MainCamera";
+		camera.orthographic = true;
+		camera.orthographicSize = Screen.height / 2f;
+		camera.nearClipPlane = -10f;
+		camera.farClipPlane = 10f;
+		ui = Builder.Root("UI Root");
+		Builder.Add<UIRoot>(ui);
+		Builder.Add<UIPanel>(ui);
+		return root;
+	}
+
+	// Managers both scenes hold; GameManager on a root of its own, as it stays through scene loads.
+	static GameObject Managers()
+	{
+		Builder.Add<GameManager>(Builder.Root("GameManager"));
+		GameObject root = Builder.Root("Managers");
+		Builder.Add<UserDataManager>(root);
+		Builder.Add<NotificationCenter>(root);
+		Builder.Add<NotificationQueue>(root);
+		Builder.Add<NetworkHandler>(root);
+		Builder.Add<EventTrackingManager>(root);
+		Builder.Add<NativeShareManager>(root);
+		Builder.Add<ReplayManager>(root);
+		Builder.Add<LanguageSetting>(root);
+		GameSceneSound sound = Builder.Add<GameSceneSound>(root);
+		foreach (string name in Enum.GetNames(typeof(EGameSceneSound)))
+			sound.clipList.Add(new SFXClip(name, AudioClip.Create(name, 4410, 1, 44100, false), 1f, false));
+		return root;
+	}
+
+	static GameObject Popups(GameObject ui)
+	{
+		GameObject popups = Builder.Child(ui, "Popups");
+		LoadingUIPannel loading = Builder.Add<LoadingUIPannel>(Builder.Child(ui, "LoadingUIPannel"));
+		loading.loadingObject.SetActive(false);
+		Builder.Add<ViewResoution>(Builder.Child(ui, "ViewResoution"));
+		return popups;
+	}
+
+	static void Buttons(List<IapPurchaseButton> list, GameObject parent)
+	{
+		foreach (string sku in new[] { "star_100", "star_550", "star_1200" })
+		{
+			IapPurchaseButton button = Builder.Add<IapPurchaseButton>(Builder.Child(parent, sku));
+			button.sku = sku;
+			list.Add(button);
+		}
+	}
+
+	public static void WorldMap()
+	{
+		Builder.Begin();
+		GameObject ui;
+		Common(out ui);
+		Managers();
+		GameObject popups = Popups(ui);
+		// The nations of the world map: a texture to paint and a collider to tap, side by side.
+		GameObject nations = Builder.Root("Nations");
+		int i = 0;
+		foreach (string nation in new[] { "Korea", "Japan", "France", "Brazil", "Egypt" })
+		{
+			GameObject go = Builder.Child(nations, nation);
+			go.transform.localPosition = new Vector3(-240 + 120 * i++, 0, 0);
+			UITexture texture = go.AddComponent<UITexture>();
+			texture.mainTexture = new Texture2D(100, 100) { name = nation };
+			texture.width = texture.height = 100;
+			go.AddComponent<BoxCollider>().size = new Vector3(100, 100, 1);
+			go.AddComponent<Nation>();
+		}
+		TileManager tiles = Builder.Add<TileManager>(Builder.Child(ui, "TileManager"));
+		WorldMapManager manager = Builder.Add<WorldMapManager>(Builder.Child(ui, "WorldMapManager"));
+		Builder.Set(manager, "popupParent", popups);
+		Builder.Set(manager, "mainCamera", Camera.main ?? UnityEngine.Object.FindObjectsOfType<Camera>().FirstOrDefault());
+		NationInfoEventUI eventUI = Builder.Get<NationInfoEventUI>(manager, "nationInfoEventUI");
+		tiles.cMeshEvent = Builder.Get<CustomMeshTile>(eventUI, "customMeshImage");
+		PixelEditor painter = Builder.Add<PixelEditor>(Builder.Child(ui, "PixelEditor"));
+		foreach (Type type in new[] { typeof(ShopPopup), typeof(NationPackagePopup) })
+			Buttons(Builder.Get<List<IapPurchaseButton>>(Builder.Prefab(type).GetComponent(type), "iapPurchaseButtonList"), Builder.Prefab(type));
+		BackKey back = Builder.Add<BackKey>(manager.gameObject);
+		back.target = manager;
+		back.methodName = "OnExitButtonClicked";
+		Builder.End();
+	}
+
+	// The game screen for GameManager.gameNation: the nation played, the manager and the result popups.
+	public static void Game()
+	{
+		Builder.Begin();
+		GameObject ui;
+		Common(out ui);
+		Managers();
+		GameObject popups = Popups(ui);
+		// The GameManager kept from the world map; started on its own, the scene plays Korea.
+		GameManager live = UnityEngine.Object.FindObjectOfType<GameManager>();
+		if (live == null)
+		{
+			live = Builder.Shared<GameManager>();
+			live.isGameMode = true;
+			live.gameNation = "Korea";
+		}
+		GameObject nation = Builder.Root(live.gameNation);
+		nation.AddComponent<UITexture>().mainTexture = new Texture2D(100, 100);
+		nation.AddComponent<Nation>();
+		Builder.Add<WorldMapManager>(Builder.Child(ui, "WorldMapManager"));
+		TileManager tiles = Builder.Add<TileManager>(Builder.Child(ui, "TileManager"));
+		Builder.Set(tiles, "popupParent", popups);
+		GameObject replay = Builder.Get<GameObject>(tiles, "replayControllerObject");
+		Builder.Add<ReplayControllerUI>(replay);
+		foreach (Type type in new[] { typeof(SuccessPopup), typeof(TournamentSuccessPopup), typeof(ReplaySuccessPopup), typeof(UndoChancePopup), typeof(UndoIapPopup) })
+			Builder.Prefab(type);
+		Buttons(Builder.Get<List<IapPurchaseButton>>(Builder.Prefab(typeof(UndoIapPopup)).GetComponent<UndoIapPopup>(), "iapPurchaseButtonList"), Builder.Prefab(typeof(UndoIapPopup)));
+		Builder.End();
+	}
+
+	// The map editor: the UI under its own camera away from the map, the map's mesh at the origin under the main camera.
+	public static void MapEdit()
+	{
+		Builder.Begin();
+		GameObject ui;
+		Common(out ui);
+		Builder.Add<GameManager>(Builder.Root("GameManager"));
+		ui.transform.localPosition = new Vector3(10000, 0, 0);
+		Camera uiCamera = Builder.Child(ui, "UI Camera").AddComponent<Camera>();
+		uiCamera.orthographic = true;
+		uiCamera.orthographicSize = Screen.height / 2f;
+		uiCamera.nearClipPlane = -10f;
+		uiCamera.farClipPlane = 10f;
+		MapEditManager manager = Builder.Add<MapEditManager>(Builder.Child(ui, "MapEditManager"));
+		Builder.Set(manager, "uiCamera", uiCamera);
+		Builder.Set(manager, "packagePrefix", "World");
+		CustomMeshTile mesh = Builder.Get<CustomMeshTile>(manager, "cMesh");
+		mesh.transform.parent = Builder.Root("Map").transform;
+		mesh.transform.localPosition = Vector3.zero;
+		mesh.gameObject.AddComponent<BoxCollider>();
+		mesh.gameObject.AddComponent<UIWidget>();
+		foreach (string label in new[] { "labelRows", "labelCols", "labelDifficulty" })
+			Builder.Get<UILabel>(manager, label).text = "1";
+		Builder.End();
+	}
+
+	// The pixel painter: a texture with a collider under the camera.
+	public static void PixelColor()
+	{
+		Builder.Begin();
+		GameObject ui;
+		Common(out ui);
+		PixelColorChange painter = Builder.Add<PixelColorChange>(Builder.Child(ui, "PixelColorChange"));
+		UITexture texture = Builder.Get<UITexture>(painter, "texture");
+		texture.transform.parent = painter.pixelTextureParent.transform;
+		texture.mainTexture = new Texture2D(100, 100) { name = "pixel" };
+		texture.width = texture.height = 100;
+		texture.gameObject.AddComponent<BoxCollider>().size = new Vector3(100, 100, 1);
+		painter.mainCamera2 = painter.mainCamera;
+		Builder.End();
+	}
+
+	public static void SimpleZip()
+	{
+		Builder.Begin();
+		GameObject ui;
+		Common(out ui);
+		Builder.Add<Assets.SimpleZip.Example>(Builder.Child(ui, "Example"));
+		Builder.End();
+	}
+}
