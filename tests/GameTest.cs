@@ -8,16 +8,23 @@ using Xunit;
 
 public abstract class GameTest : IDisposable
 {
-	protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+	static readonly string root = Path.Combine(Path.GetTempPath(), "game-tests");
+	protected readonly string dataPath = Path.Combine(root, Guid.NewGuid().ToString("N"));
+
+	static GameTest()
+	{
+		if (Directory.Exists(root))
+			Directory.Delete(root, true);
+	}
 
 	protected GameTest()
 	{
 		Host.Reset(dataPath);
 	}
 
+	// No script threw during the test.
 	public virtual void Dispose()
 	{
 		Assert.Empty(EngineHost.Errors);
-		Directory.Delete(dataPath, true);
 	}
 }
