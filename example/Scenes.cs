@@ -114,6 +114,9 @@ public static class Scenes
 		NationInfoEventUI eventUI = Builder.Get<NationInfoEventUI>(manager, "nationInfoEventUI");
 		tiles.cMeshEvent = Builder.Get<CustomMeshTile>(eventUI, "customMeshImage");
 		PixelEditor painter = Builder.Add<PixelEditor>(Builder.Child(ui, "PixelEditor"));
+		PaletteItemObject palette = Builder.Prefab(typeof(PaletteItemObject)).GetComponent<PaletteItemObject>();
+		for (int n = 0; n < 9; n++)
+			palette.colorButtonList.Add(Builder.Add<PaletteColorButton>(Builder.Child(palette.gameObject, "color" + n)));
 		foreach (Type type in new[] { typeof(ShopPopup), typeof(NationPackagePopup) })
 			Buttons(Builder.Get<List<IapPurchaseButton>>(Builder.Prefab(type).GetComponent(type), "iapPurchaseButtonList"), Builder.Prefab(type));
 		BackKey back = Builder.Add<BackKey>(manager.gameObject);

@@ -65,6 +65,30 @@ public class PaletteItemObject : MonoBehaviour {
 		{
 			buttonBg.spriteName = "bt_small_blue";
 		}
+
+		// The colours of a palette the player owns can be picked; the last used one is checked.
+		Color lastUsedColor = SceneSingleton<UserDataManager>.Instance.LastUsedPaletteColor;
+		foreach (PaletteColorButton colorButton in colorButtonList)
+		{
+			colorButton.SetLock(!buyed);
+			colorButton.SetSelect(buyed && colorButton.GetColor() == lastUsedColor);
+		}
+	}
+
+	// A tap on the n-th colour: for an owned palette it becomes the last used palette colour.
+	public void OnColorButtonClicked(int n)
+	{
+		if (colorButtonList[n].IsLock())
+		{
+			return;
+		}
+		SceneSingleton<UserDataManager>.Instance.LastUsedPaletteColor = colorButtonList[n].GetColor();
+
+		if (popup != null)
+		{
+			popup.UpdatePaletteItem();
+			popup.PaletteItmeSelected(itemData.Index);
+		}
 	}
 
 	public void OnClick()
