@@ -13,6 +13,8 @@ public static class Host
 	{
 		Directory.SetCurrentDirectory(AppContext.BaseDirectory);
 		EngineHost.Reset(persistentDataPath);
+		// A new run reads the options again from the saved data, as the app does at its start.
+		typeof(OptionManager).GetField("__instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		Scenes.Register();
 	}
 

@@ -141,7 +141,9 @@ public static class Scenes
 		GameObject nation = Builder.Root(live.gameNation);
 		nation.AddComponent<UITexture>().mainTexture = new Texture2D(100, 100);
 		nation.AddComponent<Nation>();
-		Builder.Add<WorldMapManager>(Builder.Child(ui, "WorldMapManager"));
+		// The game's WorldMapManager has no event panel: the next event is shown when the world map starts.
+		WorldMapManager manager = Builder.Add<WorldMapManager>(Builder.Child(ui, "WorldMapManager"));
+		UnityEngine.Object.DestroyImmediate(Builder.Get<NationInfoEventUI>(manager, "nationInfoEventUI").gameObject);
 		TileManager tiles = Builder.Add<TileManager>(Builder.Child(ui, "TileManager"));
 		Builder.Set(tiles, "popupParent", popups);
 		GameObject replay = Builder.Get<GameObject>(tiles, "replayControllerObject");
