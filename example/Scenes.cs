@@ -191,6 +191,7 @@ public static class Scenes
 		texture.width = texture.height = 100;
 		texture.gameObject.AddComponent<BoxCollider>().size = new Vector3(100, 100, 1);
 		painter.mainCamera2 = painter.mainCamera;
+		painter.fillColor = new Color(1f, 0f, 0f, 1f);
 		Builder.End();
 	}
 

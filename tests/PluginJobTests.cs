@@ -1,0 +1,105 @@
+// Jobs 25, 26, 27 and 35: the zip example, ads, event tracking and compression, through the game's classes.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Facebook.Unity;
+using GoogleMobileAds.Api;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class PluginJobTests : GameTest
+{
+	[Fact]
+	public void ZipExampleShowsPlainCompressedAndDecompressed()
+	{
+		Host.Load("SimpleZip");
+		string[] parts = Object.FindObjectOfType<Assets.SimpleZip.Example>().Text.text.Split("\n\n");
+		Assert.Equal(3, parts.Length);
+		string plain = parts[0].Substring("Plain text: ".Length);
+		string compressed = parts[1].Substring("Compressed: ".Length);
+		Assert.StartsWith("El perro de San Roque no tiene rabo porque Ramón", plain);
+		Assert.True(compressed.Length < plain.Length);
+		Assert.DoesNotContain("perro", compressed);
+		Assert.Equal("Decompressed: " + plain, parts[2]);
+	}
+
+	// Each notification of the ads manager as (message, state or result, zone).
+	static List<string> Listen()
+	{
+		List<string> heard = new List<string>();
+		NotificationCenter center = new GameObject("Managers").AddComponent<NotificationCenter>();
+		center.AddObserver(n => heard.Add("request " + n.userInfo["state"] + " " + n.userInfo["zoneId"]), Message.AdsManager_Ads_RequestFinished);
+		center.AddObserver(n => heard.Add("watch " + n.userInfo["result"] + " " + n.userInfo["zoneId"]), Message.AdsManager_Ads_WatchFinished);
+		return heard;
+	}
+
+	[Fact]
+	public void AdsLoadShowAndNotifyByZone()
+	{
+		List<string> heard = Listen();
+		AdsManager ads = AdsManager.Instance;
+		Assert.NotNull(ads.GetComponent<AdsAdMob>());
+		EngineHost.Run(0.5f);
+		heard.Clear();
+
+		Assert.True(ads.IsReady("DoubleMines"));
+		Program.Tap("AdsManager", "ShowAds", "DoubleMines");
+		EngineHost.Run(0.5f);
+		Assert.Equal(new[] { "watch Finished DoubleMines", "watch Skipped DoubleMines", "request Ready DoubleMines" }, heard);
+		heard.Clear();
+
+		Assert.True(ads.IsReady("RetryVideo"));
+		Program.Tap("AdsManager", "ShowAds", "RetryVideo");
+		EngineHost.Run(0.5f);
+		Assert.Equal(new[] { "watch Skipped RetryVideo", "request Ready RetryVideo" }, heard);
+		heard.Clear();
+
+		ads.LoadAd("TournamentEnter");
+		EngineHost.Run(0.5f);
+		Assert.Equal(new[] { "request Ready TournamentEnter" }, heard);
+		heard.Clear();
+
+		// A failed load: NotReady for its zone, and no zone is ready until a load succeeds.
+		MobileAds.NoFill = true;
+		ads.LoadAd("RewardVideo");
+		EngineHost.Run(0.5f);
+		Assert.Equal(new[] { "request NotReady RewardVideo" }, heard);
+		Assert.False(ads.IsReady("RetryVideo"));
+		MobileAds.NoFill = false;
+		ads.LoadAd("RewardVideo");
+		Assert.True(ads.IsReady("DoubleMines"));
+	}
+
+	static string Logged()
+	{
+		return string.Join(" ", FB.LoggedEvents.Select(e => e.logEvent + "(" + e.valueToSum + ")" + string.Concat(e.parameters?.Select(p => " " + p.Key + "=" + p.Value) ?? new string[0])));
+	}
+
+	// The undo chance's video in the game: tried and watched, or no fill.
+	[Theory]
+	[InlineData(false, "try_rewardad(1) nation=Korea rewardad(1) nation=Korea")]
+	[InlineData(true, "try_rewardad(1) nation=Korea ad_nofill(1) position=RewardVideo")]
+	public void EventTrackingLogsGameEvents(bool noFill, string expected)
+	{
+		Host.StartServer();
+		Host.Load("Game");
+		EngineHost.Run(1f);
+		MobileAds.NoFill = noFill;
+		FB.LoggedEvents.Clear();
+		Program.Tap("TileManager", "OnShowAdButtonClicked");
+		EngineHost.Run(0.5f);
+		Assert.Equal(expected, Logged());
+	}
+
+	[Fact]
+	public void GZipRoundTripAndGarbage()
+	{
+		string text = "Ramón Rodríguez 한국어 ☃ " + new string('a', 5000);
+		byte[] zipped = GZipCompressor.Compress(text);
+		Assert.True(zipped.Length < Encoding.UTF8.GetByteCount(text));
+		Assert.Equal(text, GZipCompressor.Decompress(zipped));
+		Assert.ThrowsAny<Exception>(() => GZipCompressor.Decompress(Encoding.UTF8.GetBytes("not gzip at all")));
+	}
+}
