@@ -18,9 +18,11 @@ public abstract class GameTest : IDisposable
 			Directory.Delete(root, true);
 	}
 
+	// The game talks to the server stand-in only, never to the address written in the code.
 	protected GameTest()
 	{
 		Host.Reset(dataPath);
+		Host.StartServer();
 	}
 
 	// No script threw during the test.

@@ -83,7 +83,6 @@ public class PluginJobTests : GameTest
 	[InlineData(true, "try_rewardad(1) nation=Korea ad_nofill(1) position=RewardVideo")]
 	public void EventTrackingLogsGameEvents(bool noFill, string expected)
 	{
-		Host.StartServer();
 		Host.Load("Game");
 		EngineHost.Run(1f);
 		MobileAds.NoFill = noFill;
