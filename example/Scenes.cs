@@ -87,6 +87,13 @@ public static class Scenes
 		}
 	}
 
+	static void BackKey(MonoBehaviour target, string methodName)
+	{
+		BackKey back = target.gameObject.AddComponent<BackKey>();
+		back.target = target;
+		back.methodName = methodName;
+	}
+
 	public static void WorldMap()
 	{
 		Builder.Begin();
@@ -119,9 +126,8 @@ public static class Scenes
 			palette.colorButtonList.Add(Builder.Add<PaletteColorButton>(Builder.Child(palette.gameObject, "color" + n)));
 		foreach (Type type in new[] { typeof(ShopPopup), typeof(NationPackagePopup) })
 			Buttons(Builder.Get<List<IapPurchaseButton>>(Builder.Prefab(type).GetComponent(type), "iapPurchaseButtonList"), Builder.Prefab(type));
-		BackKey back = Builder.Add<BackKey>(manager.gameObject);
-		back.target = manager;
-		back.methodName = "OnExitButtonClicked";
+		BackKey(manager, "OnExitButtonClicked");
+		BackKey(Builder.Prefab(typeof(ExitPopup)).GetComponent<ExitPopup>(), "OnCancelButtonClicked");
 		Builder.End();
 	}
 

@@ -20,19 +20,13 @@ public class EngineJobTests : GameTest
 		public override void Dispose() { disposed++; }
 	}
 
-	// The class is internal to the game: its static methods by name and argument count.
-	static void Notify(string method, params object[] args)
-	{
-		typeof(GameManager).Assembly.GetType("AndroidLocalNotification").GetMethods().First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(null, args);
-	}
-
 	[Fact]
 	public void LocalNotificationsGoThroughTheJavaBridge()
 	{
-		Notify("SendNotificaiton", 7, DateTime.Now.AddSeconds(90.5), "title", "text", (Color)new Color32(255, 128, 0, 255));
-		Notify("SendNotification", 8, TimeSpan.FromMinutes(2), "title", "text");
-		Notify("CancelNotification", 7);
-		Notify("CancelAllNotifications");
+		AndroidLocalNotification.SendNotificaiton(7, DateTime.Now.AddSeconds(90.5), "title", "text", new Color32(255, 128, 0, 255));
+		AndroidLocalNotification.SendNotification(8, TimeSpan.FromMinutes(2), "title", "text");
+		AndroidLocalNotification.CancelNotification(7);
+		AndroidLocalNotification.CancelAllNotifications();
 		var calls = AndroidJavaObject.Calls;
 		Assert.Equal(new[] { "SetNotification", "SetNotification", "CancelNotification", "CancelAll" }, calls.Select(c => c.methodName));
 		Assert.All(calls, c => Assert.Equal("com.pribezo.utility.LocalNotificationManager", c.className));

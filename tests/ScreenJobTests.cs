@@ -46,9 +46,6 @@ public class ScreenJobTests : GameTest
 		Program.Command(new[] { "key", "Escape" });
 		ExitPopup popup = Assert.Single(Object.FindObjectsOfType<ExitPopup>());
 		// The popup's own back key cancels it, and the world map's stays quiet.
-		BackKey back = popup.gameObject.AddComponent<BackKey>();
-		back.target = popup;
-		back.methodName = "OnCancelButtonClicked";
 		Program.Command(new[] { "key", "Escape" });
 		Assert.Empty(Object.FindObjectsOfType<ExitPopup>());
 		Assert.False(Application.quitRequested);
