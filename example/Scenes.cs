@@ -91,8 +91,9 @@ public static class Scenes
 	{
 		Builder.Begin();
 		GameObject ui;
-		Common(out ui);
+		// The managers wake first, as the UI's OnEnable finds them (a loaded scene's objects are all there at its first Awake).
 		Managers();
+		Common(out ui);
 		GameObject popups = Popups(ui);
 		// The nations of the world map: a texture to paint and a collider to tap, side by side.
 		GameObject nations = Builder.Root("Nations");
@@ -110,7 +111,8 @@ public static class Scenes
 		TileManager tiles = Builder.Add<TileManager>(Builder.Child(ui, "TileManager"));
 		WorldMapManager manager = Builder.Add<WorldMapManager>(Builder.Child(ui, "WorldMapManager"));
 		Builder.Set(manager, "popupParent", popups);
-		Builder.Set(manager, "mainCamera", Camera.main ?? UnityEngine.Object.FindObjectsOfType<Camera>().FirstOrDefault());
+		Builder.Set(manager, "mainCamera", Builder.Shared<Camera>());
+		Unset(manager);
 		NationInfoEventUI eventUI = Builder.Get<NationInfoEventUI>(manager, "nationInfoEventUI");
 		tiles.cMeshEvent = Builder.Get<CustomMeshTile>(eventUI, "customMeshImage");
 		PixelEditor painter = Builder.Add<PixelEditor>(Builder.Child(ui, "PixelEditor"));
@@ -122,13 +124,23 @@ public static class Scenes
 		Builder.End();
 	}
 
+	// The selected nation and the popup that is up are the code's to set: none in the scene.
+	static void Unset(WorldMapManager manager)
+	{
+		UnityEngine.Object.DestroyImmediate(manager.selectedNation.gameObject);
+		UnityEngine.Object.DestroyImmediate(manager.currentAppearedPopup);
+		manager.selectedNation = null;
+		manager.currentAppearedPopup = null;
+	}
+
 	// The game screen for GameManager.gameNation: the nation played, the manager and the result popups.
 	public static void Game()
 	{
 		Builder.Begin();
 		GameObject ui;
-		Common(out ui);
+		// The managers wake first, as the UI's OnEnable finds them (a loaded scene's objects are all there at its first Awake).
 		Managers();
+		Common(out ui);
 		GameObject popups = Popups(ui);
 		// The GameManager kept from the world map; started on its own, the scene plays Korea.
 		GameManager live = UnityEngine.Object.FindObjectOfType<GameManager>();
@@ -141,7 +153,7 @@ public static class Scenes
 		GameObject nation = Builder.Root(live.gameNation);
 		nation.AddComponent<UITexture>().mainTexture = new Texture2D(100, 100);
 		nation.AddComponent<Nation>();
-		Builder.Add<WorldMapManager>(Builder.Child(ui, "WorldMapManager"));
+		Unset(Builder.Add<WorldMapManager>(Builder.Child(ui, "WorldMapManager")));
 		TileManager tiles = Builder.Add<TileManager>(Builder.Child(ui, "TileManager"));
 		Builder.Set(tiles, "popupParent", popups);
 		GameObject replay = Builder.Get<GameObject>(tiles, "replayControllerObject");

@@ -1,4 +1,5 @@
 // The game screen's manager: pause and resume, navigation, the option, share, ticket, no-ads and fail popups, the undo chance's ad, replay start, and minimaps of nations' maps.
+using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using CogooJSON;
@@ -73,8 +74,15 @@ public class TileManager : SceneSingleton<TileManager>
 			{
 				replayManager.LoadFromData(gameManager.gameReplay);
 			}
-			replayStartCounter.StartCounter();
+			StartCoroutine(StartCounterCoroutine());
 		}
+	}
+
+	// Waits a frame, so that the counter has started (and hidden itself) before it counts.
+	IEnumerator StartCounterCoroutine()
+	{
+		yield return null;
+		replayStartCounter.StartCounter();
 	}
 
 	void Update()

@@ -8,7 +8,8 @@ using Xunit;
 
 public abstract class GameTest : IDisposable
 {
-	static readonly string root = Path.Combine(Path.GetTempPath(), "game-tests");
+	// Next to the build, as test runs of other checkouts may clear theirs at the same time.
+	static readonly string root = Path.Combine(AppContext.BaseDirectory, "game-tests");
 	protected readonly string dataPath = Path.Combine(root, Guid.NewGuid().ToString("N"));
 
 	static GameTest()

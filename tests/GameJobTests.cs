@@ -1,0 +1,212 @@
+// Jobs of the game screen's manager: options, the tournament's retry and fail, replay playback, the undo chance.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class GameJobTests : GameTest
+{
+	static GameManager Game { get { return SceneSingleton<GameManager>.Instance; } }
+
+	static int Tickets { get { return SceneSingleton<UserDataManager>.Instance.PMATicket; } set { SceneSingleton<UserDataManager>.Instance.PMATicket = value; } }
+
+	// The game scene for Korea, in a tournament or replaying when given, as WorldMapManager starts it.
+	static TileManager LoadGame(Tournament tournament = null, NationReplayData replay = null)
+	{
+		Host.StartServer();
+		Host.Load("Game");
+		if (tournament != null || replay != null)
+		{
+			Game.gameTournament = tournament;
+			Game.gameReplay = replay;
+			Host.Load("Game");
+		}
+		return SceneSingleton<TileManager>.Instance;
+	}
+
+	static Tournament Tour()
+	{
+		return new Tournament { tournamentKey = "25 W23/Korea", nation = "Korea", status = "started" };
+	}
+
+	// A popup the game's play shows, from the scene's prefab.
+	static T Show<T>(TileManager tiles) where T : Component
+	{
+		GameObject popup = NGUITools.AddChild(Builder.Get<GameObject>(tiles, "popupParent"), Builder.Prefab(typeof(T)));
+		EngineHost.Frame();
+		return popup.GetComponent<T>();
+	}
+
+	static void Tap(string component, string method)
+	{
+		Program.Command(new[] { "tap", component, method });
+	}
+
+	static bool Logged(string name)
+	{
+		return Facebook.Unity.FB.LoggedEvents.Any(e => e.logEvent == name);
+	}
+
+	// 17: the option popup pauses; sound and vibration toggle with their sprites; full screen; resume, restart, world map.
+	[Fact]
+	public void Options()
+	{
+		TileManager tiles = LoadGame();
+		Tap("TileManager", "OnOptionButtonClicked");
+		Assert.True(tiles.isPaused);
+		OptionPopup popup = Object.FindObjectOfType<OptionPopup>();
+		bool sfx = OptionManager.Instance.SFX, vibrate = OptionManager.Instance.Vibrate;
+		Tap("OptionPopup", "OnSfxButtonClicked");
+		Tap("OptionPopup", "OnVibrateButtonClicked");
+		Assert.Equal(!sfx, OptionManager.Instance.SFX);
+		Assert.Equal(!vibrate, OptionManager.Instance.Vibrate);
+		Assert.Equal(sfx ? "bt_sound_off" : "bt_sound_on", Builder.Get<UISprite>(popup, "sfxSprite").spriteName);
+		Assert.Equal(vibrate ? "bt_vibe_off" : "bt_vibe_on", Builder.Get<UISprite>(popup, "vibrateSprite").spriteName);
+		Tap("OptionPopup", "OnFullScreenButtonClicked");
+		Assert.False(Screen.fullScreen);
+		Assert.Equal(1152, Screen.width);
+		Tap("OptionPopup", "OnCancelButtonClicked");
+		Assert.False(tiles.isPaused);
+		Assert.Null(Object.FindObjectOfType<OptionPopup>());
+
+		Tap("TileManager", "OnOptionButtonClicked");
+		Tap("OptionPopup", "OnRestartButtonClicked");
+		Assert.True(Logged("retry"));
+		Assert.NotSame(tiles, SceneSingleton<TileManager>.Instance);
+		Assert.False(SceneSingleton<TileManager>.Instance.isPaused);
+
+		Tap("TileManager", "OnOptionButtonClicked");
+		Tap("OptionPopup", "OnWorldMapButtonClicked");
+		Assert.Equal("WorldMap", SceneManager.GetActiveScene().name);
+		Assert.False(Game.isGameMode);
+	}
+
+	// 17, 20: a tournament's restart, from its option popup or its fail popup, spends a ticket and plays
+	// again; without a ticket it opens the ticket popup, whose ad adds tickets.
+	[Theory]
+	[InlineData("TournamentOptionPopup", 1)]
+	[InlineData("TournamentOptionPopup", 0)]
+	[InlineData("TournamentFailPopup", 1)]
+	[InlineData("TournamentFailPopup", 0)]
+	public void TournamentRestart(string popup, int tickets)
+	{
+		TileManager tiles = LoadGame(Tour());
+		if (popup == "TournamentOptionPopup")
+			Tap("TileManager", "OnOptionButtonClicked");
+		else
+			Show<UndoChancePopup>(tiles).OnCancelButtonClicked();
+		EngineHost.Run(0.5f);
+		Assert.Equal("10/10", Builder.Get<UILabel>((Component)Object.FindObjectOfType(System.Type.GetType(popup + ", Game")), "ticketCount").text);
+		Tickets = tickets;
+		Tap(popup, "OnRestartButtonClicked");
+		EngineHost.Run(2f);
+		if (tickets > 0)
+		{
+			Assert.Equal(0, Tickets);
+			Assert.True(Logged("retry_tournament"));
+			Assert.NotSame(tiles, SceneSingleton<TileManager>.Instance);
+			Assert.NotNull(Game.gameTournament);
+		}
+		else
+		{
+			Assert.Same(tiles, SceneSingleton<TileManager>.Instance);
+			Tap("NotEnoughTicketPopup", "OnShowAdButtonClicked");
+			Assert.Equal(GameManager.REWARD_CHARGE_TICKET_COUNT, Tickets);
+		}
+	}
+
+	// 20: the fail popup of a tournament: share hides it until the share popup closes; world map.
+	[Fact]
+	public void TournamentFail()
+	{
+		TileManager tiles = LoadGame(Tour());
+		Show<UndoChancePopup>(tiles).OnCancelButtonClicked();
+		EngineHost.Run(0.5f);
+		TournamentFailPopup popup = Object.FindObjectOfType<TournamentFailPopup>();
+		Tap("TournamentFailPopup", "OnShareButtonClicked");
+		Assert.False(popup.gameObject.activeSelf);
+		Tap("SharePopup", "OnOkButtonClicked");
+		Assert.True(popup.gameObject.activeSelf);
+		Tap("TournamentFailPopup", "OnWorldMapButtonClicked");
+		Assert.Equal("WorldMap", SceneManager.GetActiveScene().name);
+		Assert.Null(Game.gameTournament);
+	}
+
+	// 21: a replay counts 3, 2, 1, plays at 1x, 2x, 4x; its success popup shows the time and the player;
+	// a tournament's has its title and no challenge; challenge plays the nation at normal speed.
+	[Fact]
+	public void ReplayPlayback()
+	{
+		TileManager tiles = LoadGame(null, new NationReplayData { _nation = "Korea", _userName = "Tom", _rawReplayData = "1:1;\n1:0.5:2:3:1;" });
+		Assert.Single(SceneSingleton<ReplayManager>.Instance.loadedReplayDataDic);
+		EngineHost.Frame();
+		UILabel count = Builder.Get<UILabel>(Builder.Get<ReplayStartCounter>(tiles, "replayStartCounter"), "labelCount");
+		foreach (string n in new[] { "3", "2", "1" })
+		{
+			Assert.Equal(n, count.text);
+			Assert.Equal(1f, count.alpha);
+			EngineHost.Run(1.1f);
+		}
+		Assert.Equal(0f, count.alpha);
+
+		ReplayControllerUI controller = Object.FindObjectOfType<ReplayControllerUI>();
+		Assert.Equal("1X", Builder.Get<UILabel>(controller, "lableSpeed").text);
+		foreach (var speed in new[] { (2f, "2X", "bt_play_2x"), (4f, "4X", "bt_play_2x"), (1f, "1X", "bt_play_1x"), (2f, "2X", "bt_play_2x") })
+		{
+			Tap("ReplayControllerUI", "OnPlaySpeedButtonClicked");
+			Assert.Equal(speed.Item1, Time.timeScale);
+			Assert.Equal(speed.Item2, Builder.Get<UILabel>(controller, "lableSpeed").text);
+			Assert.Equal(speed.Item3, Builder.Get<UISprite>(controller, "spriteSpeed").spriteName);
+		}
+
+		Nation korea = Object.FindObjectOfType<Nation>();
+		ReplaySuccessPopup tour = Show<ReplaySuccessPopup>(tiles);
+		tour.SetData(korea, 5, "Ann", "25 W23/Korea");
+		Assert.Equal("'25 W23 PMA TOUR", Builder.Get<UILabel>(tour, "labelTitle").text);
+		Assert.Equal("Korea", Builder.Get<UILabel>(tour, "labelNationName").text);
+		Assert.False(Builder.Get<GameObject>(tour, "btnChallenge").activeSelf);
+		Object.Destroy(tour.gameObject);
+
+		ReplaySuccessPopup popup = Show<ReplaySuccessPopup>(tiles);
+		popup.SetData(korea, 65.25, "Tom", null);
+		Assert.Equal("01:05:250", Builder.Get<UILabel>(popup, "labelCurrentTime").text);
+		Assert.Equal("[Tom]", Builder.Get<UILabel>(popup, "labelUserName").text);
+		Assert.True(Builder.Get<GameObject>(popup, "btnChallenge").activeSelf);
+		Tap("ReplaySuccessPopup", "OnReplayButtonClicked");
+		Assert.True(Logged("challenge"));
+		Assert.Null(Game.gameReplay);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(Builder.Get<GameObject>(SceneSingleton<TileManager>.Instance, "replayControllerObject").activeSelf);
+	}
+
+	// 22: the undo chance: cancel ends the round (a tournament's with the fail popup); the ad resumes the
+	// game, or without an ad shows the no-ads popup; the in-app offer's cancel ends the round too.
+	[Theory]
+	[InlineData("UndoChancePopup", "OnCancelButtonClicked", false)]
+	[InlineData("UndoChancePopup", "OnCancelButtonClicked", true)]
+	[InlineData("UndoIapPopup", "OnCancelButtonClicked", false)]
+	[InlineData("UndoChancePopup", "OnShowAdButtonClicked", false)]
+	[InlineData("UndoChancePopup", "OnShowAdButtonClicked", true)]
+	public void UndoChance(string popup, string button, bool other)
+	{
+		TileManager tiles = LoadGame(other && button == "OnCancelButtonClicked" ? Tour() : null);
+		GoogleMobileAds.Api.MobileAds.NoFill = other && button == "OnShowAdButtonClicked";
+		tiles.isPaused = true;
+		NGUITools.AddChild(Builder.Get<GameObject>(tiles, "popupParent"), Builder.Prefab(System.Type.GetType(popup + ", Game")));
+		Tap(popup, button);
+		Assert.Null(Object.FindObjectOfType(System.Type.GetType(popup + ", Game")));
+		if (button == "OnCancelButtonClicked")
+		{
+			Assert.True(tiles.isPaused);
+			Assert.True(Logged("gameover"));
+			Assert.Equal(other, Object.FindObjectOfType<TournamentFailPopup>() != null);
+		}
+		else
+		{
+			Assert.True(Logged("try_rewardad"));
+			Assert.Equal(other, tiles.isPaused);
+			Assert.Equal(other, Logged("ad_nofill"));
+			Assert.Equal(other, Object.FindObjectOfType<NoAdPopup>() != null);
+		}
+	}
+}
