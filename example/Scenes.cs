@@ -119,6 +119,9 @@ public static class Scenes
 		BackKey back = Builder.Add<BackKey>(manager.gameObject);
 		back.target = manager;
 		back.methodName = "OnExitButtonClicked";
+		// The tournament panel's ticket icons, whose sizes the ticket effect reads.
+		foreach (string icon in new[] { "ticketEffectStartObject", "ticketEffectTargetObject" })
+			Builder.Add<UISprite>(Builder.Get<GameObject>(Builder.Get<TournamentUI>(manager, "tournamentUI"), icon));
 		Builder.End();
 	}
 

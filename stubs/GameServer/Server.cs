@@ -92,8 +92,7 @@ namespace GameServer
 				byte[] bytes = Encoding.UTF8.GetBytes(answer ?? string.Empty);
 				context.Response.StatusCode = answer == null ? 404 : 200;
 				context.Response.ContentType = "application/json; charset=utf-8";
-				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-				context.Response.Close();
+				context.Response.Close(bytes, true);
 			}
 		}
 

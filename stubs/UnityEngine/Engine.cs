@@ -51,6 +51,14 @@ namespace UnityEngine
 			return go;
 		}
 
+		/// <summary>Activates a loaded scene's roots together, as Unity wakes a scene: each script finds every object of the scene.</summary>
+		public static void Activate(IEnumerable<GameObject> roots)
+		{
+			GameObject[] all = roots.ToArray();
+			foreach (GameObject go in all) go.m_ActiveSelf = true;
+			foreach (GameObject go in all) World.Refresh(go);
+		}
+
 		public static void Run(float seconds, float deltaTime = 1f / 60f)
 		{
 			for (float t = 0f; t < seconds - 1e-4f; t += deltaTime) Frame(deltaTime);

@@ -1,0 +1,295 @@
+// Jobs 1, 7, 8, 9, 19 and 30: the game's server calls and the screens built on them, against the server stand-in.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class NetworkJobTests : GameTest
+{
+	static readonly HttpClient http = new HttpClient();
+	const string Replay = "1:2;3:4;\n10:0.500:1:2:0;20:1.250:3:4:1;";
+
+	// A call to the server's own method over HTTP, as another player's game makes it.
+	static JObject Post(string method, object token)
+	{
+		FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string> { { "token", JsonConvert.SerializeObject(token) } });
+		return JObject.Parse(http.PostAsync(NetworkHandler.SERVER_IP + method, form).Result.Content.ReadAsStringAsync().Result);
+	}
+
+	// A player's best time on a tournament's board, with a replay made on that map version.
+	static void Record(string user, string key, string nation, double time, int mapVersion = 1, string replay = "", string compressed = "0")
+	{
+		Post("access.jsp", new { userid = user, username = "P" + user, nationality = "Japan" });
+		Post("updateTournamentRecordWithReplay.jsp", new { userid = user, tournamentkey = key, nation, record = time, mapversion = mapVersion, replay, iscompressed = compressed });
+	}
+
+	static T Find<T>() where T : Object
+	{
+		return Object.FindObjectsOfType<T>().LastOrDefault();
+	}
+
+	static string Text(Component c, string field)
+	{
+		return Builder.Get<UILabel>(c, field).text;
+	}
+
+	static bool Shown(Component c, string field)
+	{
+		object o = Builder.Get<object>(c, field);
+		return (o as GameObject ?? ((Component)o).gameObject).activeSelf;
+	}
+
+	static GameManager Game => SceneSingleton<GameManager>.Instance;
+	static UserDataManager User => SceneSingleton<UserDataManager>.Instance;
+	static WorldMapManager Map => SceneSingleton<WorldMapManager>.Instance;
+
+	// The world map, with the server's tournaments in GameManager.
+	static void WorldMap()
+	{
+		Host.StartServer();
+		Host.Load("WorldMap");
+		EngineHost.Run(0.5f);
+	}
+
+	// Job 1: the first run asks for a nickname; a flag from section K; OK keeps both and registers with the server.
+	[Fact]
+	public void NicknameAndNationalityRegisterWithTheServer()
+	{
+		WorldMap();
+		NicknamePopup popup = Find<NicknamePopup>();
+		Program.Tap("NicknamePopup", "OnNationalityButtonClicked");
+		EngineHost.Frame();
+		NationalitySectionObject[] sections = Object.FindObjectsOfType<NationalitySectionObject>();
+		Assert.Equal(Enumerable.Range('A', 26).Select(c => ((char)c).ToString()), sections.Select(s => s.section.text));
+		NationalityFlagObject[] flags = Object.FindObjectsOfType<NationalityFlagObject>();
+		Assert.Equal(Scenes.Flags, flags.Select(f => f.flagSprite.spriteName).OrderBy(n => n, StringComparer.Ordinal));
+		Assert.All(flags, f => Assert.Equal(f.flagSprite.spriteName.Substring(0, 1), f.GetComponentInParent<NationalitySectionObject>().section.text));
+		flags.Single(f => f.flagSprite.spriteName == "Korea").OnClick();
+		Assert.Equal("Korea", Text(popup, "labelNationality"));
+		Assert.Equal("Korea", Builder.Get<UISprite>(popup, "spriteFlag").spriteName);
+
+		Builder.Get<UILabel>(popup, "labelNickName").text = "";
+		popup.OnOkButtonClicked();
+		EngineHost.Frame();
+		Assert.NotNull(Find<NicknamePopup>());
+		Builder.Get<UILabel>(popup, "labelNickName").text = "Mina";
+		popup.OnOkButtonClicked();
+		EngineHost.Run(0.5f);
+		Assert.Null(Find<NicknamePopup>());
+		Assert.Equal("Mina", Text(Map, "labelNickname"));
+		Assert.Equal("Korea", User.UNationality);
+		JObject me = Post("selectUserDataForMobile.jsp", new { session_token = User.sessionToken })["data"] as JObject;
+		Assert.Equal("Mina", (string)me["username"]);
+		Assert.Equal("Korea", (string)me["nationality"]);
+	}
+
+	// Job 7: the open tournament's panel: labels, the ranking sorted into podium, list and own row; start spends a ticket and starts the game.
+	[Fact]
+	public void TournamentPanelShowsRankingsAndStartsTheGame()
+	{
+		WorldMap();
+		Tournament tour = Game.tournamentDataList[0];
+		for (int i = 1; i <= 51; i++)
+			Record("u" + i, tour.tournamentKey, "Korea", 60 + i);
+		Record(User.UID, tour.tournamentKey, "Korea", 200);
+		Map.OnTournamentButtonClicked();
+		EngineHost.Run(1f);
+		TournamentUI ui = Find<TournamentUI>();
+		Assert.Equal("'" + tour.tournamentKey.Split('/')[0] + " PMA TOUR", Text(ui, "weekRankingTitle"));
+		Assert.Equal(string.Format("{0:yyyy.M.d} ~ {1:M.d} (UTC)", tour.startedAt, tour.finishedAt), Text(ui, "tournamentDuration"));
+		Assert.Matches(@"^\d+:\d\d:\d\d$", Text(ui, "remainTime"));
+		Assert.Equal(new[] { "10000", "250", "175", "100", "25" }, new[] { "rewardAmount", "labelGrade1RewardAmount", "labelGrade2RewardAmount", "labelGrade3RewardAmount", "labelGrade4RewardAmount" }.Select(f => Text(ui, f)));
+		Assert.Equal("10/10", Text(ui, "ticketCount"));
+		Assert.Equal(1f, Builder.Get<UIWidget>(ui, "mapInfoObject").alpha);
+		Assert.Equal("Pu2", Text(Builder.Get<TournamentRankUI>(ui, "rankUI_2nd"), "labelWorldRecordUserName"));
+		List<TournamentRankUI> rows = Builder.Get<List<TournamentRankUI>>(ui, "rankUIList");
+		Assert.Equal(Enumerable.Range(4, 47).Select(r => r + "."), rows.Select(r => Text(r, "labelWorldRanking")));
+		TournamentRankUI mine = Builder.Get<TournamentRankUI>(ui, "rankUIMe");
+		Assert.True(mine.gameObject.activeSelf);
+		Assert.Equal("52.", Text(mine, "labelWorldRanking"));
+		Assert.True(Shown(mine, "spriteRound"));
+		Assert.Equal("52", Text(Map, "labelTournamentRanking"));
+
+		Program.Tap("TournamentUI", "OnTournamentStartButtonClicked");
+		Assert.Equal("9/10", Text(ui, "ticketCount"));
+		Assert.NotNull(Find<TicketUseEffect>());
+		EngineHost.Run(2f);
+		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+		Assert.Equal(tour.tournamentKey, Game.gameTournament.tournamentKey);
+		Assert.Equal(9, User.PMATicket);
+	}
+
+	// Job 7: too few tickets open the ticket popup, whose ad adds tickets; a finished tournament shows its closed state.
+	[Fact]
+	public void TournamentPanelTicketsAndClosedState()
+	{
+		WorldMap();
+		Map.OnTournamentButtonClicked();
+		EngineHost.Run(1f);
+		TournamentUI ui = Find<TournamentUI>();
+		Assert.Equal(Localization.Get("empty_ranking"), Text(ui, "labelEmptyRankingUI"));
+		User.PMATicket = 0;
+		ui.OnTournamentStartButtonClicked();
+		Program.Tap("NotEnoughTicketPopup", "OnShowAdButtonClicked");
+		EngineHost.Run(1f);
+		Assert.Null(Find<NotEnoughTicketPopup>());
+		Assert.Equal("WorldMap", SceneManager.GetActiveScene().name);
+		Assert.Equal(GameManager.REWARD_CHARGE_TICKET_COUNT, User.PMATicket);
+		Assert.Equal("2/10", Text(ui, "ticketCount"));
+
+		Tournament closed = Game.tournamentDataList.Single(t => t.status == "finished");
+		ui.SetTournamentData(Game.GetNationInfoData(closed.nation), closed);
+		EngineHost.Run(1f);
+		Assert.Equal("Tournament Closed", Text(ui, "remainTime"));
+		Assert.True(Shown(ui, "labelFinishedTournament"));
+		Assert.False(Shown(ui, "btnStartCollider"));
+	}
+
+	// Job 8: a tournament row shows time, name, flag and reward; another map version's replay is refused, the row's compressed replay is played.
+	[Fact]
+	public void TournamentRowsPlayTheirReplays()
+	{
+		WorldMap();
+		string key = Game.tournamentDataList[0].tournamentKey;
+		Record("u1", key, "Korea", 61.5, 1, Convert.ToBase64String(GZipCompressor.Compress(Replay)), "1");
+		Record("u2", key, "Korea", 62.25, 2, Replay);
+		Map.OnTournamentButtonClicked();
+		EngineHost.Run(1f);
+		TournamentUI ui = Find<TournamentUI>();
+		TournamentRankUI first = Builder.Get<TournamentRankUI>(ui, "rankUI_1st"), second = Builder.Get<TournamentRankUI>(ui, "rankUI_2nd");
+		Assert.Equal(new[] { "1.", "01:01:500", "Pu1", "x250" }, new[] { "labelWorldRanking", "labelWorldRecordTime", "labelWorldRecordUserName", "labelRewardAmount" }.Select(f => Text(first, f)));
+		Assert.Equal("Japan", Builder.Get<UISprite>(first, "spriteNationality").spriteName);
+		Assert.False(Shown(first, "spriteRound"));
+		Assert.Equal(Color.gray, Builder.Get<GameObject>(second, "replayButtonObject").GetComponent<UISprite>().color);
+
+		second.OnReplayButtonClicked();
+		Assert.Contains("version 2 ", Text(Find<InvalidRecordPopup>(), "desc"));
+		first.OnReplayButtonClicked();
+		EngineHost.Run(0.5f);
+		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+		Assert.Equal(Replay, Game.gameReplay._rawReplayData);
+		Assert.Equal(key, Game.gameReplay._tournamentkey);
+		Assert.Equal(2, SceneSingleton<ReplayManager>.Instance.loadedReplayDataDic.Count);
+		Assert.True(Builder.Get<GameObject>(SceneSingleton<TileManager>.Instance, "replayControllerObject").activeSelf);
+	}
+
+	// Job 8: a nation ranking's row (RankUI) of the player's own record, posted as the game posts it; its replay plays.
+	[Fact]
+	public void NationRankRowPlaysItsReplay()
+	{
+		WorldMap();
+		NetworkHandler net = SceneSingleton<NetworkHandler>.Instance;
+		Post("access.jsp", new { userid = User.UID });
+		User.UNick = "Me";
+		User.UNationality = "Korea";
+		List<RankUser> rows = null;
+		net.updateNationRecordWithReplay(new ClearNationData("Korea", 75.25, Color.white), Replay, false, r => net.selectNationRecords("Korea", s => rows = NetworkHandlerCallback.OnSelectNationRecords(s)));
+		EngineHost.Run(0.2f);
+		RankUI row = NGUITools.AddChild(Map.gameObject, Builder.Prefab(typeof(RankUI))).GetComponent<RankUI>();
+		row.SetRankUser(1, rows.Single(), null);
+		Assert.Equal(new[] { "1.", "01:15:250", "[Me]" }, new[] { "labelWorldRanking", "labelWorldRecordTime", "labelWorldRecordUserName" }.Select(f => Text(row, f)));
+		Assert.Equal("Korea", Builder.Get<UISprite>(row, "spriteNationality").spriteName);
+		Assert.True(Shown(row, "spriteRound"));
+
+		row.OnReplayButtonClicked();
+		EngineHost.Run(0.5f);
+		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+		Assert.Equal(Replay, Game.gameReplay._rawReplayData);
+		Assert.Null(Game.gameTournament);
+	}
+
+	// Job 9: a finished tournament's result shows rank, time and the reward of its band; Get credits the stars once, a second Get is refused.
+	[Fact]
+	public void TournamentRewardIsCreditedOnce()
+	{
+		WorldMap();
+		Tournament closed = Game.tournamentDataList.Single(t => t.status == "finished");
+		for (int i = 1; i <= 10; i++)
+			Record("u" + i, closed.tournamentKey, closed.nation, 60 + i);
+		Record(User.UID, closed.tournamentKey, closed.nation, 83.5);
+		Host.Load("WorldMap");
+		EngineHost.Run(0.5f);
+		TournamentRewardPopup popup = Find<TournamentRewardPopup>();
+		Assert.Equal(new[] { "'" + closed.tournamentKey.Split('/')[0] + " PMA TOUR", "01:23:500", "11", "x175" }, new[] { "labelTitle", "labelBestTime", "labelBestRank", "labelRewardAmount" }.Select(f => Text(popup, f)));
+		TournamentResult result = Builder.Get<TournamentResult>(popup, "tournamentResultData");
+		popup.OnGetButtonClicked();
+		EngineHost.Run(3f);
+		Assert.Null(Find<TournamentRewardPopup>());
+		Assert.Equal(175, User.Star);
+		Assert.Equal("175", Text(Map, "labelStar"));
+
+		Game.tournamentResultDataList.Add(result);
+		Map.MakeTournamentResultPopup();
+		Find<TournamentRewardPopup>().OnGetButtonClicked();
+		EngineHost.Run(0.5f);
+		Assert.Null(Find<TournamentRewardPopup>());
+		Assert.Equal("Failed to get reward!. Please try again later.", Text(Find<AlertMessagePopup>(), "labelDesc"));
+		Assert.Equal(175, User.Star);
+	}
+
+	// Job 19: a new best uploads the compressed replay and shows the rank the server gives; a slower time asks for the player's records.
+	[Fact]
+	public void TournamentClearUploadsTheReplayAndShowsTheRank()
+	{
+		WorldMap();
+		Tournament tour = Game.tournamentDataList[0];
+		Record("u1", tour.tournamentKey, "Korea", 50);
+		Post("access.jsp", new { userid = User.UID, username = "Me" });
+		Map.OnTournamentStartButtonClicked(tour);
+		EngineHost.Frame();
+		ReplayManager replay = SceneSingleton<ReplayManager>.Instance;
+		replay.Init();
+		replay.SetMineList(new List<Vector2> { new Vector2(1, 2) });
+		replay.Add(10, 0.5, new Vector2(3, 4), ReplayDataActionType.LClick);
+		replay.Save();
+		Nation korea = GameObject.Find("Korea").GetComponent<Nation>();
+		TournamentSuccessPopup popup = NGUITools.AddChild(Builder.Get<GameObject>(SceneSingleton<TileManager>.Instance, "popupParent"), Builder.Prefab(typeof(TournamentSuccessPopup))).GetComponent<TournamentSuccessPopup>();
+		popup.SetData(korea, tour, 75.5);
+		EngineHost.Run(0.2f);
+		Assert.Equal(new[] { "01:15:500", "01:15:500", "2" }, new[] { "labelCurrentTime", "labelBestTime", "labelBestRank" }.Select(f => Text(popup, f)));
+		var mine = new { userid = User.UID, nation = "Korea", tournamentkey = tour.tournamentKey, index = 0 };
+		mine = mine with { index = (int)Post("selectTournamentMyRecords.jsp", mine)["data"]["records"][0]["idx"] };
+		JToken sent = Post("selectTournamentReplayData.jsp", mine)["data"];
+		Assert.Equal("1", (string)sent["iscompressed"]);
+		Assert.Equal(replay.GetReplayData(), GZipCompressor.Decompress(Convert.FromBase64String((string)sent["replay"])));
+
+		korea.WorldRankingMe = new RankUser { time = 75.5 };
+		popup.SetData(korea, tour, 90);
+		Assert.Equal("Loading.", Text(popup, "labelBestRank"));
+		EngineHost.Run(0.2f);
+		Assert.Equal(new[] { "01:30:000", "01:15:500", "2" }, new[] { "labelCurrentTime", "labelBestTime", "labelBestRank" }.Select(f => Text(popup, f)));
+		Assert.Equal("2", Text(SceneSingleton<WorldMapManager>.Instance, "labelTournamentRanking"));
+	}
+
+	// Job 30: each call posts its token with the defaults (user and session) and hands on the parsed answer; a refused session, no network and an empty answer.
+	[Fact]
+	public void ServerCallsPostTheTokenAndParseTheAnswer()
+	{
+		WorldMap();
+		NetworkHandler net = SceneSingleton<NetworkHandler>.Instance;
+		List<NetworkResult> got = new List<NetworkResult>();
+		net.access("access_token", User.UID, "Ann", "Japan", r => { NetworkHandlerCallback.onAccess(r); got.Add(r); });
+		EngineHost.Run(0.2f);
+		net.updatePropertyForMobile(5, 7, got.Add);
+		EngineHost.Run(0.2f);
+		User.sessionToken = "stale";
+		net.selectUserDataForMobile(got.Add);
+		EngineHost.Run(0.2f);
+		Application.internetReachability = NetworkReachability.NotReachable;
+		net.access("access_token", User.UID, "Ann", "Japan", got.Add);
+		NetworkHandler.SERVER_IP += "none/";
+		net.version(got.Add);
+		EngineHost.Run(0.2f);
+		Assert.Equal(new[] { "200", "200", "401", "999", "500" }, got.Select(r => r.code));
+		Assert.Equal(new[] { true, true, false, false, false }, got.Select(r => r.success));
+		Assert.Equal(User.UID, got[0].data["userid"]);
+		Assert.Equal("Ann", User.UNick);
+		Assert.Equal(7L, got[1].data["star"]);
+	}
+}
