@@ -130,6 +130,9 @@ public static class Scenes
 			Buttons(Builder.Get<List<IapPurchaseButton>>(Builder.Prefab(type).GetComponent(type), "iapPurchaseButtonList"), Builder.Prefab(type));
 		BackKey(manager, "OnExitButtonClicked");
 		BackKey(Builder.Prefab(typeof(ExitPopup)).GetComponent<ExitPopup>(), "OnCancelButtonClicked");
+		// The tournament panel's ticket icons, whose sizes the ticket effect reads.
+		foreach (string icon in new[] { "ticketEffectStartObject", "ticketEffectTargetObject" })
+			Builder.Add<UISprite>(Builder.Get<GameObject>(Builder.Get<TournamentUI>(manager, "tournamentUI"), icon));
 		Builder.End();
 	}
 
