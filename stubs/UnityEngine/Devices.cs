@@ -66,76 +66,27 @@ namespace UnityEngine
 			colors = new Color[0];
 			normals = new Vector3[0];
 		}
-
-		internal Mesh Copy()
-		{
-			return new Mesh { name = name + " Instance", vertices = vertices, triangles = triangles, uv = uv, colors = colors, normals = normals };
-		}
 	}
 
 	public sealed class MeshFilter : Component
 	{
-		[SerializeField] Mesh m_Mesh;
-		bool own;
+		Mesh m_Mesh;
 
-		// As in Unity, the first get gives this filter its own mesh (a copy of a shared one, or a new one).
-		public Mesh mesh
-		{
-			get
-			{
-				if (!own)
-				{
-					m_Mesh = m_Mesh == null ? new Mesh() : m_Mesh.Copy();
-					own = true;
-				}
-				return m_Mesh;
-			}
-			set
-			{
-				m_Mesh = value;
-				own = true;
-			}
-		}
+		// The filter's own mesh, made at the first get (a copied filter makes its own).
+		public Mesh mesh { get { return m_Mesh ?? (m_Mesh = new Mesh()); } set { m_Mesh = value; } }
 	}
 
 	public sealed class Material : Object
 	{
 		public int renderQueue { get; set; } = 2000;
-		public Texture mainTexture { get; set; }
-		public Color color { get; set; } = Color.white;
-
-		internal Material Copy()
-		{
-			return new Material { name = name + " (Instance)", renderQueue = renderQueue, mainTexture = mainTexture, color = color };
-		}
 	}
 
 	public class Renderer : Component
 	{
-		[SerializeField] Material m_Material;
-		[SerializeField] bool m_Enabled = true;
-		bool own;
+		Material m_Material;
 
-		// As in Unity, the first get gives this renderer its own material.
-		public Material material
-		{
-			get
-			{
-				if (!own)
-				{
-					m_Material = m_Material == null ? new Material() : m_Material.Copy();
-					own = true;
-				}
-				return m_Material;
-			}
-			set
-			{
-				m_Material = value;
-				own = true;
-			}
-		}
-
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+		// The renderer's own material, made at the first get (a copied renderer makes its own).
+		public Material material { get { return m_Material ?? (m_Material = new Material()); } set { m_Material = value; } }
 	}
 
 	public class MeshRenderer : Renderer
