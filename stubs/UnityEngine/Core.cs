@@ -15,7 +15,6 @@ namespace UnityEngine
 		string m_Name = "";
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
-		public int GetInstanceID() { return m_Id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && m_Destroyed; }
 		public override int GetHashCode() { return m_Id; }
@@ -191,7 +190,6 @@ namespace UnityEngine
 
 		public static GameObject Find(string name) { return World.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy); }
 		public static GameObject FindWithTag(string tag) { return World.objects.FirstOrDefault(o => o.m_Tag == tag && o.activeInHierarchy); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
 		internal override void DestroyNow() { World.DestroyGameObject(this); }
 	}
@@ -230,7 +228,6 @@ namespace UnityEngine
 			get { return m_Enabled; }
 			set { if (m_Enabled == value) return; m_Enabled = value; if (m_GameObject != null) World.Refresh(this); }
 		}
-		public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour

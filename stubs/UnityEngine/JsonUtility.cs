@@ -31,6 +31,5 @@ namespace UnityEngine
 		static readonly JsonSerializerSettings s_Settings = new JsonSerializerSettings { ContractResolver = new UnityFields() };
 
 		public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json, s_Settings); }
-		public static string ToJson(object obj) { return JsonConvert.SerializeObject(obj, s_Settings); }
 	}
 }

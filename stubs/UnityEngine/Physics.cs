@@ -193,20 +193,5 @@ namespace UnityEngine
 			Vector3 dir = m_Orthographic ? rot * Vector3.forward : rot * new Vector3(v.x, v.y, 1f);
 			return new Ray(origin, dir);
 		}
-
-		// position.z is the distance in front of the camera.
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			return transform.position + transform.rotation * Local(ViewOffset(position), position.z);
-		}
-
-		// Screen pixels, with z the distance in front of the camera.
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			float half = m_Orthographic ? m_OrthographicSize : (float)Math.Tan(m_FieldOfView * Mathf.Deg2Rad / 2f) * local.z;
-			float nx = local.x / (half * aspect), ny = local.y / half;
-			return new Vector3((nx + 1f) / 2f * Screen.width, (ny + 1f) / 2f * Screen.height, local.z);
-		}
 	}
 }
