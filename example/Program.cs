@@ -3,6 +3,8 @@
 //   type <object> <text>             type into the active input field (a label) of that name
 //   key <KeyCode>                     press and release a key
 //   click <x> <y>                     press and release the mouse at a screen point
+//   end <seconds>                     the round won in that time, as the game's play ends it: its result popup
+//   lose                              the round lost: the undo chance
 //   wait <seconds>                    run frames for that long
 //   load <scene>                      load a scene
 //   print                             the active objects with their labels' texts and sprites' names
@@ -64,6 +66,12 @@ public static class Program
 				EngineHost.Frame();
 				Input.SetMouseButton(0, false);
 				break;
+			case "end":
+				End(double.Parse(words[1]));
+				break;
+			case "lose":
+				Show(typeof(UndoChancePopup));
+				break;
 			case "wait":
 				EngineHost.Run(float.Parse(words[1]));
 				return "";
@@ -88,6 +96,26 @@ public static class Program
 		MethodInfo m = target.GetType().GetMethods().First(x => x.Name == method && x.GetParameters().Length == args.Length);
 		object[] values = m.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
 		return m.Invoke(target, values);
+	}
+
+	// A popup of the game scene, from the scene's prefab.
+	public static Component Show(Type type)
+	{
+		GameObject popups = Builder.Get<GameObject>(SceneSingleton<TileManager>.Instance, "popupParent");
+		return NGUITools.AddChild(popups, Builder.Prefab(type)).GetComponent(type);
+	}
+
+	// The result popup of a round won in the game scene: a replay's, a tournament's or the nation's with its map.
+	static void End(double time)
+	{
+		GameManager game = SceneSingleton<GameManager>.Instance;
+		Nation nation = UnityEngine.Object.FindObjectOfType<Nation>();
+		if (game.gameReplay != null)
+			((ReplaySuccessPopup)Show(typeof(ReplaySuccessPopup))).SetData(nation, time, game.gameReplay._userName, game.gameReplay._tournamentkey);
+		else if (game.gameTournament != null)
+			((TournamentSuccessPopup)Show(typeof(TournamentSuccessPopup))).SetData(nation, game.gameTournament, time);
+		else
+			((SuccessPopup)Show(typeof(SuccessPopup))).SetData(nation, CogooJSON.Json.Deserialize<RawMapData>(Resources.Load<TextAsset>("Json/" + game.resourcePathPrefix + "/" + nation.NationName).text), time);
 	}
 
 	// The screen: each active object that shows something, with its label's text or its sprite's name.

@@ -138,8 +138,7 @@ public class DataJobTests : GameTest
 	// The clear results in the game scene, as the game's end shows them.
 	static SuccessPopup Clear(double time)
 	{
-		TileManager tiles = SceneSingleton<TileManager>.Instance;
-		SuccessPopup popup = NGUITools.AddChild(Builder.Get<GameObject>(tiles, "popupParent"), Builder.Prefab(typeof(SuccessPopup))).GetComponent<SuccessPopup>();
+		SuccessPopup popup = (SuccessPopup)Program.Show(typeof(SuccessPopup));
 		RawMapData map = CogooJSON.Json.Deserialize<RawMapData>(Resources.Load<TextAsset>("Json/World/" + SceneSingleton<GameManager>.Instance.gameNation).text);
 		popup.SetData(Object.FindObjectOfType<Nation>(), map, time);
 		EngineHost.Frame();

@@ -32,9 +32,9 @@ public class GameJobTests : GameTest
 	// A popup the game's play shows, from the scene's prefab.
 	static T Show<T>(TileManager tiles) where T : Component
 	{
-		GameObject popup = NGUITools.AddChild(Builder.Get<GameObject>(tiles, "popupParent"), Builder.Prefab(typeof(T)));
+		T popup = (T)Program.Show(typeof(T));
 		EngineHost.Frame();
-		return popup.GetComponent<T>();
+		return popup;
 	}
 
 	static void Tap(string component, string method)

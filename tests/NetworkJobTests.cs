@@ -249,7 +249,7 @@ public class NetworkJobTests : GameTest
 		replay.Add(10, 0.5, new Vector2(3, 4), ReplayDataActionType.LClick);
 		replay.Save();
 		Nation korea = GameObject.Find("Korea").GetComponent<Nation>();
-		TournamentSuccessPopup popup = NGUITools.AddChild(Builder.Get<GameObject>(SceneSingleton<TileManager>.Instance, "popupParent"), Builder.Prefab(typeof(TournamentSuccessPopup))).GetComponent<TournamentSuccessPopup>();
+		TournamentSuccessPopup popup = (TournamentSuccessPopup)Program.Show(typeof(TournamentSuccessPopup));
 		popup.SetData(korea, tour, 75.5);
 		EngineHost.Run(0.2f);
 		Assert.Equal(new[] { "01:15:500", "01:15:500", "2" }, new[] { "labelCurrentTime", "labelBestTime", "labelBestRank" }.Select(f => Text(popup, f)));
