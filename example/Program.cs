@@ -1,5 +1,6 @@
 // The start: does the engine's part. Builds the named scene, runs frames, and reads commands:
-//   tap <Component> <method> [args]   call a handler of the active component of that type (a button's tap)
+//   tap <Component>[:n] <method> [args]  call a handler of the active component of that type (a button's
+//                                     tap): the topmost one, or the n-th (from 0) of a list
 //   type <object> <text>             type into the active input field (a label) of that name
 //   key <KeyCode>                     press and release a key
 //   click <x> <y>                     press and release the mouse at a screen point
@@ -87,10 +88,12 @@ public static class Program
 		return "";
 	}
 
-	// A button's tap: the handler of the topmost active component of that type, with its arguments.
+	// A button's tap: the handler of the topmost (or the n-th) active component of that type, with its arguments.
 	public static object Tap(string component, string method, params string[] args)
 	{
-		MonoBehaviour target = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(m => m.GetType().Name == component);
+		string[] parts = component.Split(':');
+		MonoBehaviour[] found = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(m => m.GetType().Name == parts[0]).ToArray();
+		MonoBehaviour target = parts.Length > 1 ? found.ElementAtOrDefault(int.Parse(parts[1])) : found.LastOrDefault();
 		if (target == null)
 			throw new ArgumentException("no active " + component);
 		MethodInfo m = target.GetType().GetMethods().First(x => x.Name == method && x.GetParameters().Length == args.Length);
