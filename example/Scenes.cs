@@ -32,7 +32,7 @@ public static class Scenes
 		return atlas;
 	}
 
-	// Engine objects: the atlas, a UI camera (one world unit a pixel, NGUI's near and far planes) and the UI root.
+	// Engine objects: the atlas, a UI camera (one world unit a pixel, NGUI's near plane) and the UI root.
 	static GameObject Common(out GameObject ui)
 	{
 		GameObject root = Builder.Root("Common");
@@ -42,7 +42,6 @@ public static class Scenes
 		camera.orthographic = true;
 		camera.orthographicSize = Screen.height / 2f;
 		camera.nearClipPlane = -10f;
-		camera.farClipPlane = 10f;
 		ui = Builder.Root("UI Root");
 		Builder.Add<UIRoot>(ui);
 		Builder.Add<UIPanel>(ui);
@@ -191,7 +190,6 @@ public static class Scenes
 		uiCamera.orthographic = true;
 		uiCamera.orthographicSize = Screen.height / 2f;
 		uiCamera.nearClipPlane = -10f;
-		uiCamera.farClipPlane = 10f;
 		MapEditManager manager = Builder.Add<MapEditManager>(Builder.Child(ui, "MapEditManager"));
 		Builder.Set(manager, "uiCamera", uiCamera);
 		Builder.Set(manager, "packagePrefix", "World");

@@ -28,7 +28,7 @@ public class DataJobTests : GameTest
 		User.Mine = 600;
 		User.Star = 50;
 		ShopPopup shop = Open<ShopPopup>("OnShopButtonClicked");
-		PlateItemObject[] plates = shop.gridPlate.GetComponentsInChildren<PlateItemObject>(true);
+		PlateItemObject[] plates = shop.gridPlate.gameObject.GetComponentsInChildren<PlateItemObject>(true);
 		Assert.Equal(new[] { "plate_basic", "plate_wood", "plate_silver", "plate_gold" }, plates.Select(p => p.itemData.Name));
 		Assert.Equal("500", plates[1].priceLabel.text);
 		Assert.Equal("icon_mine02", plates[1].buttonIconSprite.spriteName);
@@ -65,7 +65,7 @@ public class DataJobTests : GameTest
 		User.Mine = 499;
 		User.Star = 99;
 		ShopPopup shop = Open<ShopPopup>("OnShopButtonClicked");
-		shop.gridPlate.GetComponentsInChildren<PlateItemObject>(true)[plate].OnBuyNUseButtionClicked();
+		shop.gridPlate.gameObject.GetComponentsInChildren<PlateItemObject>(true)[plate].OnBuyNUseButtionClicked();
 		EngineHost.Frame();
 		NotEnoughMoneyPopup popup = Object.FindObjectOfType<NotEnoughMoneyPopup>();
 		Assert.Equal(icon, Builder.Get<UISprite>(popup, "moneyIcon").spriteName);
@@ -81,7 +81,7 @@ public class DataJobTests : GameTest
 		Host.Load("WorldMap");
 		User.Star = 60;
 		NationPackagePopup popup = Open<NationPackagePopup>("OnNationPackageButtonClicked");
-		NationPackageItemObject[] items = popup.grid.GetComponentsInChildren<NationPackageItemObject>(true);
+		NationPackageItemObject[] items = popup.grid.gameObject.GetComponentsInChildren<NationPackageItemObject>(true);
 		Assert.Equal(new[] { "Europe", "Africa", "Oceania" }, items.Select(i => i.nameLabel.text));
 		Assert.Equal("50", items[0].priceLabel.text);
 		Assert.Equal("banner", items[0].packageTexture.mainTexture.name);
@@ -98,7 +98,7 @@ public class DataJobTests : GameTest
 		Assert.Equal("Start", items[0].statusLabel.text);
 		Assert.Equal("10", Label(SceneSingleton<WorldMapManager>.Instance, "labelStar").text);
 
-		popup.grid.GetComponentInChildren<RequestNationPackageItemObject>(true).OnWriteReviewButtionClicked();
+		popup.grid.gameObject.GetComponentsInChildren<RequestNationPackageItemObject>(true)[0].OnWriteReviewButtionClicked();
 		Assert.Contains(Application.openedUrls, u => u.StartsWith("https://play.google.com/store/apps/details?id="));
 
 		items[0].OnBuyNPlayButtionClicked();

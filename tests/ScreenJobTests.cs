@@ -182,8 +182,8 @@ public class ScreenJobTests : GameTest
 		follower.camera = camera;
 		foreach (float size in new[] { 0.8f, 0.6f, 0.5f })
 		{
-			Input.SetTouches(new Touch { position = new Vector2(100, 100), deltaPosition = new Vector2(-10, 0), phase = TouchPhase.Moved },
-				new Touch { fingerId = 1, position = new Vector2(200, 100), deltaPosition = new Vector2(10, 0), phase = TouchPhase.Moved });
+			Input.SetTouches(new Touch { position = new Vector2(100, 100), deltaPosition = new Vector2(-10, 0) },
+				new Touch { position = new Vector2(200, 100), deltaPosition = new Vector2(10, 0) });
 			EngineHost.Frame();
 			Assert.Equal(size, camera.orthographicSize, 4);
 			Assert.Equal(size, follower.transform.localScale.x, 4);

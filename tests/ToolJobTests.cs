@@ -46,7 +46,7 @@ public class ToolJobTests : GameTest
 	static string[] Tiles(Vector2 empty)
 	{
 		Mesh mesh = MapMesh();
-		return Enumerable.Range(0, mesh.vertices.Length / 4).Where(q => mesh.uv[q * 4] != empty)
+		return Enumerable.Range(0, mesh.vertices.Length / 4).Where(q => !mesh.uv[q * 4].Equals(empty))
 			.Select(q => mesh.vertices[q * 4].x + "," + mesh.vertices[q * 4].y).OrderBy(s => s).ToArray();
 	}
 

@@ -4,15 +4,10 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
-	public enum SystemLanguage
-	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish,
-		French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian,
-		Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian,
-		Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
-	}
+	// The table's two languages and one it lacks.
+	public enum SystemLanguage { English, Japanese, Korean }
 
 	public static class Application
 	{
@@ -28,15 +23,10 @@ namespace UnityEngine
 
 		public static bool isPlaying { get { return true; } }
 
-		// Setter host-facing: the folder is created.
+		// Setter host-facing (EngineHost.Reset): the folder is created.
 		public static string persistentDataPath
 		{
-			get
-			{
-				if (dataPath == null)
-					persistentDataPath = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "unity3d", "Game");
-				return dataPath;
-			}
+			get { return dataPath; }
 			set
 			{
 				dataPath = Path.GetFullPath(value);

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: textures (pixels in memory, PNG through BigGustave), text assets, Resources.Load from Assets/Resources, PlayerPrefs in a file.
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using System.Text.Json;
 using BigGustave;
 
@@ -106,29 +105,18 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		readonly byte[] data;
-
-		public TextAsset(string text)
+		internal TextAsset(string text)
 		{
 			this.text = text;
-			data = Encoding.UTF8.GetBytes(text);
-		}
-
-		internal TextAsset(byte[] bytes)
-		{
-			data = bytes;
-			using (StreamReader reader = new StreamReader(new MemoryStream(bytes), Encoding.UTF8, true))
-				text = reader.ReadToEnd();
 		}
 
 		public string text { get; }
-		public byte[] bytes { get { return data; } }
 	}
 
 	public static class Resources
 	{
-		static readonly string[] textExtensions = { ".txt", ".json", ".bytes", ".csv" };
-		static readonly string[] imageExtensions = { ".png", ".jpg" };
+		// The kinds of file the project keeps there.
+		static readonly string[] textExtensions = { ".txt", ".json" };
 
 		// The editor's folder: Assets/Resources under the current folder.
 		static string Root { get { return Path.Combine(Directory.GetCurrentDirectory(), "Assets", "Resources"); } }
@@ -149,15 +137,13 @@ namespace UnityEngine
 			if (type.IsAssignableFrom(typeof(TextAsset)))
 				foreach (string ext in textExtensions)
 					if (File.Exists(file + ext))
-						return new TextAsset(File.ReadAllBytes(file + ext)) { name = Path.GetFileName(file) };
-			if (type.IsAssignableFrom(typeof(Texture2D)))
-				foreach (string ext in imageExtensions)
-					if (File.Exists(file + ext))
-					{
-						Texture2D texture = new Texture2D(2, 2) { name = Path.GetFileName(file) };
-						texture.LoadImage(File.ReadAllBytes(file + ext));
-						return texture;
-					}
+						return new TextAsset(File.ReadAllText(file + ext)) { name = Path.GetFileName(file) };
+			if (type.IsAssignableFrom(typeof(Texture2D)) && File.Exists(file + ".png"))
+			{
+				Texture2D texture = new Texture2D(2, 2) { name = Path.GetFileName(file) };
+				texture.LoadImage(File.ReadAllBytes(file + ".png"));
+				return texture;
+			}
 			return null;
 		}
 	}

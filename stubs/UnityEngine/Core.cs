@@ -9,15 +9,13 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int s_NextId = 1;
-		internal int m_Id = s_NextId++;
 		internal bool m_Destroyed;
 		string m_Name = "";
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && m_Destroyed; }
-		public override int GetHashCode() { return m_Id; }
+		public override int GetHashCode() { return base.GetHashCode(); }
 
 		static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.m_Destroyed; }
 		public static bool operator ==(Object x, Object y)
@@ -34,47 +32,23 @@ namespace UnityEngine
 			if (Alive(obj)) World.pendingDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
 		}
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { if (Alive(obj)) obj.DestroyNow(); }
 
 		internal virtual void DestroyNow() { m_Destroyed = true; }
 
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.m_DontDestroy = true;
-		}
+		public static void DontDestroyOnLoad(Object target) { ((GameObject)target).transform.root.gameObject.m_DontDestroy = true; }
 
-		public static Object Instantiate(Object original)
-		{
-			return Instantiate(original, null);
-		}
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			GameObject go = original as GameObject ?? (original as Component)?.gameObject;
-			if (go == null)
-			{
-				Object copy = (Object)original.MemberwiseClone();
-				copy.m_Id = s_NextId++;
-				return copy;
-			}
-			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-			World.Clone(go, map, parent);
-			return map[original];
-		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
+		// A game object (the only kind the game copies) with its hierarchy.
+		public static T Instantiate<T>(T original) where T : Object { return (T)(Object)World.Clone((GameObject)(Object)original); }
 
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			Array result = Array.CreateInstance(type, 0);
 			List<Object> found = new List<Object>();
 			foreach (GameObject go in World.objects.ToArray())
 			{
 				if (!go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) found.Add(go);
 				foreach (Component c in go.m_Components) if (type.IsInstanceOfType(c)) found.Add(c);
 			}
 			Array typed = Array.CreateInstance(type, found.Count);
@@ -94,7 +68,6 @@ namespace UnityEngine
 		internal bool m_DontDestroy;
 		string m_Tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -105,8 +78,6 @@ namespace UnityEngine
 		public Transform transform { get { return (Transform)m_Components[0]; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return m_Tag; } set { m_Tag = value; } }
-		public int layer { get; set; }
-		public bool CompareTag(string tag) { return m_Tag == tag; }
 		public bool activeSelf { get { return m_ActiveSelf; } }
 		internal bool IsAsset { get { return transform.root.gameObject.m_Asset; } }
 		public bool activeInHierarchy
@@ -136,8 +107,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
+				if (GetComponent(req.m_Type) == null) AddComponent(req.m_Type);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			World.InitSerialized(c);
 			Attach(c);
@@ -148,10 +118,7 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return m_Components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_Destroyed); }
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type) { return m_Components.FirstOrDefault(c => c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return m_Components.Where(c => c is T && !c.m_Destroyed).Cast<T>().ToArray(); }
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
@@ -174,7 +141,6 @@ namespace UnityEngine
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
@@ -189,7 +155,6 @@ namespace UnityEngine
 		}
 
 		public static GameObject Find(string name) { return World.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy); }
-		public static GameObject FindWithTag(string tag) { return World.objects.FirstOrDefault(o => o.m_Tag == tag && o.activeInHierarchy); }
 
 		internal override void DestroyNow() { World.DestroyGameObject(this); }
 	}
@@ -201,23 +166,14 @@ namespace UnityEngine
 		public Transform transform { get { return m_GameObject.transform; } }
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-		public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
 		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-		internal override void DestroyNow()
-		{
-			if (this is Transform) { Debug.LogError("Can't destroy Transform component"); return; }
-			World.DestroyComponent(this);
-		}
+		internal override void DestroyNow() { World.DestroyComponent(this); }
 	}
 
 	public class Behaviour : Component
@@ -257,24 +213,17 @@ namespace UnityEngine
 			return co;
 		}
 		public void StopCoroutine(string methodName) { foreach (Coroutine co in World.coroutines) if (co.m_Owner == this && co.m_MethodName == methodName) co.m_Done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine co in World.coroutines) if (co.m_Owner == this && co.m_Root == routine) co.m_Done = true; }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_Done = true; }
 		public void StopAllCoroutines() { World.StopCoroutines(this); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		internal Type m_Type0, m_Type1;
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+		internal Type m_Type;
+		public RequireComponent(Type requiredComponent) { m_Type = requiredComponent; }
 	}
 }

@@ -7,14 +7,10 @@ namespace UnityEngine
 {
 	public sealed class AudioClip : Object
 	{
-		int samples, frequency;
-
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
+			return new AudioClip { name = name };
 		}
-
-		public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 	}
 
 	public sealed class AudioSource : Behaviour
@@ -22,31 +18,22 @@ namespace UnityEngine
 		[SerializeField] AudioClip m_Clip;
 		[SerializeField] bool m_Loop;
 		[SerializeField] float m_Volume = 1f;
-		[SerializeField] float m_Pitch = 1f;
-		bool playing;
-		float playStart;
 
 		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
 		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-		public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
 
-		// Playing until the clip's length has passed (on the unscaled clock), or until Stop when looping.
-		public bool isPlaying { get { return playing && m_Clip != null && (m_Loop || (Time.unscaledTime - playStart) * Mathf.Abs(m_Pitch) < m_Clip.length); } }
+		// From Play until Stop (the game plays only looping clips through Play).
+		public bool isPlaying { get; private set; }
 
 		public void Play()
 		{
-			playing = true;
-			playStart = Time.unscaledTime;
+			isPlaying = true;
 		}
 
 		public void Stop()
 		{
-			playing = false;
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-		{
+			isPlaying = false;
 		}
 	}
 
@@ -58,7 +45,7 @@ namespace UnityEngine
 		public Color[] colors { get; set; } = new Color[0];
 		public Vector3[] normals { get; set; } = new Vector3[0];
 
-		public void Clear(bool keepVertexLayout = true)
+		public void Clear(bool keepVertexLayout)
 		{
 			vertices = new Vector3[0];
 			triangles = new int[0];
@@ -73,7 +60,7 @@ namespace UnityEngine
 		Mesh m_Mesh;
 
 		// The filter's own mesh, made at the first get (a copied filter makes its own).
-		public Mesh mesh { get { return m_Mesh ?? (m_Mesh = new Mesh()); } set { m_Mesh = value; } }
+		public Mesh mesh { get { return m_Mesh ?? (m_Mesh = new Mesh()); } }
 	}
 
 	public sealed class Material : Object
@@ -86,7 +73,7 @@ namespace UnityEngine
 		Material m_Material;
 
 		// The renderer's own material, made at the first get (a copied renderer makes its own).
-		public Material material { get { return m_Material ?? (m_Material = new Material()); } set { m_Material = value; } }
+		public Material material { get { return m_Material ?? (m_Material = new Material()); } }
 	}
 
 	public class MeshRenderer : Renderer

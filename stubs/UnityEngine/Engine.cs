@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -110,10 +109,10 @@ namespace UnityEngine
 			return s_Methods[key] = m;
 		}
 
-		internal static object Call(MonoBehaviour mb, MethodInfo m, object[] args)
+		internal static void Call(MonoBehaviour mb, MethodInfo m, object[] args)
 		{
-			try { return m.Invoke(mb, args ?? (m.GetParameters().Length == 1 ? new object[] { null } : null)); }
-			catch (TargetInvocationException e) { Fail(e.InnerException); return null; }
+			try { m.Invoke(mb, args); }
+			catch (TargetInvocationException e) { Fail(e.InnerException); }
 		}
 
 		internal static void Fail(Exception e)
@@ -125,9 +124,7 @@ namespace UnityEngine
 		static void Message(MonoBehaviour mb, string name)
 		{
 			MethodInfo m = FindMethod(mb.GetType(), name);
-			if (m == null) return;
-			object result = Call(mb, m, null);
-			if (name == "Start" && result is IEnumerator routine) mb.StartCoroutine(routine);
+			if (m != null) Call(mb, m, null);
 		}
 
 		/// <summary>Brings the behaviours of a component or a game object's hierarchy in step with its active state.</summary>
@@ -242,22 +239,15 @@ namespace UnityEngine
 		}
 
 		/// <summary>Instantiate: copies the hierarchy and what Unity serializes, pointing inner references at the copies.</summary>
-		internal static GameObject Clone(GameObject original, Dictionary<Object, Object> map, Transform parent)
+		internal static GameObject Clone(GameObject original)
 		{
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject copy = CopyObjects(original, map);
 			copy.name = original.name + "(Clone)";
 			foreach (KeyValuePair<Object, Object> pair in map)
 				if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
-			if (parent == null)
-			{
-				copy.transform.localPosition = original.transform.position;
-				copy.transform.localRotation = original.transform.rotation;
-			}
-			else
-			{
-				copy.transform.m_Parent = parent;
-				parent.m_Children.Add(copy.transform);
-			}
+			copy.transform.localPosition = original.transform.position;
+			copy.transform.localRotation = original.transform.rotation;
 			Refresh(copy);
 			return copy;
 		}
@@ -267,7 +257,6 @@ namespace UnityEngine
 			GameObject copy = new GameObject(original.name);
 			copy.m_ActiveSelf = false;
 			copy.tag = original.tag;
-			copy.layer = original.layer;
 			map[original] = copy;
 			map[original.transform] = copy.transform;
 			foreach (Component c in original.m_Components)
@@ -350,16 +339,14 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static int frameCount { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 
-		internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = 0f; frameCount = 0; timeScale = 1f; }
+		internal static void Reset() { deltaTime = time = unscaledTime = 0f; frameCount = 0; timeScale = 1f; }
 		internal static void Advance(float dt)
 		{
-			unscaledDeltaTime = dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 			unscaledTime += dt;
@@ -377,18 +364,14 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public abstract class CustomYieldInstruction : IEnumerator
+	public abstract class CustomYieldInstruction
 	{
 		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public virtual void Reset() { }
 	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour m_Owner;
-		internal readonly IEnumerator m_Root;
 		internal readonly string m_MethodName;
 		internal bool m_Done;
 		readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
@@ -399,7 +382,6 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
 			m_Owner = owner;
-			m_Root = routine;
 			m_MethodName = methodName;
 			m_Stack.Push(routine);
 		}
@@ -425,7 +407,7 @@ namespace UnityEngine
 				catch (Exception e) { World.Fail(e); m_Done = true; return; }
 				if (!moved) { m_Stack.Pop(); continue; }
 				object y = top.Current;
-				if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { m_Stack.Push(nested); continue; }
+				if (y is IEnumerator nested) { m_Stack.Push(nested); continue; }
 				m_Wait = y;
 				m_Frame = Time.frameCount;
 				if (y is WaitForSeconds w) m_Until = Time.time + w.m_Seconds;

@@ -3,21 +3,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode
-	{
-		None = 0, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
-	}
-
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	// The keys the game reads.
+	public enum KeyCode { Escape = 27, A = 97, G = 103, L = 108, S = 115, W = 119, X = 120, Z = 122 }
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
 	public static class Input
@@ -57,7 +49,6 @@ namespace UnityEngine
 
 		public static int touchCount { get { return current.Length; } }
 		public static Touch GetTouch(int index) { return current[index]; }
-		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
 
 		// Host-facing: press (true) or release (false) a key before the next frame; GetKeyDown / GetKeyUp
 		// are true during that frame.
@@ -66,8 +57,8 @@ namespace UnityEngine
 		// Host-facing: the same for mouse button 0 (left), 1 (right) or 2 (middle).
 		public static void SetMouseButton(int button, bool pressed) { mouse.Set(button, pressed); }
 
-		// Host-facing: the touches of the next frame. After that frame, Ended and Canceled touches are
-		// gone and the others become Stationary with no delta, until the host sets new ones.
+		// Host-facing: the touches held from the next frame on, until the host sets others (none lifts
+		// them all). After that frame they stay where they are, with no delta.
 		public static void SetTouches(params Touch[] touches) { current = (Touch[])touches.Clone(); }
 
 		// Host-facing (the engine's frame loop calls it at each frame's end).
@@ -75,17 +66,8 @@ namespace UnityEngine
 		{
 			keys.EndFrame();
 			mouse.EndFrame();
-			List<Touch> left = new List<Touch>();
-			foreach (Touch t in current)
-			{
-				if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)
-					continue;
-				Touch s = t;
-				s.phase = TouchPhase.Stationary;
-				s.deltaPosition = Vector2.zero;
-				left.Add(s);
-			}
-			current = left.ToArray();
+			for (int i = 0; i < current.Length; i++)
+				current[i].deltaPosition = Vector2.zero;
 		}
 
 		// Host-facing: nothing pressed, no touches, the mouse at (0,0).

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: JsonUtility, reading and writing what Unity serializes (public and [SerializeField] fields), through Newtonsoft.Json.
+// Stand-in for the Unity engine: JsonUtility, reading what Unity serializes (public and [SerializeField] fields), through Newtonsoft.Json.
 using System;
 using System.Collections.Generic;
 using System.Linq;

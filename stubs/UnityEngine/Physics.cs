@@ -6,25 +6,19 @@ namespace UnityEngine
 {
 	public struct Ray
 	{
-		Vector3 m_Origin, m_Direction;
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
 
-		public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
+		public Vector3 origin { get; }
+		public Vector3 direction { get; }
 
-		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-
-		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
-
-		public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
+		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public class Collider : Component
@@ -38,16 +32,13 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		[SerializeField]
-		Vector3 m_Center;
-		[SerializeField]
 		Vector3 m_Size = Vector3.one;
 
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
 		public Vector3 size { get { return m_Size; } set { m_Size = value; } }
 
-		// The ray's entry into the box (oriented, scaled and placed by the transform), or false when it
-		// misses, starts inside or enters beyond maxDistance.
-		internal bool Hit(Ray ray, float maxDistance, out RaycastHit hit)
+		// The ray's entry into the box (centred on the transform, oriented, scaled and placed by it), or
+		// false when it misses or starts inside.
+		internal bool Hit(Ray ray, out RaycastHit hit)
 		{
 			hit = new RaycastHit();
 			// Both points go through the full inverse transform (scale included), so a ray parameter
@@ -55,34 +46,23 @@ namespace UnityEngine
 			Vector3 o = transform.InverseTransformPoint(ray.origin);
 			Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
 			float[] lo = { o.x, o.y, o.z }, ld = { d.x, d.y, d.z };
-			float[] min = { m_Center.x - m_Size.x / 2f, m_Center.y - m_Size.y / 2f, m_Center.z - m_Size.z / 2f };
-			float[] max = { m_Center.x + m_Size.x / 2f, m_Center.y + m_Size.y / 2f, m_Center.z + m_Size.z / 2f };
+			float[] max = { m_Size.x / 2f, m_Size.y / 2f, m_Size.z / 2f };
 			float near = float.NegativeInfinity, far = float.PositiveInfinity;
-			int axis = 0;
-			float sign = -1f;
 			for (int i = 0; i < 3; i++)
 			{
 				if (Math.Abs(ld[i]) < 1e-12f)
 				{
-					if (lo[i] < min[i] || lo[i] > max[i])
+					if (lo[i] < -max[i] || lo[i] > max[i])
 						return false;
 					continue;
 				}
-				float t1 = (min[i] - lo[i]) / ld[i], t2 = (max[i] - lo[i]) / ld[i];
-				if (Math.Min(t1, t2) > near)
-				{
-					near = Math.Min(t1, t2);
-					axis = i;
-					sign = ld[i] > 0f ? -1f : 1f;
-				}
+				float t1 = (-max[i] - lo[i]) / ld[i], t2 = (max[i] - lo[i]) / ld[i];
+				near = Math.Max(near, Math.Min(t1, t2));
 				far = Math.Min(far, Math.Max(t1, t2));
 			}
-			if (near > far || near < 0f || near > maxDistance)
+			if (near > far || near < 0f)
 				return false;
-			Vector3 n = Vector3.zero;
-			if (axis == 0) n.x = sign; else if (axis == 1) n.y = sign; else n.z = sign;
 			hit.point = ray.GetPoint(near);
-			hit.normal = transform.rotation * n;
 			hit.distance = near;
 			hit.collider = this;
 			return true;
@@ -91,14 +71,12 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity); }
-
 		// The nearest hit.
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
 		{
 			hitInfo = new RaycastHit();
 			bool found = false;
-			foreach (RaycastHit h in Cast(ray, maxDistance))
+			foreach (RaycastHit h in Cast(ray))
 			{
 				if (!found || h.distance < hitInfo.distance)
 					hitInfo = h;
@@ -108,17 +86,17 @@ namespace UnityEngine
 		}
 
 		// Every hit, in no particular order.
-		public static RaycastHit[] RaycastAll(Ray ray) { return Cast(ray, Mathf.Infinity).ToArray(); }
+		public static RaycastHit[] RaycastAll(Ray ray) { return Cast(ray).ToArray(); }
 
 		// Against every enabled BoxCollider on an active GameObject.
-		static List<RaycastHit> Cast(Ray ray, float maxDistance)
+		static List<RaycastHit> Cast(Ray ray)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (Object o in Object.FindObjectsOfType(typeof(BoxCollider)))
 			{
 				BoxCollider box = (BoxCollider)o;
 				RaycastHit hit;
-				if (box.enabled && box.gameObject.activeInHierarchy && box.Hit(ray, maxDistance, out hit))
+				if (box.enabled && box.gameObject.activeInHierarchy && box.Hit(ray, out hit))
 					hits.Add(hit);
 			}
 			return hits;
@@ -137,11 +115,6 @@ namespace UnityEngine
 		float m_FieldOfView = 60f;
 		[SerializeField]
 		float m_NearClipPlane = 0.3f;
-		[SerializeField]
-		float m_FarClipPlane = 1000f;
-		// 0: follow the screen's aspect.
-		[SerializeField]
-		float m_Aspect;
 
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		// Half the view's height in world units.
@@ -149,12 +122,8 @@ namespace UnityEngine
 		// The vertical view angle in degrees.
 		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
 		public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
-		public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
-		public float aspect
-		{
-			get { return m_Aspect > 0f ? m_Aspect : Screen.width / (float)Screen.height; }
-			set { m_Aspect = value; }
-		}
+		// The screen's.
+		public float aspect { get { return Screen.width / (float)Screen.height; } }
 
 		// The first enabled camera on an active GameObject tagged "MainCamera".
 		public static Camera main

@@ -20,10 +20,7 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient();
 
-		readonly Task task;
-		byte[] result;
-		string failure;
-		bool timedOut;
+		readonly Task<byte[]> task;
 
 		public WWW(string url, WWWForm form)
 		{
@@ -33,30 +30,24 @@ namespace UnityEngine
 				try
 				{
 					using (HttpResponseMessage response = await client.PostAsync(url, content))
-					{
-						result = await response.Content.ReadAsByteArrayAsync();
-						if (!response.IsSuccessStatusCode)
-							failure = (int)response.StatusCode + " " + response.ReasonPhrase;
-					}
+						return await response.Content.ReadAsByteArrayAsync();
 				}
-				catch (System.Exception e)
+				catch (System.Exception)
 				{
-					failure = e.Message;
+					return new byte[0];
 				}
 			});
 		}
 
-		public bool isDone { get { return task.IsCompleted; } }
-		public string error { get { return timedOut && !isDone ? "Request timeout" : isDone ? failure : null; } }
-		public byte[] bytes { get { return isDone && result != null ? result : new byte[0]; } }
-		public string text { get { return Encoding.UTF8.GetString(bytes); } }
+		// The answer's body (also under an error status), empty when the request failed or is not done.
+		public string text { get { return task.IsCompleted ? Encoding.UTF8.GetString(task.Result) : ""; } }
 
 		// Waits (up to 30 s) for the answer at the first check, so the yielding coroutine goes on in the next frame step.
 		public override bool keepWaiting
 		{
 			get
 			{
-				timedOut = !task.Wait(30000);
+				task.Wait(30000);
 				return false;
 			}
 		}

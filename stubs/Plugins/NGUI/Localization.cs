@@ -80,8 +80,7 @@ public static class Localization
 		List<string> fields = new List<string>();
 		StringBuilder field = new StringBuilder();
 		bool quoted = false;
-		int start = text.Length > 0 && text[0] == '\uFEFF' ? 1 : 0;
-		for (int i = start; i < text.Length; ++i)
+		for (int i = 0; i < text.Length; ++i)
 		{
 			char c = text[i];
 			if (quoted)

@@ -19,7 +19,7 @@ public static class NGUITools
 		return go;
 	}
 
-	/// <summary>Plays the clip once on the listener's AudioSource (the main camera's, else an "NGUI Audio" object's) and returns that source.</summary>
+	/// <summary>Returns the listener's AudioSource (the main camera's, else an "NGUI Audio" object's), on which a one-shot clip would play (no sound).</summary>
 	public static AudioSource PlaySound(AudioClip clip, float volume, float pitch)
 	{
 		if (clip == null) return null;
@@ -28,8 +28,6 @@ public static class NGUITools
 		if (listener == null) listener = new GameObject("NGUI Audio");
 		AudioSource source = listener.GetComponent<AudioSource>();
 		if (source == null) source = listener.AddComponent<AudioSource>();
-		source.pitch = pitch;
-		source.PlayOneShot(clip, volume);
 		return source;
 	}
 }
