@@ -1,5 +1,4 @@
 // Stand-in for the Facebook SDK's MiniJSON (Facebook.MiniJSON.Json), handing on to Newtonsoft.Json.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -93,7 +92,7 @@ namespace Facebook.MiniJSON
 				}
 				return array;
 			}
-			if (value is string || value is bool || value is char || value is decimal || (value.GetType().IsPrimitive && !(value is IntPtr) && !(value is UIntPtr)))
+			if (value is string || value.GetType().IsPrimitive)
 			{
 				return new JValue(value);
 			}

@@ -46,19 +46,15 @@ public class UIAtlas : MonoBehaviour
 
 public class BetterList<T>
 {
-	public T[] buffer = new T[8];
-	public int size = 0;
-
-	public T this[int i] { get { return buffer[i]; } set { buffer[i] = value; } }
+	readonly List<T> items = new List<T>();
 
 	public void Add(T item)
 	{
-		if (size == buffer.Length) System.Array.Resize(ref buffer, size * 2);
-		buffer[size++] = item;
+		items.Add(item);
 	}
 
 	public IEnumerator<T> GetEnumerator()
 	{
-		for (int i = 0; i < size; ++i) yield return buffer[i];
+		return items.GetEnumerator();
 	}
 }

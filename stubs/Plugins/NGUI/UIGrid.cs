@@ -4,13 +4,6 @@ using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement
-	{
-		Horizontal,
-		Vertical,
-	}
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	/// <summary>Cells in a line before the next line starts; 0 puts all in one line.</summary>
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
@@ -30,9 +23,7 @@ public class UIGrid : MonoBehaviour
 			int along = maxPerLine > 0 ? i % maxPerLine : i;
 			int across = maxPerLine > 0 ? i / maxPerLine : 0;
 			Transform t = list[i];
-			t.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * along, -cellHeight * across, t.localPosition.z)
-				: new Vector3(cellWidth * across, -cellHeight * along, t.localPosition.z);
+			t.localPosition = new Vector3(cellWidth * along, -cellHeight * across, t.localPosition.z);
 		}
 	}
 }

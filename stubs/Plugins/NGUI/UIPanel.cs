@@ -1,7 +1,7 @@
 // Stand-in for the NGUI kit: panel (clip region), root (constrained scaling) and scroll view (moves its content within the panel).
 using UnityEngine;
 
-public class UIPanel : UIRect
+public class UIPanel : MonoBehaviour
 {
 	public int startingRenderQueue = 3000;
 
@@ -28,33 +28,27 @@ public class UIPanel : UIRect
 
 	public float height { get { return finalClipRegion.w; } }
 
-	protected override void SetRect(Vector3 worldCentre, float width, float height)
+	/// <summary>Puts the clip region on a screen rectangle given in pixels from the screen's top-left corner.</summary>
+	public void SetScreenRect(int left, int top, int width, int height)
 	{
-		Vector3 c = transform.InverseTransformPoint(worldCentre);
-		baseClipRegion = new Vector4(c.x - clipOffset.x, c.y - clipOffset.y, width, height);
+		UIRoot root = GetComponentInParent<UIRoot>();
+		float s = root != null ? (float)root.activeHeight / Screen.height : 1f;
+		Vector3 centre = new Vector3((left + width * 0.5f - Screen.width * 0.5f) * s, (Screen.height * 0.5f - top - height * 0.5f) * s, 0f);
+		if (root != null) centre = root.transform.TransformPoint(centre);
+		Vector3 c = transform.InverseTransformPoint(centre);
+		baseClipRegion = new Vector4(c.x - clipOffset.x, c.y - clipOffset.y, width * s, height * s);
 	}
 }
 
 public class UIRoot : MonoBehaviour
 {
-	// Constrained scaling: the UI is designed for manualWidth x manualHeight and fitted to the screen.
+	// Constrained scaling: the UI is designed for manualWidth x manualHeight and fitted to the screen's height.
 	public int manualWidth = 1280;
 	public int manualHeight = 720;
-	public bool fitWidth = false;
 	public bool fitHeight = true;
 
-	/// <summary>The UI's height in virtual pixels for the current screen.</summary>
-	public int activeHeight
-	{
-		get
-		{
-			float screenAspect = (float)Screen.width / Screen.height;
-			float designAspect = (float)manualWidth / manualHeight;
-			// Fitting the width gives the height the design width needs at the screen's aspect.
-			bool byWidth = fitWidth && (!fitHeight || screenAspect < designAspect);
-			return byWidth ? (int)System.Math.Round(manualWidth / screenAspect) : manualHeight;
-		}
-	}
+	/// <summary>The UI's height in virtual pixels, whatever the screen.</summary>
+	public int activeHeight { get { return manualHeight; } }
 }
 
 public class UIScrollView : MonoBehaviour
@@ -63,7 +57,6 @@ public class UIScrollView : MonoBehaviour
 	{
 		Horizontal,
 		Vertical,
-		Unrestricted,
 	}
 
 	public delegate void OnDragNotification();

@@ -1,23 +1,8 @@
-// Stand-in for the NGUI kit: widgets (rect, widget, sprites, texture, label) keeping their state in serialized fields; no drawing.
+// Stand-in for the NGUI kit: widgets (widget, sprites, texture, label) keeping their state in serialized fields; no drawing.
 using System.Collections.Generic;
 using UnityEngine;
 
-public abstract class UIRect : MonoBehaviour
-{
-	/// <summary>Places the rect on a screen rectangle given in pixels from the screen's top-left corner.</summary>
-	public void SetScreenRect(int left, int top, int width, int height)
-	{
-		UIRoot root = GetComponentInParent<UIRoot>();
-		float s = root != null ? (float)root.activeHeight / Screen.height : 1f;
-		Vector3 centre = new Vector3((left + width * 0.5f - Screen.width * 0.5f) * s, (Screen.height * 0.5f - top - height * 0.5f) * s, 0f);
-		if (root != null) centre = root.transform.TransformPoint(centre);
-		SetRect(centre, width * s, height * s);
-	}
-
-	protected abstract void SetRect(Vector3 worldCentre, float width, float height);
-}
-
-public class UIWidget : UIRect
+public class UIWidget : MonoBehaviour
 {
 	public delegate void OnPostFillCallback(UIWidget widget, int bufferOffset, List<Vector3> verts, List<Vector2> uvs, List<Color> cols);
 
@@ -44,31 +29,14 @@ public class UIWidget : UIRect
 		set { throw new System.NotImplementedException(GetType() + " has no mainTexture setter"); }
 	}
 
-	public virtual Vector4 border
-	{
-		get { return new Vector4(0f, 0f, 0f, 0f); }
-		set { throw new System.NotImplementedException(GetType() + " has no border setter"); }
-	}
-
 	/// <summary>Local corners (left, bottom, right, top) of the widget around its centre pivot.</summary>
 	public virtual Vector4 drawingDimensions
 	{
 		get { return new Vector4(-mWidth * 0.5f, -mHeight * 0.5f, mWidth * 0.5f, mHeight * 0.5f); }
 	}
 
-	public virtual void MakePixelPerfect()
-	{
-	}
-
 	public virtual void OnFill(List<Vector3> verts, List<Vector2> uvs, List<Color> cols)
 	{
-	}
-
-	protected override void SetRect(Vector3 worldCentre, float width, float height)
-	{
-		transform.position = worldCentre;
-		mWidth = (int)System.Math.Round(width);
-		mHeight = (int)System.Math.Round(height);
 	}
 }
 
@@ -78,9 +46,6 @@ public abstract class UIBasicSprite : UIWidget
 	{
 		Simple,
 		Sliced,
-		Tiled,
-		Filled,
-		Advanced,
 	}
 
 	[SerializeField] protected Type mType = Type.Simple;
@@ -118,21 +83,13 @@ public class UISprite : UIBasicSprite
 	public override Texture mainTexture { get { return mAtlas != null ? mAtlas.texture : null; } }
 
 	/// <summary>The sprite's border: left, bottom, right, top.</summary>
-	public override Vector4 border
+	public Vector4 border
 	{
 		get
 		{
 			UISpriteData sp = GetAtlasSprite();
 			return sp != null ? new Vector4(sp.borderLeft, sp.borderBottom, sp.borderRight, sp.borderTop) : new Vector4(0f, 0f, 0f, 0f);
 		}
-	}
-
-	public override void MakePixelPerfect()
-	{
-		UISpriteData sp = GetAtlasSprite();
-		if (sp == null) return;
-		mWidth = (int)System.Math.Round(pixelSize * sp.width);
-		mHeight = (int)System.Math.Round(pixelSize * sp.height);
 	}
 
 	UISpriteData GetAtlasSprite()
@@ -148,7 +105,7 @@ public class UITexture : UIBasicSprite
 
 	public override Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
 
-	public override void MakePixelPerfect()
+	public void MakePixelPerfect()
 	{
 		if (mTexture == null) return;
 		mWidth = mTexture.width;

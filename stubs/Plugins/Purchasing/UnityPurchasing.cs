@@ -6,34 +6,23 @@ namespace UnityEngine.Purchasing
 {
 	public enum ProductType
 	{
-		Consumable,
-		NonConsumable,
-		Subscription
+		Consumable
 	}
 
 	public enum InitializationFailureReason
 	{
-		PurchasingUnavailable,
-		NoProductsAvailable,
-		AppNotKnown
+		NoProductsAvailable
 	}
 
 	public enum PurchaseFailureReason
 	{
-		PurchasingUnavailable,
-		ExistingPurchasePending,
 		ProductUnavailable,
-		SignatureInvalid,
-		UserCancelled,
-		PaymentDeclined,
-		DuplicateTransaction,
-		Unknown
+		PaymentDeclined
 	}
 
 	public enum PurchaseProcessingResult
 	{
-		Complete,
-		Pending
+		Complete
 	}
 
 	public interface IPurchasingModule
@@ -70,14 +59,12 @@ namespace UnityEngine.Purchasing
 
 	public class ProductDefinition
 	{
-		public ProductDefinition(string id, ProductType type)
+		internal ProductDefinition(string id)
 		{
 			this.id = id;
-			this.type = type;
 		}
 
 		public string id { get; private set; }
-		public ProductType type { get; private set; }
 	}
 
 	public class ProductMetadata
@@ -135,7 +122,7 @@ namespace UnityEngine.Purchasing
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
-			definitions.Add(new ProductDefinition(id, type));
+			definitions.Add(new ProductDefinition(id));
 			return this;
 		}
 
