@@ -84,73 +84,40 @@ public class PaletteItemObject : MonoBehaviour {
 		}
 		SceneSingleton<UserDataManager>.Instance.LastUsedPaletteColor = colorButtonList[n].GetColor();
 
-		if (popup != null)
-		{
-			popup.UpdatePaletteItem();
-			popup.PaletteItmeSelected(itemData.Index);
-		}
+		popup.UpdatePaletteItem();
+		popup.PaletteItmeSelected(itemData.Index);
 	}
 
-	public void OnClick()
-	{
-		if (popup != null)
-		{
-			popup.PaletteItmeSelected(itemData.Index);
-		}
-	}
-
+	// Buys the palette with the money of its price type, as a plate is bought.
 	public void OnBuyButtonClicked()
 	{
-		if (!SceneSingleton<UserDataManager>.Instance.IsBuyedPalette(itemData.Index))
+		UserDataManager user = SceneSingleton<UserDataManager>.Instance;
+		if (!user.IsBuyedPalette(itemData.Index))
 		{
-			int propertyAmmount = 0;
-
-			if (itemData.PriceType == EMoneyType.Mine)
+			int money = itemData.PriceType == EMoneyType.Mine ? user.Mine : user.Star;
+			if (money < itemData.Price)
 			{
-				propertyAmmount = SceneSingleton<UserDataManager>.Instance.Mine;
-			}
-			else if (itemData.PriceType == EMoneyType.Star)
-			{
-				propertyAmmount = SceneSingleton<UserDataManager>.Instance.Star;
-			}
-
-			if (propertyAmmount < itemData.Price)
-			{
-				Debug.Log("Not Enough Money!!");
-
-				if (popup != null)
-				{
-					popup.ShowNotEnoughMoneyPopup(itemData.PriceType);
-				}
+				popup.ShowNotEnoughMoneyPopup(itemData.PriceType);
 			}
 			else
 			{
-				int remainMoney = propertyAmmount - itemData.Price;
 				if (itemData.PriceType == EMoneyType.Mine)
 				{
-					SceneSingleton<UserDataManager>.Instance.Mine = remainMoney;
+					user.Mine = money - itemData.Price;
 				}
-				else if (itemData.PriceType == EMoneyType.Star)
+				else
 				{
-					SceneSingleton<UserDataManager>.Instance.Star = remainMoney;
+					user.Star = money - itemData.Price;
 				}
 
-				SceneSingleton<UserDataManager>.Instance.BuyPaletteItem(itemData.Index);
+				user.BuyPaletteItem(itemData.Index);
 				SceneSingleton<WorldMapManager>.Instance.UpdatePropertyUI();
-
-				if (popup != null)
-				{
-					popup.UpdateMoneyUI();
-				}
-
+				popup.UpdateMoneyUI();
 				UpdatePaletteUI();
 				SceneSingleton<EventTrackingManager>.Instance.EventBuyPalette(itemData.Index);
 			}
 		}
 
-		if (popup != null)
-		{
-			popup.PaletteItmeSelected(itemData.Index);
-		}
+		popup.PaletteItmeSelected(itemData.Index);
 	}
 }
