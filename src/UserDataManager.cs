@@ -77,13 +77,11 @@ public class UserDataManager : SceneSingleton<UserDataManager>
 	public int EventStage
 	{
 		get { return LoadInt("user_event_stage", 1); }
-		set { Utility.saveValue<int>("user_event_stage", value); }
 	}
 
-	// -1 while no event wait is running.
+	// When the wait for the next event map began; BuyEventPopup sets -1, for the next one at once.
 	public double LastEventTime
 	{
-		get { return Utility.isValueStored("user_last_event_time") ? Utility.loadValue<double>("user_last_event_time") : -1d; }
 		set { Utility.saveValue<double>("user_last_event_time", value); }
 	}
 
@@ -165,11 +163,6 @@ public class UserDataManager : SceneSingleton<UserDataManager>
 	public ClearNationData GetClearNationData(Nation nation)
 	{
 		return GetClearNationData(nation.NationName);
-	}
-
-	public void SetClearNationData(ClearNationData data)
-	{
-		Utility.saveValue<string>("user_clear_" + data.nation, data.ToDataString());
 	}
 
 	public string UNick

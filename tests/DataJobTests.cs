@@ -179,7 +179,7 @@ public class DataJobTests : GameTest
 	public void AnotherClearKeepsTheBestTimeAndTheAdMultipliesTheMines()
 	{
 		Host.Load("Game");
-		User.SetClearNationData(new ClearNationData("Korea", 60.5, Color.green));
+		Utility.saveValue<string>("user_clear_Korea", new ClearNationData("Korea", 60.5, Color.green).ToDataString());
 		SuccessPopup popup = Clear(75.25);
 		Assert.Equal(new[] { "01:15:250", "01:00:500", "30", "0", "-", "-", "-" }, Labels(popup, "labelCurrentTime", "labelBestTime",
 			"labelTotalMineCount", "labelTotalStarCount", "labelFirstClearStarCount", "labelPlateBonusMineCount", "labelPlateBonusStarCount"));

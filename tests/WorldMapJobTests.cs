@@ -53,7 +53,7 @@ public class WorldMapJobTests : GameTest
 	{
 		WorldMapManager map = LoadMap();
 		UserDataManager user = SceneSingleton<UserDataManager>.Instance;
-		user.EventStage = 4;
+		Utility.saveValue<int>("user_event_stage", 4);
 		user.Mine = mines;
 		map.OnEventBuyButtonClicked();
 		EngineHost.Frame();
@@ -135,7 +135,7 @@ public class WorldMapJobTests : GameTest
 		WorldMapManager map = LoadMap();
 		Program.Command(new[] { "tap", "EventNotiPopup", "OnCloseButtonClicked" });
 		UserDataManager user = SceneSingleton<UserDataManager>.Instance;
-		user.SetClearNationData(new ClearNationData("Korea", 10, Color.white));
+		Utility.saveValue<string>("user_clear_Korea", new ClearNationData("Korea", 10, Color.white).ToDataString());
 		user.LastUsedPaletteColor = Blue;
 		Program.Command(new[] { "tap", "WorldMapManager", "OnPaintButtonClicked" });
 		Assert.Contains(Facebook.Unity.FB.LoggedEvents, e => e.logEvent == "paint");
