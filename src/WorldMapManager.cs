@@ -94,28 +94,20 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 		// Results are asked for after the tournaments, so that their reward popups find their tournament.
 		SceneSingleton<NetworkHandler>.Instance.selectTournament((result) =>
 		{
-			List<Tournament> tournaments = NetworkHandlerCallback.OnSelectTournament(result);
-			if (tournaments != null)
-			{
-				gameManager.tournamentDataList = tournaments;
+			gameManager.tournamentDataList = NetworkHandlerCallback.OnSelectTournament(result);
 
-				Tournament tournament = GetOpenTournament();
-				if (tournament != null && currentAppearedPopup == null && Singleton<FlagManager>.Instance.isFirstPMATourNotiPoup)
-				{
-					Singleton<FlagManager>.Instance.isFirstPMATourNotiPoup = false;
-					currentAppearedPopup = NGUITools.AddChild(popupParent, pmaTourNotiPopupPrefab);
-					currentAppearedPopup.GetComponent<PMATourNotiPopup>().SetTournamentData(tournament);
-				}
+			Tournament tournament = GetOpenTournament();
+			if (tournament != null && currentAppearedPopup == null && Singleton<FlagManager>.Instance.isFirstPMATourNotiPoup)
+			{
+				Singleton<FlagManager>.Instance.isFirstPMATourNotiPoup = false;
+				currentAppearedPopup = NGUITools.AddChild(popupParent, pmaTourNotiPopupPrefab);
+				currentAppearedPopup.GetComponent<PMATourNotiPopup>().SetTournamentData(tournament);
 			}
 
 			SceneSingleton<NetworkHandler>.Instance.selectTournamentMyResult((myResult) =>
 			{
-				List<TournamentResult> results = NetworkHandlerCallback.OnSelectTournamentMyResult(myResult);
-				if (results != null)
-				{
-					gameManager.tournamentResultDataList = results;
-					MakeTournamentResultPopup();
-				}
+				gameManager.tournamentResultDataList = NetworkHandlerCallback.OnSelectTournamentMyResult(myResult);
+				MakeTournamentResultPopup();
 			});
 		});
 	}
