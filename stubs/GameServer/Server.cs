@@ -30,7 +30,6 @@ namespace GameServer
 		Thread thread;
 		readonly Dictionary<string, User> users = new Dictionary<string, User>();
 		readonly Dictionary<string, Record> best = new Dictionary<string, Record>();	// by "tournamentKey|nation|userId" ("" key: nation records)
-		readonly Dictionary<int, Record> replays = new Dictionary<int, Record>();		// every record that was once a best, by idx
 		readonly List<Tour> tournaments = new List<Tour>();
 		readonly Dictionary<string, Result> results = new Dictionary<string, Result>();	// by "tournamentKey|userId"
 		int nextIdx = 1;
@@ -198,13 +197,11 @@ namespace GameServer
 					foreach (Tour tour in tournaments.Where(t => t.status == "finished"))
 					{
 						List<Record> board = Board(tour.key, tour.nation);
-						for (int i = 0; i < board.Count; ++i)
+						int i = board.FindIndex(r => r.userId == user.id);
+						Result result = i < 0 ? null : ResultOf(tour.key, user.id);
+						if (result != null && result.receivedAt == null)
 						{
-							Result result = ResultOf(tour.key, board[i].userId);
-							if (board[i].userId == user.id && result.receivedAt == null)
-							{
-								list.Add(new JObject { ["idx"] = result.idx, ["tournamentkey"] = tour.key, ["nation"] = tour.nation, ["ranking"] = i + 1, ["record"] = board[i].time });
-							}
+							list.Add(new JObject { ["idx"] = result.idx, ["tournamentkey"] = tour.key, ["nation"] = tour.nation, ["ranking"] = i + 1, ["record"] = board[i].time });
 						}
 					}
 					return new JObject { ["results"] = list };
@@ -288,9 +285,7 @@ namespace GameServer
 			{
 				return;
 			}
-			Record record = new Record { idx = nextIdx++, userId = user.id, nation = nation, tournamentKey = key, time = time, mapVersion = mapVersion, replay = replay, isCompressed = isCompressed };
-			best[k] = record;
-			replays[record.idx] = record;
+			best[k] = new Record { idx = nextIdx++, userId = user.id, nation = nation, tournamentKey = key, time = time, mapVersion = mapVersion, replay = replay, isCompressed = isCompressed };
 		}
 
 		// Best records of a board, fastest first (the earlier one first on a tie).
@@ -319,8 +314,9 @@ namespace GameServer
 
 		JObject Replay(JObject p, string key)
 		{
-			int idx = (int)Need(p, "index");
-			if (!replays.TryGetValue(idx, out Record r) || r.tournamentKey != key || r.nation != (string)Need(p, "nation") || r.userId != (string)Need(p, "userid") || string.IsNullOrEmpty(r.replay))
+			// The user's best on that board, if it is still the record asked for.
+			string k = key + "|" + (string)Need(p, "nation") + "|" + (string)Need(p, "userid");
+			if (!best.TryGetValue(k, out Record r) || r.idx != (int)Need(p, "index") || string.IsNullOrEmpty(r.replay))
 			{
 				throw new Refusal("404", "no replay");
 			}
