@@ -69,11 +69,7 @@ public class TileManager : SceneSingleton<TileManager>
 		}
 		if (replaying)
 		{
-			ReplayManager replayManager = SceneSingleton<ReplayManager>.Instance;
-			if (replayManager.currentNationReplayData != gameManager.gameReplay)
-			{
-				replayManager.LoadFromData(gameManager.gameReplay);
-			}
+			SceneSingleton<ReplayManager>.Instance.LoadFromData(gameManager.gameReplay);
 			StartCoroutine(StartCounterCoroutine());
 		}
 	}

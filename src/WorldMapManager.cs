@@ -292,7 +292,7 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 		StartGame(tournament.nation, tournament, null);
 	}
 
-	// Fetches the record's replay (a tournament record's when it has a tournament key), unzips it as the upload zipped it, and plays it back in the game scene.
+	// Fetches the record's replay (a tournament record's when it has a tournament key), unzips it as the upload zipped it, and plays it back in the game scene, whose ReplayManager loads it.
 	public void PlayReplayDate(RankUser rankUser)
 	{
 		OnNetworkResult callback = (result) =>
@@ -315,7 +315,6 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 			replayData._tournamentkey = rankUser.tournamentKey;
 			replayData._rawReplayData = replay;
 
-			SceneSingleton<ReplayManager>.Instance.LoadFromData(replayData);
 			StartGame(rankUser.nation, null, replayData);
 		};
 
