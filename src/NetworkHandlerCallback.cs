@@ -27,7 +27,7 @@ public static class NetworkHandlerCallback
 		Singleton<ServerTimeManager>.Instance.setServerTime(result.data);
 	}
 
-	// The rows of a ranking ("records"), by ranking; null when the request failed.
+	// The rows of a ranking ("records"), in the server's order (by ranking); null when the request failed.
 	public static List<RankUser> OnSelectNationRecords(NetworkResult result)
 	{
 		if (!result.success || result.data == null)
@@ -51,7 +51,6 @@ public static class NetworkHandlerCallback
 			rankUser.existReplay = Convert.ToBoolean(Get(row, "existreplay"));
 			list.Add(rankUser);
 		}
-		list.Sort((a, b) => a.ranking.CompareTo(b.ranking));
 		return list;
 	}
 
