@@ -19,6 +19,17 @@ public class UserDataManager : SceneSingleton<UserDataManager>
 		return Utility.isValueStored(key) ? Utility.loadValue<string>(key) : defaultValue;
 	}
 
+	// Adds the item to the saved list, if it is not there yet.
+	static void AddOnce<T>(string key, T item)
+	{
+		List<T> list = Utility.loadList<T>(key);
+		if (!list.Contains(item))
+		{
+			list.Add(item);
+			Utility.saveList<T>(key, list);
+		}
+	}
+
 	// Mines gained also fill the star-reward bar: SuccessPopup credits a star for each full
 	// REWARD_MINE_PER_STAR and shows what is left over, which StarRewardMine keeps.
 	public int Mine
@@ -98,12 +109,7 @@ public class UserDataManager : SceneSingleton<UserDataManager>
 
 	public void BuyPlateItem(int index)
 	{
-		List<int> plates = Utility.loadList<int>("user_plates");
-		if (!plates.Contains(index))
-		{
-			plates.Add(index);
-			Utility.saveList<int>("user_plates", plates);
-		}
+		AddOnce<int>("user_plates", index);
 	}
 
 	public bool IsBuyedPalette(int index)
@@ -113,12 +119,7 @@ public class UserDataManager : SceneSingleton<UserDataManager>
 
 	public void BuyPaletteItem(int index)
 	{
-		List<int> palettes = Utility.loadList<int>("user_palettes");
-		if (!palettes.Contains(index))
-		{
-			palettes.Add(index);
-			Utility.saveList<int>("user_palettes", palettes);
-		}
+		AddOnce<int>("user_palettes", index);
 	}
 
 	// "#RRGGBBAA"; green until a colour is chosen, as in ClearNationData.
@@ -143,12 +144,7 @@ public class UserDataManager : SceneSingleton<UserDataManager>
 
 	public void BuyNationPackage(string packageName)
 	{
-		List<string> packages = Utility.loadList<string>("user_packages");
-		if (!packages.Contains(packageName))
-		{
-			packages.Add(packageName);
-			Utility.saveList<string>("user_packages", packages);
-		}
+		AddOnce<string>("user_packages", packageName);
 	}
 
 	// A nation's clear record in ClearNationData's own text form; null for a nation never cleared.
