@@ -19,6 +19,17 @@ public class UserDataManager : SceneSingleton<UserDataManager>
 		return Utility.isValueStored(key) ? Utility.loadValue<string>(key) : defaultValue;
 	}
 
+	// Adds the item to the saved list, if it is not there yet.
+	static void AddOnce<T>(string key, T item)
+	{
+		List<T> list = Utility.loadList<T>(key);
+		if (!list.Contains(item))
+		{
+			list.Add(item);
+			Utility.saveList<T>(key, list);
+		}
+	}
+
 	// Mines gained also fill the star-reward bar: SuccessPopup credits a star for each full
 	// REWARD_MINE_PER_STAR and shows what is left over, which StarRewardMine keeps.
 	public int Mine
@@ -77,13 +88,11 @@ public class UserDataManager : SceneSingleton<UserDataManager>
 	public int EventStage
 	{
 		get { return LoadInt("user_event_stage", 1); }
-		set { Utility.saveValue<int>("user_event_stage", value); }
 	}
 
-	// -1 while no event wait is running.
+	// When the wait for the next event map began; BuyEventPopup sets -1, for the next one at once.
 	public double LastEventTime
 	{
-		get { return Utility.isValueStored("user_last_event_time") ? Utility.loadValue<double>("user_last_event_time") : -1d; }
 		set { Utility.saveValue<double>("user_last_event_time", value); }
 	}
 
@@ -100,12 +109,7 @@ public class UserDataManager : SceneSingleton<UserDataManager>
 
 	public void BuyPlateItem(int index)
 	{
-		List<int> plates = Utility.loadList<int>("user_plates");
-		if (!plates.Contains(index))
-		{
-			plates.Add(index);
-			Utility.saveList<int>("user_plates", plates);
-		}
+		AddOnce<int>("user_plates", index);
 	}
 
 	public bool IsBuyedPalette(int index)
@@ -115,12 +119,7 @@ public class UserDataManager : SceneSingleton<UserDataManager>
 
 	public void BuyPaletteItem(int index)
 	{
-		List<int> palettes = Utility.loadList<int>("user_palettes");
-		if (!palettes.Contains(index))
-		{
-			palettes.Add(index);
-			Utility.saveList<int>("user_palettes", palettes);
-		}
+		AddOnce<int>("user_palettes", index);
 	}
 
 	// "#RRGGBBAA"; green until a colour is chosen, as in ClearNationData.
@@ -145,12 +144,7 @@ public class UserDataManager : SceneSingleton<UserDataManager>
 
 	public void BuyNationPackage(string packageName)
 	{
-		List<string> packages = Utility.loadList<string>("user_packages");
-		if (!packages.Contains(packageName))
-		{
-			packages.Add(packageName);
-			Utility.saveList<string>("user_packages", packages);
-		}
+		AddOnce<string>("user_packages", packageName);
 	}
 
 	// A nation's clear record in ClearNationData's own text form; null for a nation never cleared.
@@ -165,11 +159,6 @@ public class UserDataManager : SceneSingleton<UserDataManager>
 	public ClearNationData GetClearNationData(Nation nation)
 	{
 		return GetClearNationData(nation.NationName);
-	}
-
-	public void SetClearNationData(ClearNationData data)
-	{
-		Utility.saveValue<string>("user_clear_" + data.nation, data.ToDataString());
 	}
 
 	public string UNick

@@ -94,28 +94,20 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 		// Results are asked for after the tournaments, so that their reward popups find their tournament.
 		SceneSingleton<NetworkHandler>.Instance.selectTournament((result) =>
 		{
-			List<Tournament> tournaments = NetworkHandlerCallback.OnSelectTournament(result);
-			if (tournaments != null)
-			{
-				gameManager.tournamentDataList = tournaments;
+			gameManager.tournamentDataList = NetworkHandlerCallback.OnSelectTournament(result);
 
-				Tournament tournament = GetOpenTournament();
-				if (tournament != null && currentAppearedPopup == null && Singleton<FlagManager>.Instance.isFirstPMATourNotiPoup)
-				{
-					Singleton<FlagManager>.Instance.isFirstPMATourNotiPoup = false;
-					currentAppearedPopup = NGUITools.AddChild(popupParent, pmaTourNotiPopupPrefab);
-					currentAppearedPopup.GetComponent<PMATourNotiPopup>().SetTournamentData(tournament);
-				}
+			Tournament tournament = GetOpenTournament();
+			if (tournament != null && currentAppearedPopup == null && Singleton<FlagManager>.Instance.isFirstPMATourNotiPoup)
+			{
+				Singleton<FlagManager>.Instance.isFirstPMATourNotiPoup = false;
+				currentAppearedPopup = NGUITools.AddChild(popupParent, pmaTourNotiPopupPrefab);
+				currentAppearedPopup.GetComponent<PMATourNotiPopup>().SetTournamentData(tournament);
 			}
 
 			SceneSingleton<NetworkHandler>.Instance.selectTournamentMyResult((myResult) =>
 			{
-				List<TournamentResult> results = NetworkHandlerCallback.OnSelectTournamentMyResult(myResult);
-				if (results != null)
-				{
-					gameManager.tournamentResultDataList = results;
-					MakeTournamentResultPopup();
-				}
+				gameManager.tournamentResultDataList = NetworkHandlerCallback.OnSelectTournamentMyResult(myResult);
+				MakeTournamentResultPopup();
 			});
 		});
 	}
@@ -300,7 +292,7 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 		StartGame(tournament.nation, tournament, null);
 	}
 
-	// Fetches the record's replay (a tournament record's when it has a tournament key), unzips it as the upload zipped it, and plays it back in the game scene.
+	// Fetches the record's replay (a tournament record's when it has a tournament key), unzips it as the upload zipped it, and plays it back in the game scene, whose ReplayManager loads it.
 	public void PlayReplayDate(RankUser rankUser)
 	{
 		OnNetworkResult callback = (result) =>
@@ -323,7 +315,6 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 			replayData._tournamentkey = rankUser.tournamentKey;
 			replayData._rawReplayData = replay;
 
-			SceneSingleton<ReplayManager>.Instance.LoadFromData(replayData);
 			StartGame(rankUser.nation, null, replayData);
 		};
 
