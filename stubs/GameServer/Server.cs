@@ -82,16 +82,23 @@ namespace GameServer
 				{
 					return;	// closed by Stop
 				}
-				string body;
-				using (StreamReader reader = new StreamReader(context.Request.InputStream))
+				try
 				{
-					body = reader.ReadToEnd();
+					string body;
+					using (StreamReader reader = new StreamReader(context.Request.InputStream))
+					{
+						body = reader.ReadToEnd();
+					}
+					string answer = Answer(context.Request.Url.AbsolutePath.Trim('/'), HttpUtility.ParseQueryString(body)["token"]);
+					byte[] bytes = Encoding.UTF8.GetBytes(answer ?? string.Empty);
+					context.Response.StatusCode = answer == null ? 404 : 200;
+					context.Response.ContentType = "application/json; charset=utf-8";
+					context.Response.Close(bytes, true);
 				}
-				string answer = Answer(context.Request.Url.AbsolutePath.Trim('/'), HttpUtility.ParseQueryString(body)["token"]);
-				byte[] bytes = Encoding.UTF8.GetBytes(answer ?? string.Empty);
-				context.Response.StatusCode = answer == null ? 404 : 200;
-				context.Response.ContentType = "application/json; charset=utf-8";
-				context.Response.Close(bytes, true);
+				catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is IOException)
+				{
+					// The client went away, or Stop closed the listener during the answer.
+				}
 			}
 		}
 
