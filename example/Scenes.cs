@@ -56,7 +56,6 @@ public static class Scenes
 		GameObject root = Builder.Root("Managers");
 		Builder.Add<UserDataManager>(root);
 		Builder.Add<NotificationCenter>(root);
-		Builder.Add<NotificationQueue>(root);
 		Builder.Add<NetworkHandler>(root);
 		Builder.Add<EventTrackingManager>(root);
 		Builder.Add<NativeShareManager>(root);
@@ -185,7 +184,6 @@ public static class Scenes
 		Builder.Begin();
 		GameObject ui;
 		Common(out ui);
-		Builder.Add<GameManager>(Builder.Root("GameManager"));
 		ui.transform.localPosition = new Vector3(10000, 0, 0);
 		Camera uiCamera = Builder.Child(ui, "UI Camera").AddComponent<Camera>();
 		uiCamera.orthographic = true;
