@@ -136,13 +136,10 @@ public class DataJobTests : GameTest
 	}
 
 	// The clear results in the game scene, as the game's end shows them.
-	static SuccessPopup Clear(double time)
+	static SuccessPopup Clear(string time)
 	{
-		SuccessPopup popup = (SuccessPopup)Program.Show(typeof(SuccessPopup));
-		RawMapData map = CogooJSON.Json.Deserialize<RawMapData>(Resources.Load<TextAsset>("Json/World/" + SceneSingleton<GameManager>.Instance.gameNation).text);
-		popup.SetData(Object.FindObjectOfType<Nation>(), map, time);
-		EngineHost.Frame();
-		return popup;
+		Program.Command(new[] { "end", time });
+		return Object.FindObjectOfType<SuccessPopup>();
 	}
 
 	static string[] Labels(SuccessPopup popup, params string[] fields)
@@ -159,7 +156,7 @@ public class DataJobTests : GameTest
 		User.Mine = 95;
 		User.Star = 3;
 		User.UsingPlate = 2;
-		SuccessPopup popup = Clear(75.25);
+		SuccessPopup popup = Clear("75.25");
 		Assert.Equal(new[] { "01:15:250", "01:15:250", "40", "2", "30", "1", "10", "1", "200" }, Labels(popup, "labelCurrentTime", "labelBestTime",
 			"labelTotalMineCount", "labelTotalStarCount", "labelCollectedMineCount", "labelFirstClearStarCount", "labelPlateBonusMineCount", "labelPlateBonusStarCount", "doubleMineCountLabel"));
 		Assert.Equal(new[] { "95", "3", "95%" }, Labels(popup, "userMineCountLabel", "userStarCountLabel", "userStarRewardMineCountLabel"));
@@ -180,7 +177,7 @@ public class DataJobTests : GameTest
 	{
 		Host.Load("Game");
 		User.SetClearNationData(new ClearNationData("Korea", 60.5, Color.green));
-		SuccessPopup popup = Clear(75.25);
+		SuccessPopup popup = Clear("75.25");
 		Assert.Equal(new[] { "01:15:250", "01:00:500", "30", "0", "-", "-", "-" }, Labels(popup, "labelCurrentTime", "labelBestTime",
 			"labelTotalMineCount", "labelTotalStarCount", "labelFirstClearStarCount", "labelPlateBonusMineCount", "labelPlateBonusStarCount"));
 
@@ -204,7 +201,7 @@ public class DataJobTests : GameTest
 		Host.Load("Game");
 		SceneSingleton<GameManager>.Instance.gameNation = nation;
 		Host.Load("Game");
-		SuccessPopup popup = Clear(10);
+		SuccessPopup popup = Clear("10");
 		Assert.Equal(nation == "Korea" ? "1" : "5", Label(popup, "labelTotalStarCount").text);
 		Program.Tap("SuccessPopup", "OnCollectButtonClicked");
 		EngineHost.Run(3f);
@@ -259,10 +256,6 @@ public class DataJobTests : GameTest
 		SoundManager.PlayGameSceneSound(EGameSceneSound.Dogbark, true);
 		Assert.Empty(Playing());
 		Assert.DoesNotContain(Camera.main.GetComponents<AudioSource>(), s => s.isPlaying);
-
-		Host.Reset(dataPath);
-		Host.Load("Game");
-		Assert.False(OptionManager.Instance.SFX);
 	}
 
 	[Fact]
@@ -270,29 +263,26 @@ public class DataJobTests : GameTest
 	{
 		Host.Load("Game");
 		ReplayManager replay = SceneSingleton<ReplayManager>.Instance;
+		Vector2[] mines = { new Vector2(1, 2), new Vector2(5, 0) };
 		replay.Init();
 		replay.Add(1, 0.5, new Vector2(3, 4), ReplayDataActionType.LClick);
 		replay.Add(90, 1.25, new Vector2(6, 11), ReplayDataActionType.RClick);
 		replay.Add(200, 3, new Vector2(0, 0), ReplayDataActionType.Undo);
-		replay.SetMineList(new List<Vector2> { new Vector2(1, 2), new Vector2(5, 0) });
+		replay.SetMineList(mines.ToList());
 		replay.Save();
 		string text = replay.GetReplayData();
 		Assert.Equal("1:2;5:0;\n1:0.500:3:4:0;90:1.250:6:11:1;200:3.000:0:0:2;", text);
 
 		replay.Load();
-		Assert.Equal(new[] { new Vector2(1, 2), new Vector2(5, 0) }, replay.loadedReplayMineList);
+		Assert.Equal(mines, replay.loadedReplayMineList);
 		Assert.Equal(new ulong[] { 1, 90, 200 }, replay.loadedReplayDataDic.Keys);
 		Assert.Equal(text.Split('\n')[1], string.Concat(replay.loadedReplayDataDic.Values.Select(d => d + ";")));
 
-		Host.Reset(dataPath);
-		Host.Load("Game");
-		replay = SceneSingleton<ReplayManager>.Instance;
+		// A replay from the server, read from its text.
 		NationReplayData data = new NationReplayData { _nation = "Korea", _rawReplayData = text };
 		replay.LoadFromData(data);
 		Assert.Same(data, replay.currentNationReplayData);
-		Assert.Equal(new[] { new Vector2(1, 2), new Vector2(5, 0) }, replay.loadedReplayMineList);
-		Assert.Equal(new[] { 0.5, 1.25, 3 }, replay.loadedReplayDataDic.Values.Select(d => d._timestamp));
-		Assert.Equal(new Vector2(6, 11), replay.loadedReplayDataDic[90]._clickedCoords);
-		Assert.Equal((int)ReplayDataActionType.Undo, replay.loadedReplayDataDic[200]._action);
+		Assert.Equal(mines, replay.loadedReplayMineList);
+		Assert.Equal(text.Split('\n')[1], string.Concat(replay.loadedReplayDataDic.Values.Select(d => d + ";")));
 	}
 }

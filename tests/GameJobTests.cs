@@ -1,7 +1,8 @@
-// Jobs of the game screen's manager: options, the tournament's retry and fail, replay playback, the undo chance.
+// Jobs of the game screen's manager: options, the tournament's retry and fail, replay playback, the undo chance and its events.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Facebook.Unity;
 using Xunit;
 
 public class GameJobTests : GameTest
@@ -13,7 +14,6 @@ public class GameJobTests : GameTest
 	// The game scene for Korea, in a tournament or replaying when given, as WorldMapManager starts it.
 	static TileManager LoadGame(Tournament tournament = null, NationReplayData replay = null)
 	{
-		Host.StartServer();
 		Host.Load("Game");
 		if (tournament != null || replay != null)
 		{
@@ -29,14 +29,6 @@ public class GameJobTests : GameTest
 		return new Tournament { tournamentKey = "25 W23/Korea", nation = "Korea", status = "started" };
 	}
 
-	// A popup the game's play shows, from the scene's prefab.
-	static T Show<T>(TileManager tiles) where T : Component
-	{
-		T popup = (T)Program.Show(typeof(T));
-		EngineHost.Frame();
-		return popup;
-	}
-
 	static void Tap(string component, string method)
 	{
 		Program.Command(new[] { "tap", component, method });
@@ -44,7 +36,14 @@ public class GameJobTests : GameTest
 
 	static bool Logged(string name)
 	{
-		return Facebook.Unity.FB.LoggedEvents.Any(e => e.logEvent == name);
+		return FB.LoggedEvents.Any(e => e.logEvent == name);
+	}
+
+	// The round lost and the undo chance declined, as the game's play ends it.
+	static void Lose()
+	{
+		Program.Command(new[] { "lose" });
+		Tap("UndoChancePopup", "OnCancelButtonClicked");
 	}
 
 	// 17: the option popup pauses; sound and vibration toggle with their sprites; full screen; resume, restart, world map.
@@ -94,8 +93,7 @@ public class GameJobTests : GameTest
 		if (popup == "TournamentOptionPopup")
 			Tap("TileManager", "OnOptionButtonClicked");
 		else
-			Show<UndoChancePopup>(tiles).OnCancelButtonClicked();
-		EngineHost.Run(0.5f);
+			Lose();
 		Assert.Equal("10/10", Builder.Get<UILabel>((Component)Object.FindObjectOfType(System.Type.GetType(popup + ", Game")), "ticketCount").text);
 		Tickets = tickets;
 		Tap(popup, "OnRestartButtonClicked");
@@ -119,9 +117,8 @@ public class GameJobTests : GameTest
 	[Fact]
 	public void TournamentFail()
 	{
-		TileManager tiles = LoadGame(Tour());
-		Show<UndoChancePopup>(tiles).OnCancelButtonClicked();
-		EngineHost.Run(0.5f);
+		LoadGame(Tour());
+		Lose();
 		TournamentFailPopup popup = Object.FindObjectOfType<TournamentFailPopup>();
 		Tap("TournamentFailPopup", "OnShareButtonClicked");
 		Assert.False(popup.gameObject.activeSelf);
@@ -132,12 +129,12 @@ public class GameJobTests : GameTest
 		Assert.Null(Game.gameTournament);
 	}
 
-	// 21: a replay counts 3, 2, 1, plays at 1x, 2x, 4x; its success popup shows the time and the player;
-	// a tournament's has its title and no challenge; challenge plays the nation at normal speed.
+	// 21: a replay counts 3, 2, 1, plays at 1x, 2x, 4x; a tournament's success popup has its title and no challenge;
+	// another's shows the time and the player, and its challenge plays the nation at normal speed.
 	[Fact]
 	public void ReplayPlayback()
 	{
-		TileManager tiles = LoadGame(null, new NationReplayData { _nation = "Korea", _userName = "Tom", _rawReplayData = "1:1;\n1:0.5:2:3:1;" });
+		TileManager tiles = LoadGame(null, new NationReplayData { _nation = "Korea", _userName = "Tom", _rawReplayData = "1:1;\n1:0.5:2:3:1;", _tournamentkey = "25 W23/Korea" });
 		Assert.Single(SceneSingleton<ReplayManager>.Instance.loadedReplayDataDic);
 		EngineHost.Frame();
 		UILabel count = Builder.Get<UILabel>(Builder.Get<ReplayStartCounter>(tiles, "replayStartCounter"), "labelCount");
@@ -151,7 +148,7 @@ public class GameJobTests : GameTest
 
 		ReplayControllerUI controller = Object.FindObjectOfType<ReplayControllerUI>();
 		Assert.Equal("1X", Builder.Get<UILabel>(controller, "lableSpeed").text);
-		foreach (var speed in new[] { (2f, "2X", "bt_play_2x"), (4f, "4X", "bt_play_2x"), (1f, "1X", "bt_play_1x"), (2f, "2X", "bt_play_2x") })
+		foreach (var speed in new[] { (2f, "2X", "bt_play_2x"), (4f, "4X", "bt_play_2x"), (1f, "1X", "bt_play_1x") })
 		{
 			Tap("ReplayControllerUI", "OnPlaySpeedButtonClicked");
 			Assert.Equal(speed.Item1, Time.timeScale);
@@ -159,16 +156,16 @@ public class GameJobTests : GameTest
 			Assert.Equal(speed.Item3, Builder.Get<UISprite>(controller, "spriteSpeed").spriteName);
 		}
 
-		Nation korea = Object.FindObjectOfType<Nation>();
-		ReplaySuccessPopup tour = Show<ReplaySuccessPopup>(tiles);
-		tour.SetData(korea, 5, "Ann", "25 W23/Korea");
+		Program.Command(new[] { "end", "5" });
+		ReplaySuccessPopup tour = Object.FindObjectOfType<ReplaySuccessPopup>();
 		Assert.Equal("'25 W23 PMA TOUR", Builder.Get<UILabel>(tour, "labelTitle").text);
 		Assert.Equal("Korea", Builder.Get<UILabel>(tour, "labelNationName").text);
 		Assert.False(Builder.Get<GameObject>(tour, "btnChallenge").activeSelf);
 		Object.Destroy(tour.gameObject);
 
-		ReplaySuccessPopup popup = Show<ReplaySuccessPopup>(tiles);
-		popup.SetData(korea, 65.25, "Tom", null);
+		Game.gameReplay._tournamentkey = null;
+		Program.Command(new[] { "end", "65.25" });
+		ReplaySuccessPopup popup = Object.FindObjectOfType<ReplaySuccessPopup>();
 		Assert.Equal("01:05:250", Builder.Get<UILabel>(popup, "labelCurrentTime").text);
 		Assert.Equal("[Tom]", Builder.Get<UILabel>(popup, "labelUserName").text);
 		Assert.True(Builder.Get<GameObject>(popup, "btnChallenge").activeSelf);
@@ -179,34 +176,28 @@ public class GameJobTests : GameTest
 		Assert.False(Builder.Get<GameObject>(SceneSingleton<TileManager>.Instance, "replayControllerObject").activeSelf);
 	}
 
-	// 22: the undo chance: cancel ends the round (a tournament's with the fail popup); the ad resumes the
-	// game, or without an ad shows the no-ads popup; the in-app offer's cancel ends the round too.
+	// 22, 27: the undo chance: cancel ends the round (a tournament's with the fail popup); the ad resumes the
+	// game, or without an ad shows the no-ads popup; the in-app offer's cancel ends the round too. Each logs its events.
 	[Theory]
-	[InlineData("UndoChancePopup", "OnCancelButtonClicked", false)]
-	[InlineData("UndoChancePopup", "OnCancelButtonClicked", true)]
-	[InlineData("UndoIapPopup", "OnCancelButtonClicked", false)]
-	[InlineData("UndoChancePopup", "OnShowAdButtonClicked", false)]
-	[InlineData("UndoChancePopup", "OnShowAdButtonClicked", true)]
-	public void UndoChance(string popup, string button, bool other)
+	[InlineData("UndoChancePopup", "OnCancelButtonClicked", false, "gameover nation=Korea")]
+	[InlineData("UndoChancePopup", "OnCancelButtonClicked", true, "gameover nation=Korea")]
+	[InlineData("UndoIapPopup", "OnCancelButtonClicked", false, "gameover nation=Korea")]
+	[InlineData("UndoChancePopup", "OnShowAdButtonClicked", false, "try_rewardad nation=Korea rewardad nation=Korea")]
+	[InlineData("UndoChancePopup", "OnShowAdButtonClicked", true, "try_rewardad nation=Korea ad_nofill position=RewardVideo")]
+	public void UndoChance(string popup, string button, bool other, string events)
 	{
-		TileManager tiles = LoadGame(other && button == "OnCancelButtonClicked" ? Tour() : null);
-		GoogleMobileAds.Api.MobileAds.NoFill = other && button == "OnShowAdButtonClicked";
+		bool cancel = button == "OnCancelButtonClicked";
+		TileManager tiles = LoadGame(other && cancel ? Tour() : null);
+		GoogleMobileAds.Api.MobileAds.NoFill = other && !cancel;
 		tiles.isPaused = true;
-		NGUITools.AddChild(Builder.Get<GameObject>(tiles, "popupParent"), Builder.Prefab(System.Type.GetType(popup + ", Game")));
+		System.Type type = System.Type.GetType(popup + ", Game");
+		Program.Show(type);
+		FB.LoggedEvents.Clear();
 		Tap(popup, button);
-		Assert.Null(Object.FindObjectOfType(System.Type.GetType(popup + ", Game")));
-		if (button == "OnCancelButtonClicked")
-		{
-			Assert.True(tiles.isPaused);
-			Assert.True(Logged("gameover"));
-			Assert.Equal(other, Object.FindObjectOfType<TournamentFailPopup>() != null);
-		}
-		else
-		{
-			Assert.True(Logged("try_rewardad"));
-			Assert.Equal(other, tiles.isPaused);
-			Assert.Equal(other, Logged("ad_nofill"));
-			Assert.Equal(other, Object.FindObjectOfType<NoAdPopup>() != null);
-		}
+		Assert.Equal(events, string.Join(" ", FB.LoggedEvents.Select(e => e.logEvent + string.Concat(e.parameters.Select(p => " " + p.Key + "=" + p.Value)))));
+		Assert.Null(Object.FindObjectOfType(type));
+		Assert.Equal(cancel || other, tiles.isPaused);
+		Assert.Equal(other && cancel, Object.FindObjectOfType<TournamentFailPopup>() != null);
+		Assert.Equal(other && !cancel, Object.FindObjectOfType<NoAdPopup>() != null);
 	}
 }

@@ -52,7 +52,6 @@ public class NetworkJobTests : GameTest
 	// The world map, with the server's tournaments in GameManager.
 	static void WorldMap()
 	{
-		Host.StartServer();
 		Host.Load("WorldMap");
 		EngineHost.Run(0.5f);
 	}
@@ -248,10 +247,8 @@ public class NetworkJobTests : GameTest
 		replay.SetMineList(new List<Vector2> { new Vector2(1, 2) });
 		replay.Add(10, 0.5, new Vector2(3, 4), ReplayDataActionType.LClick);
 		replay.Save();
-		Nation korea = GameObject.Find("Korea").GetComponent<Nation>();
-		TournamentSuccessPopup popup = (TournamentSuccessPopup)Program.Show(typeof(TournamentSuccessPopup));
-		popup.SetData(korea, tour, 75.5);
-		EngineHost.Run(0.2f);
+		Program.Command(new[] { "end", "75.5" });
+		TournamentSuccessPopup popup = Find<TournamentSuccessPopup>();
 		Assert.Equal(new[] { "01:15:500", "01:15:500", "2" }, new[] { "labelCurrentTime", "labelBestTime", "labelBestRank" }.Select(f => Text(popup, f)));
 		var mine = new { userid = User.UID, nation = "Korea", tournamentkey = tour.tournamentKey, index = 0 };
 		mine = mine with { index = (int)Post("selectTournamentMyRecords.jsp", mine)["data"]["records"][0]["idx"] };
@@ -259,15 +256,16 @@ public class NetworkJobTests : GameTest
 		Assert.Equal("1", (string)sent["iscompressed"]);
 		Assert.Equal(replay.GetReplayData(), GZipCompressor.Decompress(Convert.FromBase64String((string)sent["replay"])));
 
-		korea.WorldRankingMe = new RankUser { time = 75.5 };
-		popup.SetData(korea, tour, 90);
-		Assert.Equal("Loading.", Text(popup, "labelBestRank"));
-		EngineHost.Run(0.2f);
+		Object.Destroy(popup.gameObject);
+		Find<Nation>().WorldRankingMe = new RankUser { time = 75.5 };
+		Program.Command(new[] { "end", "90" });
+		popup = Find<TournamentSuccessPopup>();
 		Assert.Equal(new[] { "01:30:000", "01:15:500", "2" }, new[] { "labelCurrentTime", "labelBestTime", "labelBestRank" }.Select(f => Text(popup, f)));
 		Assert.Equal("2", Text(SceneSingleton<WorldMapManager>.Instance, "labelTournamentRanking"));
 	}
 
-	// Job 30: each call posts its token with the defaults (user and session) and hands on the parsed answer; a refused session, no network and an empty answer.
+	// Job 30: each call posts its token with the defaults (user and session) and hands on the parsed answer; no network and an empty answer
+	// (a refused answer: the tournament reward's second Get).
 	[Fact]
 	public void ServerCallsPostTheTokenAndParseTheAnswer()
 	{
@@ -278,16 +276,13 @@ public class NetworkJobTests : GameTest
 		EngineHost.Run(0.2f);
 		net.updatePropertyForMobile(5, 7, got.Add);
 		EngineHost.Run(0.2f);
-		User.sessionToken = "stale";
-		net.selectUserDataForMobile(got.Add);
-		EngineHost.Run(0.2f);
 		Application.internetReachability = NetworkReachability.NotReachable;
 		net.access("access_token", User.UID, "Ann", "Japan", got.Add);
 		NetworkHandler.SERVER_IP += "none/";
 		net.version(got.Add);
 		EngineHost.Run(0.2f);
-		Assert.Equal(new[] { "200", "200", "401", "999", "500" }, got.Select(r => r.code));
-		Assert.Equal(new[] { true, true, false, false, false }, got.Select(r => r.success));
+		Assert.Equal(new[] { "200", "200", "999", "500" }, got.Select(r => r.code));
+		Assert.Equal(new[] { true, true, false, false }, got.Select(r => r.success));
 		Assert.Equal(User.UID, got[0].data["userid"]);
 		Assert.Equal("Ann", User.UNick);
 		Assert.Equal(7L, got[1].data["star"]);

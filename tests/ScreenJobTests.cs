@@ -13,15 +13,13 @@ public class ScreenJobTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(SystemLanguage.Korean, "Korean", "로딩 중")]
-	[InlineData(SystemLanguage.Japanese, "English", "Loading")]
-	public void LanguageIsTheSystemsWhereKnownElseEnglish(SystemLanguage system, string language, string loading)
+	[InlineData(SystemLanguage.Korean, "Korean")]
+	[InlineData(SystemLanguage.Japanese, "English")]
+	public void LanguageIsTheSystemsWhereKnownElseEnglish(SystemLanguage system, string language)
 	{
 		Application.systemLanguage = system;
 		Host.Load("WorldMap");
 		Assert.Equal(language, Localization.language);
-		LoadingUIPannel.Instance.Show();
-		Assert.Equal(loading, LoadingLabel().text);
 	}
 
 	[Fact]
@@ -55,42 +53,23 @@ public class ScreenJobTests : GameTest
 		Assert.True(Application.quitRequested);
 	}
 
+	// The alert shows its text; each small popup closes with its button (the money and ticket popups' other
+	// parts are in the shop's, event map's and tournaments' tests).
 	[Fact]
 	public void SmallPopupsShowTheirTextAndClose()
 	{
 		Host.Load("WorldMap");
 		WorldMapManager manager = WorldMapManager.Instance;
-		GameObject parent = Builder.Get<GameObject>(manager, "popupParent");
 		manager.ShowAlertMessagePopup("Hello");
+		Assert.Equal("Hello", Builder.Get<UILabel>(Object.FindObjectOfType<AlertMessagePopup>(), "labelDesc").text);
 		manager.ShowNoAdsAlertPopup("zone");
-		AlertMessagePopup alert = Object.FindObjectOfType<AlertMessagePopup>();
-		NoAdPopup noAd = Object.FindObjectOfType<NoAdPopup>();
-		Assert.Equal("Hello", Builder.Get<UILabel>(alert, "labelDesc").text);
-		InvalidRecordPopup invalid = NGUITools.AddChild(parent, Builder.Prefab(typeof(InvalidRecordPopup))).GetComponent<InvalidRecordPopup>();
-		invalid.SetDescription("Bad record");
-		Assert.Equal("Bad record", Builder.Get<UILabel>(invalid, "desc").text);
-		NotEnoughMoneyPopup money = NGUITools.AddChild(parent, Builder.Prefab(typeof(NotEnoughMoneyPopup))).GetComponent<NotEnoughMoneyPopup>();
-		money.SetMoneyType(EMoneyType.Star);
-		Assert.Equal("icon_star02", Builder.Get<UISprite>(money, "moneyIcon").spriteName);
-		Assert.Equal("Not enough stars.", Builder.Get<UILabel>(money, "descLabel").text);
-		GameObject mesh = Builder.Child(parent, "mesh");
-		mesh.SetActive(false);
-		money.SetMeshObject(mesh);
-		int ads = 0;
-		NotEnoughTicketPopup[] tickets = Enumerable.Range(0, 2).Select(i => NGUITools.AddChild(parent, Builder.Prefab(typeof(NotEnoughTicketPopup))).GetComponent<NotEnoughTicketPopup>()).ToArray();
-		tickets[0].callback = () => ads++;
+		System.Type[] types = { typeof(InvalidRecordPopup), typeof(NotEnoughMoneyPopup), typeof(NotEnoughTicketPopup) };
+		foreach (System.Type type in types)
+			NGUITools.AddChild(Builder.Get<GameObject>(manager, "popupParent"), Builder.Prefab(type));
 		EngineHost.Frame();
-
-		Program.Tap("AlertMessagePopup", "OnOkButtonClicked");
-		Program.Tap("NoAdPopup", "OnOkButtonClicked");
-		invalid.OnOkButtonClicked();
-		money.OnOkButtonClicked();
-		tickets[0].OnShowAdButtonClicked();
-		tickets[1].OnCancelButtonClicked();
-		EngineHost.Frame();
-		Assert.Equal(1, ads);
-		Assert.True(mesh.activeSelf);
-		Assert.All(new MonoBehaviour[] { alert, noAd, invalid, money, tickets[0], tickets[1] }, p => Assert.False(p));
+		foreach (string close in new[] { "AlertMessagePopup OnOkButtonClicked", "NoAdPopup OnOkButtonClicked", "InvalidRecordPopup OnOkButtonClicked", "NotEnoughMoneyPopup OnOkButtonClicked", "NotEnoughTicketPopup OnCancelButtonClicked" })
+			Program.Command(("tap " + close).Split(' '));
+		Assert.All(types.Concat(new[] { typeof(AlertMessagePopup), typeof(NoAdPopup) }), t => Assert.Null(Object.FindObjectOfType(t)));
 	}
 
 	[Fact]

@@ -1,4 +1,4 @@
-// Jobs 23 and 24: the map editor and the pixel painter, by the clicks, keys and buttons of their scenes.
+// Jobs 23 and 24: the map editor and the pixel painter, by the clicks, keys and buttons of their scenes (the editor's zoom buttons: EngineJobTests.CameraZoomsAndShakesInShrinkingJolts).
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -122,18 +122,6 @@ public class ToolJobTests : GameTest
 		Host.Reset(dataPath);
 		Host.Load("MapEdit");
 		Assert.Equal("Cuba", Label("labelMapFile"));
-	}
-
-	[Fact]
-	public void MapEditorZoomButtonsResizeTheCamera()
-	{
-		NewMap(2, 2);
-		float size = Camera.main.orthographicSize;
-		Do("tap", "MapEditManager", "OnMagnifyButtonClicked");
-		Assert.Equal(size - 0.5f, Camera.main.orthographicSize);
-		Do("tap", "MapEditManager", "OnReduceButtonClicked");
-		Do("tap", "MapEditManager", "OnReduceButtonClicked");
-		Assert.Equal(size + 0.5f, Camera.main.orthographicSize);
 	}
 
 	[Fact]

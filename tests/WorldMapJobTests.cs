@@ -8,7 +8,6 @@ public class WorldMapJobTests : GameTest
 	static WorldMapManager LoadMap()
 	{
 		Utility.saveValue<bool>("user_nick_setting", true);
-		Host.StartServer();
 		Host.Load("WorldMap");
 		EngineHost.Run(1f);
 		return SceneSingleton<WorldMapManager>.Instance;
