@@ -89,7 +89,7 @@ public static class Program
 	}
 
 	// A button's tap: the handler of the topmost (or the n-th) active component of that type, with its arguments.
-	public static object Tap(string component, string method, params string[] args)
+	public static void Tap(string component, string method, params string[] args)
 	{
 		string[] parts = component.Split(':');
 		MonoBehaviour[] found = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(m => m.GetType().Name == parts[0]).ToArray();
@@ -98,7 +98,7 @@ public static class Program
 			throw new ArgumentException("no active " + component);
 		MethodInfo m = target.GetType().GetMethods().First(x => x.Name == method && x.GetParameters().Length == args.Length);
 		object[] values = m.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
-		return m.Invoke(target, values);
+		m.Invoke(target, values);
 	}
 
 	// A popup of the game scene, from the scene's prefab.

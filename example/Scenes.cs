@@ -25,7 +25,7 @@ public static class Scenes
 		atlas.texture = new Texture2D(512, 512);
 		string[] names = { "Default", "bt_buy", "bt_play_1x", "bt_play_2x", "bt_small_blue", "bt_sound_off", "bt_sound_on", "bt_using",
 			"bt_vibe_off", "bt_vibe_on", "btn_notice_off", "btn_notice_on", "btn_sound_off", "btn_sound_on", "icon_mine", "icon_mine02",
-			"icon_star", "icon_star02", "ui_tab01", "ui_tab02", "block_grid", "block_lock", "block_lock_minimap", "white" };
+			"icon_star", "icon_star02", "ui_tab01", "ui_tab02", "block_grid", "block_lock", "block_lock_minimap" };
 		names = names.Concat(Flags).Concat(Enumerable.Range(0, 4).SelectMany(i => new[] { "plate_thumb_" + i, "plate_pattern_" + i })).Distinct().ToArray();
 		for (int i = 0; i < names.Length; i++)
 			atlas.spriteList.Add(new UISpriteData { name = names[i], x = i % 32 * 16, y = i / 32 * 16, width = 16, height = 16, borderLeft = 4, borderRight = 4, borderTop = 4, borderBottom = 4 });
