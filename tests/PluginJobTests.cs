@@ -1,6 +1,5 @@
 // Jobs 25, 26 and 35: the zip example, ads and compression, through the game's classes.
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using GoogleMobileAds.Api;
 using UnityEngine;

@@ -7,11 +7,6 @@ using Object = UnityEngine.Object;
 
 public class ScreenJobTests : GameTest
 {
-	static UILabel LoadingLabel()
-	{
-		return Builder.Get<UILabel>(LoadingUIPannel.Instance.loadingObject.GetComponent<LoadingObject>(), "labelText");
-	}
-
 	[Theory]
 	[InlineData(SystemLanguage.Korean, "Korean")]
 	[InlineData(SystemLanguage.Japanese, "English")]
@@ -42,7 +37,7 @@ public class ScreenJobTests : GameTest
 	{
 		Host.Load("WorldMap");
 		Program.Command(new[] { "key", "Escape" });
-		ExitPopup popup = Assert.Single(Object.FindObjectsOfType<ExitPopup>());
+		Assert.Single(Object.FindObjectsOfType<ExitPopup>());
 		// The popup's own back key cancels it, and the world map's stays quiet.
 		Program.Command(new[] { "key", "Escape" });
 		Assert.Empty(Object.FindObjectsOfType<ExitPopup>());
@@ -77,12 +72,13 @@ public class ScreenJobTests : GameTest
 	{
 		Host.Load("WorldMap");
 		GameObject loading = LoadingUIPannel.Instance.loadingObject;
+		UILabel label = Builder.Get<UILabel>(loading.GetComponent<LoadingObject>(), "labelText");
 		Assert.False(loading.activeSelf);
 		LoadingUIPannel.Instance.Show();
 		EngineHost.Run(0.15f);
 		for (int i = 0; i < 8; i++)
 		{
-			Assert.Equal("Loading" + new string('.', i % 6), LoadingLabel().text);
+			Assert.Equal("Loading" + new string('.', i % 6), label.text);
 			EngineHost.Run(0.3f);
 		}
 		LoadingUIPannel.Instance.Hide();
