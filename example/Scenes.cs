@@ -32,25 +32,30 @@ public static class Scenes
 		return atlas;
 	}
 
-	// Engine objects: the atlas, a UI camera (one world unit a pixel, NGUI's near and far planes) and the UI root.
-	static GameObject Common(out GameObject ui)
+	// A UI camera: one world unit a pixel, NGUI's near and far planes.
+	static Camera UICamera(Camera camera)
 	{
-		GameObject root = Builder.Root("Common");
-		Builder.Atlas = MakeAtlas(root);
-		Camera camera = Builder.Add<Camera>(Builder.Child(root, "Main Camera"));
-		camera.tag = "MainCamera";
 		camera.orthographic = true;
 		camera.orthographicSize = Screen.height / 2f;
 		camera.nearClipPlane = -10f;
 		camera.farClipPlane = 10f;
-		ui = Builder.Root("UI Root");
+		return camera;
+	}
+
+	// Engine objects: the atlas, the main camera and the UI root, which it returns.
+	static GameObject Common()
+	{
+		GameObject root = Builder.Root("Common");
+		Builder.Atlas = MakeAtlas(root);
+		UICamera(Builder.Add<Camera>(Builder.Child(root, "Main Camera"))).tag = "MainCamera";
+		GameObject ui = Builder.Root("UI Root");
 		Builder.Add<UIRoot>(ui);
 		Builder.Add<UIPanel>(ui);
-		return root;
+		return ui;
 	}
 
 	// Managers both scenes hold; GameManager on a root of its own, as it stays through scene loads.
-	static GameObject Managers()
+	static void Managers()
 	{
 		Builder.Add<GameManager>(Builder.Root("GameManager"));
 		GameObject root = Builder.Root("Managers");
@@ -64,11 +69,15 @@ public static class Scenes
 		GameSceneSound sound = Builder.Add<GameSceneSound>(root);
 		foreach (string name in Enum.GetNames(typeof(EGameSceneSound)))
 			sound.clipList.Add(new SFXClip(name, AudioClip.Create(name, 4410, 1, 44100, false), 1f, false));
-		return root;
 	}
 
-	static GameObject Popups(GameObject ui)
+	// The world map's and the game's start: the managers wake first, as the UI's OnEnable finds them (a loaded
+	// scene's objects are all there at its first Awake); the engine objects; the popups' parent, loading panel and resolution.
+	static GameObject Popups(out GameObject ui)
 	{
+		Builder.Begin();
+		Managers();
+		ui = Common();
 		GameObject popups = Builder.Child(ui, "Popups");
 		LoadingUIPannel loading = Builder.Add<LoadingUIPannel>(Builder.Child(ui, "LoadingUIPannel"));
 		loading.loadingObject.SetActive(false);
@@ -95,12 +104,8 @@ public static class Scenes
 
 	public static void WorldMap()
 	{
-		Builder.Begin();
 		GameObject ui;
-		// The managers wake first, as the UI's OnEnable finds them (a loaded scene's objects are all there at its first Awake).
-		Managers();
-		Common(out ui);
-		GameObject popups = Popups(ui);
+		GameObject popups = Popups(out ui);
 		// The nations of the world map: a texture to paint and a collider to tap, side by side.
 		GameObject nations = Builder.Root("Nations");
 		int i = 0;
@@ -147,12 +152,8 @@ public static class Scenes
 	// The game screen for GameManager.gameNation: the nation played, the manager and the result popups.
 	public static void Game()
 	{
-		Builder.Begin();
 		GameObject ui;
-		// The managers wake first, as the UI's OnEnable finds them (a loaded scene's objects are all there at its first Awake).
-		Managers();
-		Common(out ui);
-		GameObject popups = Popups(ui);
+		GameObject popups = Popups(out ui);
 		// The GameManager kept from the world map; started on its own, the scene plays Korea.
 		GameManager live = UnityEngine.Object.FindObjectOfType<GameManager>();
 		if (live == null)
@@ -182,14 +183,9 @@ public static class Scenes
 	public static void MapEdit()
 	{
 		Builder.Begin();
-		GameObject ui;
-		Common(out ui);
+		GameObject ui = Common();
 		ui.transform.localPosition = new Vector3(10000, 0, 0);
-		Camera uiCamera = Builder.Child(ui, "UI Camera").AddComponent<Camera>();
-		uiCamera.orthographic = true;
-		uiCamera.orthographicSize = Screen.height / 2f;
-		uiCamera.nearClipPlane = -10f;
-		uiCamera.farClipPlane = 10f;
+		Camera uiCamera = UICamera(Builder.Child(ui, "UI Camera").AddComponent<Camera>());
 		MapEditManager manager = Builder.Add<MapEditManager>(Builder.Child(ui, "MapEditManager"));
 		Builder.Set(manager, "uiCamera", uiCamera);
 		Builder.Set(manager, "packagePrefix", "World");
@@ -207,8 +203,7 @@ public static class Scenes
 	public static void PixelColor()
 	{
 		Builder.Begin();
-		GameObject ui;
-		Common(out ui);
+		GameObject ui = Common();
 		PixelColorChange painter = Builder.Add<PixelColorChange>(Builder.Child(ui, "PixelColorChange"));
 		UITexture texture = Builder.Get<UITexture>(painter, "texture");
 		texture.transform.parent = painter.pixelTextureParent.transform;
@@ -223,8 +218,7 @@ public static class Scenes
 	public static void SimpleZip()
 	{
 		Builder.Begin();
-		GameObject ui;
-		Common(out ui);
+		GameObject ui = Common();
 		Builder.Add<Assets.SimpleZip.Example>(Builder.Child(ui, "Example"));
 		Builder.End();
 	}
