@@ -89,7 +89,7 @@ public static class Program
 	}
 
 	// A button's tap: the handler of the topmost (or the n-th) active component of that type, with its arguments.
-	public static object Tap(string component, string method, params string[] args)
+	public static void Tap(string component, string method, params string[] args)
 	{
 		string[] parts = component.Split(':');
 		MonoBehaviour[] found = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(m => m.GetType().Name == parts[0]).ToArray();
@@ -98,7 +98,7 @@ public static class Program
 			throw new ArgumentException("no active " + component);
 		MethodInfo m = target.GetType().GetMethods().First(x => x.Name == method && x.GetParameters().Length == args.Length);
 		object[] values = m.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
-		return m.Invoke(target, values);
+		m.Invoke(target, values);
 	}
 
 	// A popup of the game scene, from the scene's prefab.
@@ -108,7 +108,8 @@ public static class Program
 		return NGUITools.AddChild(popups, Builder.Prefab(type)).GetComponent(type);
 	}
 
-	// The result popup of a round won in the game scene: a replay's, a tournament's or the nation's with its map.
+	// The result popup of a round won in the game scene: a replay's, a tournament's or the nation's with its map;
+	// a nation's best clear is kept after its popup has read the one before, as the game's play does.
 	static void End(double time)
 	{
 		GameManager game = SceneSingleton<GameManager>.Instance;
@@ -118,7 +119,13 @@ public static class Program
 		else if (game.gameTournament != null)
 			((TournamentSuccessPopup)Show(typeof(TournamentSuccessPopup))).SetData(nation, game.gameTournament, time);
 		else
+		{
 			((SuccessPopup)Show(typeof(SuccessPopup))).SetData(nation, CogooJSON.Json.Deserialize<RawMapData>(Resources.Load<TextAsset>("Json/" + game.resourcePathPrefix + "/" + nation.NationName).text), time);
+			UserDataManager user = SceneSingleton<UserDataManager>.Instance;
+			ClearNationData best = user.GetClearNationData(nation);
+			if (best == null || time < best.time)
+				user.SetClearNationData(new ClearNationData(nation.NationName, time, user.LastUsedPaletteColor));
+		}
 	}
 
 	// The screen: each active object that shows something, with its label's text or its sprite's name.

@@ -161,6 +161,11 @@ public class UserDataManager : SceneSingleton<UserDataManager>
 		return GetClearNationData(nation.NationName);
 	}
 
+	public void SetClearNationData(ClearNationData data)
+	{
+		Utility.saveValue<string>("user_clear_" + data.nation, data.ToDataString());
+	}
+
 	public string UNick
 	{
 		get { return LoadString("user_nick", string.Empty); }
