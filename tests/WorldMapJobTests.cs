@@ -134,7 +134,7 @@ public class WorldMapJobTests : GameTest
 		WorldMapManager map = LoadMap();
 		Program.Command(new[] { "tap", "EventNotiPopup", "OnCloseButtonClicked" });
 		UserDataManager user = SceneSingleton<UserDataManager>.Instance;
-		Utility.saveValue<string>("user_clear_Korea", new ClearNationData("Korea", 10, Color.white).ToDataString());
+		user.SetClearNationData(new ClearNationData("Korea", 10, Color.white));
 		user.LastUsedPaletteColor = Blue;
 		Program.Command(new[] { "tap", "WorldMapManager", "OnPaintButtonClicked" });
 		Assert.Contains(Facebook.Unity.FB.LoggedEvents, e => e.logEvent == "paint");
