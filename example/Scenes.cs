@@ -153,11 +153,10 @@ public static class Scenes
 	{
 		GameObject ui;
 		GameObject popups = Popups(out ui);
-		// The GameManager kept from the world map; started on its own, the scene plays Korea.
-		GameManager live = UnityEngine.Object.FindObjectOfType<GameManager>();
-		if (live == null)
+		// The GameManager kept from the world map; loaded without a game to play, the scene plays Korea.
+		GameManager live = UnityEngine.Object.FindObjectOfType<GameManager>() ?? Builder.Shared<GameManager>();
+		if (string.IsNullOrEmpty(live.gameNation))
 		{
-			live = Builder.Shared<GameManager>();
 			live.isGameMode = true;
 			live.gameNation = "Korea";
 		}
