@@ -20,8 +20,7 @@ namespace UnityEngine
 		/// <summary>An empty world with its own persistent data folder, time 0, a fixed Random seed.</summary>
 		public static void Reset(string persistentDataPath)
 		{
-			foreach (GameObject go in World.objects.ToArray())
-				if (go.transform.m_Parent == null && !go.m_Destroyed) World.DestroyGameObject(go);
+			World.DestroyRoots(true);
 			World.objects.Clear();
 			World.behaviours.Clear();
 			World.coroutines.Clear();
@@ -81,8 +80,7 @@ namespace UnityEngine
 		{
 			string name = s_PendingScene;
 			s_PendingScene = null;
-			foreach (GameObject go in World.objects.ToArray())
-				if (go.transform.m_Parent == null && !go.m_DontDestroy && !go.m_Destroyed) World.DestroyGameObject(go);
+			World.DestroyRoots(false);
 			SceneManagement.SceneManager.s_Active = name;
 			Action build;
 			if (s_Scenes.TryGetValue(name, out build)) build();
@@ -198,6 +196,13 @@ namespace UnityEngine
 				pendingDestroys.Remove(p);
 				if (p.Key) p.Key.DestroyNow();
 			}
+		}
+
+		// The root objects with their hierarchies, all of them or those not kept through scene loads.
+		internal static void DestroyRoots(bool all)
+		{
+			foreach (GameObject go in objects.ToArray())
+				if (go.transform.m_Parent == null && (all || !go.m_DontDestroy) && !go.m_Destroyed) DestroyGameObject(go);
 		}
 
 		internal static void DestroyGameObject(GameObject go)
