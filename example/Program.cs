@@ -4,8 +4,8 @@
 //   type <object> <text>             type into the active input field (a label) of that name
 //   key <KeyCode>                     press and release a key
 //   click <x> <y>                     press and release the mouse at a screen point
-//   end <seconds>                     the round won in that time, as the game's play ends it: its result popup
-//   lose                              the round lost: the undo chance
+//   end <seconds>                     the round won in that time, as the game's play ends it
+//   lose                              the round lost, as the game's play ends it
 //   wait <seconds>                    run frames for that long
 //   load <scene>                      load a scene
 //   print                             the active objects with their labels' texts and sprites' names
@@ -68,10 +68,10 @@ public static class Program
 				Input.SetMouseButton(0, false);
 				break;
 			case "end":
-				End(double.Parse(words[1]));
+				SceneSingleton<TileManager>.Instance.OnGameSuccess(double.Parse(words[1]));
 				break;
 			case "lose":
-				Show(typeof(UndoChancePopup));
+				SceneSingleton<TileManager>.Instance.OnGameOver();
 				break;
 			case "wait":
 				EngineHost.Run(float.Parse(words[1]));
@@ -99,33 +99,6 @@ public static class Program
 		MethodInfo m = target.GetType().GetMethods().First(x => x.Name == method && x.GetParameters().Length == args.Length);
 		object[] values = m.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
 		m.Invoke(target, values);
-	}
-
-	// A popup of the game scene, from the scene's prefab.
-	public static Component Show(Type type)
-	{
-		GameObject popups = Builder.Get<GameObject>(SceneSingleton<TileManager>.Instance, "popupParent");
-		return NGUITools.AddChild(popups, Builder.Prefab(type)).GetComponent(type);
-	}
-
-	// The result popup of a round won in the game scene: a replay's, a tournament's or the nation's with its map;
-	// a nation's best clear is kept after its popup has read the one before, as the game's play does.
-	static void End(double time)
-	{
-		GameManager game = SceneSingleton<GameManager>.Instance;
-		Nation nation = UnityEngine.Object.FindObjectOfType<Nation>();
-		if (game.gameReplay != null)
-			((ReplaySuccessPopup)Show(typeof(ReplaySuccessPopup))).SetData(nation, time, game.gameReplay._userName, game.gameReplay._tournamentkey);
-		else if (game.gameTournament != null)
-			((TournamentSuccessPopup)Show(typeof(TournamentSuccessPopup))).SetData(nation, game.gameTournament, time);
-		else
-		{
-			((SuccessPopup)Show(typeof(SuccessPopup))).SetData(nation, CogooJSON.Json.Deserialize<RawMapData>(Resources.Load<TextAsset>("Json/" + game.resourcePathPrefix + "/" + nation.NationName).text), time);
-			UserDataManager user = SceneSingleton<UserDataManager>.Instance;
-			ClearNationData best = user.GetClearNationData(nation);
-			if (best == null || time < best.time)
-				user.SetClearNationData(new ClearNationData(nation.NationName, time, user.LastUsedPaletteColor));
-		}
 	}
 
 	// The screen: each active object that shows something, with its label's text or its sprite's name.

@@ -171,8 +171,6 @@ public static class Scenes
 		Builder.Set(tiles, "popupParent", popups);
 		GameObject replay = Builder.Get<GameObject>(tiles, "replayControllerObject");
 		Builder.Add<ReplayControllerUI>(replay);
-		foreach (Type type in new[] { typeof(SuccessPopup), typeof(TournamentSuccessPopup), typeof(ReplaySuccessPopup), typeof(UndoChancePopup), typeof(UndoIapPopup) })
-			Builder.Prefab(type);
 		Buttons(Builder.Get<List<IapPurchaseButton>>(Builder.Prefab(typeof(UndoIapPopup)).GetComponent<UndoIapPopup>(), "iapPurchaseButtonList"), Builder.Prefab(typeof(UndoIapPopup)));
 		Builder.End();
 	}

@@ -21,6 +21,8 @@ public class GameManager : SceneSingleton<GameManager>
 	public string gameNation;
 	public Tournament gameTournament;
 	public NationReplayData gameReplay;
+	// The player's row in the tournament's ranking, as the world map found it.
+	public RankUser gameRankingMe;
 	public bool selectEventOnWorldMap;
 
 	public List<Tournament> tournamentDataList = new List<Tournament>();

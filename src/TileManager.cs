@@ -1,4 +1,5 @@
-// The game screen's manager: pause and resume, navigation, the option, share, ticket, no-ads and fail popups, the undo chance's ad, replay start, and minimaps of nations' maps.
+// The game screen's manager: a round's start and end (replay recording, result popups, best clears, the event stage, the undo chance),
+// pause and resume, navigation, the option, share, ticket, no-ads and fail popups, the undo chance's ad, replay start, and minimaps of nations' maps.
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -25,6 +26,16 @@ public class TileManager : SceneSingleton<TileManager>
 	private GameObject sharePopupPrefab;
 	[SerializeField]
 	private GameObject tournamentFailPopupPrefab;
+	[SerializeField]
+	private GameObject successPopupPrefab;
+	[SerializeField]
+	private GameObject tournamentSuccessPopupPrefab;
+	[SerializeField]
+	private GameObject replaySuccessPopupPrefab;
+	[SerializeField]
+	private GameObject undoChancePopupPrefab;
+	[SerializeField]
+	private GameObject undoIapPopupPrefab;
 
 	[SerializeField]
 	private GameObject replayControllerObject;
@@ -34,6 +45,9 @@ public class TileManager : SceneSingleton<TileManager>
 	// The result popup hidden while its share popup is open.
 	private GameObject sharedPopup;
 	private GameObject sharePopup;
+
+	// The round's undo chances by ad: one, plus the bonus ad of the plate in use.
+	private int undoAdChance;
 
 	void OnEnable()
 	{
@@ -72,6 +86,13 @@ public class TileManager : SceneSingleton<TileManager>
 			SceneSingleton<ReplayManager>.Instance.LoadFromData(gameManager.gameReplay);
 			StartCoroutine(StartCounterCoroutine());
 		}
+		else
+		{
+			SceneSingleton<ReplayManager>.Instance.Init();
+		}
+		undoAdChance = 1 + gameManager.GetPlateItemData(SceneSingleton<UserDataManager>.Instance.UsingPlate).BonusAd;
+		// The player's tournament row that the world map's tournament panel found.
+		FindObjectOfType<Nation>().WorldRankingMe = gameManager.gameRankingMe;
 	}
 
 	// Waits a frame, so that the counter has started (and hidden itself) before it counts.
@@ -101,6 +122,63 @@ public class TileManager : SceneSingleton<TileManager>
 		// The replay's play speed ends with the game.
 		Time.timeScale = 1f;
 		SceneManager.LoadScene(sceneName);
+	}
+
+	// The round won in that time: the replay kept, the result popup of its mode, the success tracked; a nation's
+	// new best clear is kept (after its popup has read the one before) and uploaded with its replay; an event map
+	// won at the current stage moves the event on.
+	public void OnGameSuccess(double time)
+	{
+		GameManager gameManager = SceneSingleton<GameManager>.Instance;
+		EventTrackingManager tracking = SceneSingleton<EventTrackingManager>.Instance;
+		Nation nation = FindObjectOfType<Nation>();
+		if (gameManager.gameReplay != null)
+		{
+			NGUITools.AddChild(popupParent, replaySuccessPopupPrefab).GetComponent<ReplaySuccessPopup>().SetData(nation, time, gameManager.gameReplay._userName, gameManager.gameReplay._tournamentkey);
+			return;
+		}
+
+		SceneSingleton<ReplayManager>.Instance.Save();
+		if (gameManager.gameTournament != null)
+		{
+			tracking.EventTournamentSuccess(nation.NationName);
+			NGUITools.AddChild(popupParent, tournamentSuccessPopupPrefab).GetComponent<TournamentSuccessPopup>().SetData(nation, gameManager.gameTournament, time);
+			return;
+		}
+
+		UserDataManager user = SceneSingleton<UserDataManager>.Instance;
+		ClearNationData best = user.GetClearNationData(nation);
+		NGUITools.AddChild(popupParent, successPopupPrefab).GetComponent<SuccessPopup>().SetData(nation, LoadRawMapData(nation.NationName), time);
+		if (IsEventMap())
+		{
+			tracking.GameSuccess_EventMap(nation.NationName);
+			if (nation.NationName == gameManager.GetEventNationName(user.EventStage))
+			{
+				user.EventStage++;
+			}
+		}
+		else
+		{
+			tracking.EventGameSuccess(nation.NationName);
+		}
+
+		if (best == null || time < best.time)
+		{
+			ClearNationData data = new ClearNationData(nation.NationName, time, user.LastUsedPaletteColor);
+			user.SetClearNationData(data);
+			if (!IsEventMap())
+			{
+				string replay = System.Convert.ToBase64String(GZipCompressor.Compress(SceneSingleton<ReplayManager>.Instance.GetReplayData()));
+				SceneSingleton<NetworkHandler>.Instance.updateNationRecordWithReplay(data, replay, true, (result) => { });
+			}
+		}
+	}
+
+	// The round lost: the undo chance, by an ad while the round has ad chances left, else by a purchase.
+	public void OnGameOver()
+	{
+		isPaused = true;
+		NGUITools.AddChild(popupParent, undoAdChance > 0 ? undoChancePopupPrefab : undoIapPopupPrefab);
 	}
 
 	// The option button: the game pauses under the option popup of its mode.
@@ -249,6 +327,7 @@ public class TileManager : SceneSingleton<TileManager>
 		if (zoneId == "RewardVideo")
 		{
 			SceneSingleton<EventTrackingManager>.Instance.EventRewardAd(gameManager.gameNation);
+			undoAdChance--;
 			OnResumeGame();
 		}
 		else if (zoneId == "TournamentEnter")
@@ -257,11 +336,16 @@ public class TileManager : SceneSingleton<TileManager>
 		}
 	}
 
-	// Draws the nation's map (Json/<prefix>/<nation>, as the map editor saves it) into the mesh: a tile for each cell of the map, in its colour on a colour map.
+	// The nation's map, Json/<prefix>/<nation>, as the map editor saves it.
+	RawMapData LoadRawMapData(string nationName)
+	{
+		return Json.Deserialize<RawMapData>(Resources.Load<TextAsset>("Json/" + SceneSingleton<GameManager>.Instance.resourcePathPrefix + "/" + nationName).text);
+	}
+
+	// Draws the nation's map into the mesh: a tile for each cell of the map, in its colour on a colour map.
 	public void CreateMeshTileExternal(CustomMeshTile mesh, string nationName)
 	{
-		TextAsset text = Resources.Load<TextAsset>("Json/" + SceneSingleton<GameManager>.Instance.resourcePathPrefix + "/" + nationName);
-		RawMapData rawMapData = Json.Deserialize<RawMapData>(text.text);
+		RawMapData rawMapData = LoadRawMapData(nationName);
 
 		string[] colorList = string.IsNullOrEmpty(rawMapData.rawTileColorData) ? null : rawMapData.rawTileColorData.Split(';');
 		string spriteName = colorList != null ? "block_lock_minimap" : "block_lock";

@@ -88,6 +88,7 @@ public class UserDataManager : SceneSingleton<UserDataManager>
 	public int EventStage
 	{
 		get { return LoadInt("user_event_stage", 1); }
+		set { Utility.saveValue<int>("user_event_stage", value); }
 	}
 
 	// When the wait for the next event map began; BuyEventPopup sets -1, for the next one at once.

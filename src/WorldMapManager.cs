@@ -1,4 +1,4 @@
-// The world map's manager: its popups, property and rank labels, world map modes, and the starts of the event, tournament and replay games.
+// The world map's manager: its popups, property and rank labels, a nation's ranking rows, world map modes, and the starts of the nation, event, tournament and replay games.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -40,6 +40,8 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 	private GameObject worldMapOptionPopupPrefab;
 	[SerializeField]
 	private GameObject exitPopupPrefab;
+	[SerializeField]
+	private GameObject invalidRecordPopupPrefab;
 
 	[SerializeField]
 	private UILabel labelMine;
@@ -60,6 +62,11 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 	private NationInfoEventUI nationInfoEventUI;
 	[SerializeField]
 	private TournamentUI tournamentUI;
+	// The selected nation's world record and the player's own row.
+	[SerializeField]
+	private RankUI rankUIWR;
+	[SerializeField]
+	private RankUI rankUIMe;
 
 	void Start()
 	{
@@ -112,7 +119,8 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 		});
 	}
 
-	// A tap on a nation selects it; in paint mode it also gives the point on its texture that PixelEditor paints.
+	// A tap on a nation selects it; in paint mode it also gives the point on its texture that PixelEditor paints,
+	// in select mode a normal nation's rankings are shown.
 	void Update()
 	{
 		if (mainCamera == null || !(Input.GetMouseButton(0) || Input.GetMouseButtonUp(0)))
@@ -131,8 +139,27 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 				{
 					touchPosIntexture = nation.NationTexture.transform.InverseTransformPoint(hit.point);
 				}
+				else if (worldmapMode == EWorldMapMode.NationSelectMode && Input.GetMouseButtonDown(0) && SceneSingleton<GameManager>.Instance.GetNationInfoData(nation.NationName).MapType == 0)
+				{
+					ShowNationRanking(nation);
+				}
 			}
 		}
+	}
+
+	// The world record (rank 1) and the player's own row, from the server's records of the nation.
+	void ShowNationRanking(Nation nation)
+	{
+		rankUIWR.Loading(1);
+		rankUIMe.Loading(0);
+		SceneSingleton<NetworkHandler>.Instance.selectNationRecords(nation.NationName, (result) =>
+		{
+			List<RankUser> rankUserList = NetworkHandlerCallback.OnSelectNationRecords(result) ?? new List<RankUser>();
+			nation.WR = rankUserList.Count > 0 ? rankUserList[0] : null;
+			nation.WorldRankingMe = rankUserList.Find((rankUser) => rankUser.userId == SceneSingleton<UserDataManager>.Instance.UID);
+			rankUIWR.SetRankUser(1, nation.WR, ShowInvalidRecordPopup);
+			rankUIMe.SetRankUser(nation.WorldRankingMe != null ? nation.WorldRankingMe.ranking : 0, nation.WorldRankingMe, ShowInvalidRecordPopup);
+		});
 	}
 
 	// Waits a frame, so that the event panel has started before it is filled.
@@ -151,6 +178,12 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 	{
 		GameObject popup = NGUITools.AddChild(popupParent, alertMessagePopupPrefab);
 		popup.GetComponent<AlertMessagePopup>().SetDescription(message);
+	}
+
+	public void ShowInvalidRecordPopup(string description)
+	{
+		GameObject popup = NGUITools.AddChild(popupParent, invalidRecordPopupPrefab);
+		popup.GetComponent<InvalidRecordPopup>().SetDescription(description);
 	}
 
 	public void ShowNoAdsAlertPopup(string zoneId)
@@ -235,7 +268,7 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 		}
 	}
 
-	// Shows the nation of the current event stage; from the game scene, it is shown when the world map starts.
+	// Shows the nation of the current event stage, nothing past the last; from the game scene, it is shown when the world map starts.
 	public void OnSelectEvent()
 	{
 		if (nationInfoEventUI == null)
@@ -251,6 +284,10 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 		{
 			nationInfoEventUI.SetNationInfoData(data);
 		}
+		else
+		{
+			SceneSingleton<EventTrackingManager>.Instance.ComingSoon_EventMap(gameManager.GetEventNationName(SceneSingleton<UserDataManager>.Instance.EventStage - 1));
+		}
 	}
 
 	// The event panel's start button: the event map is bought first, with its minimap hidden under the popup.
@@ -265,6 +302,13 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 		string nation = SceneSingleton<GameManager>.Instance.GetEventNationName(SceneSingleton<UserDataManager>.Instance.EventStage);
 		SceneSingleton<EventTrackingManager>.Instance.GameStart_EventMap(nation);
 		StartGame(nation, null, null);
+	}
+
+	// The start button of the selected normal nation.
+	public void OnNationStartButtonClicked()
+	{
+		SceneSingleton<EventTrackingManager>.Instance.EventGameStart(selectedNation.NationName);
+		StartGame(selectedNation.NationName, null, null);
 	}
 
 	// The tournament button: the open tournament's panel, for its nation.
@@ -335,6 +379,7 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 		gameManager.gameNation = nation;
 		gameManager.gameTournament = tournament;
 		gameManager.gameReplay = replayData;
+		gameManager.gameRankingMe = tournament != null ? selectedNation.WorldRankingMe : null;
 		SceneManager.LoadScene("Game");
 	}
 

@@ -171,12 +171,13 @@ public class DataJobTests : GameTest
 		Assert.Equal(new[] { true, true, false, false }, buttons.Select(b => b.activeSelf));
 	}
 
-	// After an earlier, faster clear: the best time stays, no first-clear star; the ad's five times the mines.
+	// A retry slower than the first clear: the best time stays, no first-clear star; the ad's five times the mines.
 	[Fact]
 	public void AnotherClearKeepsTheBestTimeAndTheAdMultipliesTheMines()
 	{
 		Host.Load("Game");
-		User.SetClearNationData(new ClearNationData("Korea", 60.5, Color.green));
+		Clear("60.5");
+		Program.Command(new[] { "tap", "SuccessPopup", "OnRestartButtonClicked" });
 		SuccessPopup popup = Clear("75.25");
 		Assert.Equal(new[] { "01:15:250", "01:00:500", "30", "0", "-", "-", "-" }, Labels(popup, "labelCurrentTime", "labelBestTime",
 			"labelTotalMineCount", "labelTotalStarCount", "labelFirstClearStarCount", "labelPlateBonusMineCount", "labelPlateBonusStarCount"));
@@ -190,14 +191,16 @@ public class DataJobTests : GameTest
 
 	// The buttons after collecting: share hides the popup under the share popup; retry, home and next load
 	// their scenes. An event map (Iceland) gives 5 first-clear stars and next instead of retry, and the world map
-	// then shows the event.
+	// then shows the next event; past the last event map (Greenland, stage 4) it shows none and tracks that more are coming.
 	[Theory]
 	[InlineData("Korea", "OnRestartButtonClicked", "Game")]
 	[InlineData("Korea", "OnWorldMapButtonClicked", "WorldMap")]
 	[InlineData("Korea", "OnShareButtonClicked", "Game")]
 	[InlineData("Iceland", "OnNextButtonClicked", "WorldMap")]
+	[InlineData("Greenland", "OnNextButtonClicked", "WorldMap")]
 	public void TheResultButtonsLeadOn(string nation, string button, string scene)
 	{
+		Utility.saveValue<int>("user_event_stage", nation == "Greenland" ? 4 : 1);
 		Host.Load("Game");
 		SceneSingleton<GameManager>.Instance.gameNation = nation;
 		Host.Load("Game");
@@ -219,7 +222,8 @@ public class DataJobTests : GameTest
 		if (button == "OnNextButtonClicked")
 		{
 			EngineHost.Run(1f);
-			Assert.Equal("1.Iceland", Label(Object.FindObjectOfType<NationInfoEventUI>(), "labelName").text);
+			Assert.Equal(nation == "Iceland" ? "2.Madagascar" : "", Label(Object.FindObjectOfType<NationInfoEventUI>(), "labelName").text);
+			Assert.Equal(nation == "Greenland", Facebook.Unity.FB.LoggedEvents.Any(e => e.logEvent == "comingsoon_eventmap"));
 		}
 	}
 

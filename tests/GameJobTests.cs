@@ -176,8 +176,9 @@ public class GameJobTests : GameTest
 		Assert.False(Builder.Get<GameObject>(SceneSingleton<TileManager>.Instance, "replayControllerObject").activeSelf);
 	}
 
-	// 22, 27: the undo chance: cancel ends the round (a tournament's with the fail popup); the ad resumes the
-	// game, or without an ad shows the no-ads popup; the in-app offer's cancel ends the round too. Each logs its events.
+	// 22, 27: a lost round's undo chance: cancel ends the round (a tournament's with the fail popup); the ad resumes the
+	// game, or without an ad shows the no-ads popup; once the basic plate's one ad is watched, the next loss offers the
+	// in-app undo, whose cancel ends the round too. Each logs its events.
 	[Theory]
 	[InlineData("UndoChancePopup", "OnCancelButtonClicked", false, "gameover nation=Korea")]
 	[InlineData("UndoChancePopup", "OnCancelButtonClicked", true, "gameover nation=Korea")]
@@ -189,9 +190,15 @@ public class GameJobTests : GameTest
 		bool cancel = button == "OnCancelButtonClicked";
 		TileManager tiles = LoadGame(other && cancel ? Tour() : null);
 		GoogleMobileAds.Api.MobileAds.NoFill = other && !cancel;
-		tiles.isPaused = true;
 		System.Type type = System.Type.GetType(popup + ", Game");
-		Program.Show(type);
+		if (type == typeof(UndoIapPopup))
+		{
+			Program.Command(new[] { "lose" });
+			Tap("UndoChancePopup", "OnShowAdButtonClicked");
+			Assert.False(tiles.isPaused);
+		}
+		Program.Command(new[] { "lose" });
+		Assert.True(tiles.isPaused);
 		FB.LoggedEvents.Clear();
 		Tap(popup, button);
 		Assert.Equal(events, string.Join(" ", FB.LoggedEvents.Select(e => e.logEvent + string.Concat(e.parameters.Select(p => " " + p.Key + "=" + p.Value)))));

@@ -178,29 +178,38 @@ public class NetworkJobTests : GameTest
 		Assert.True(Builder.Get<GameObject>(SceneSingleton<TileManager>.Instance, "replayControllerObject").activeSelf);
 	}
 
-	// Job 8: a nation ranking's row (RankUI) of the player's own record, posted as the game posts it; its replay plays.
+	// Job 8: two players clear Korea, this one through the game screen, which uploads its best with its replay; a tap on Korea shows the
+	// faster as the world record with its replay and the player's own row, an uncleared nation no time; the replay and the start play Korea.
 	[Fact]
-	public void NationRankRowPlaysItsReplay()
+	public void NationRankingRowsPlayTheReplayAndTheNation()
 	{
-		WorldMap();
-		NetworkHandler net = SceneSingleton<NetworkHandler>.Instance;
+		Post("access.jsp", new { userid = "u1", username = "Pu1", nationality = "Japan" });
+		Post("updateNationRecordWithReplay.jsp", new { userid = "u1", nation = "Korea", record = 30.5, mapversion = 1, replay = Replay, iscompressed = "0" });
+		Host.Load("Game");
 		Post("access.jsp", new { userid = User.UID });
 		User.UNick = "Me";
-		User.UNationality = "Korea";
-		List<RankUser> rows = null;
-		net.updateNationRecordWithReplay(new ClearNationData("Korea", 75.25, Color.white), Replay, false, r => net.selectNationRecords("Korea", s => rows = NetworkHandlerCallback.OnSelectNationRecords(s)));
-		EngineHost.Run(0.2f);
-		RankUI row = NGUITools.AddChild(Map.gameObject, Builder.Prefab(typeof(RankUI))).GetComponent<RankUI>();
-		row.SetRankUser(1, rows.Single(), null);
-		Assert.Equal(new[] { "1.", "01:15:250", "[Me]" }, new[] { "labelWorldRanking", "labelWorldRecordTime", "labelWorldRecordUserName" }.Select(f => Text(row, f)));
-		Assert.Equal("Korea", Builder.Get<UISprite>(row, "spriteNationality").spriteName);
-		Assert.True(Shown(row, "spriteRound"));
+		Program.Command(new[] { "end", "40" });
+		WorldMap();
+		RankUI wr = Builder.Get<RankUI>(Map, "rankUIWR"), me = Builder.Get<RankUI>(Map, "rankUIMe");
+		string[] fields = { "labelWorldRanking", "labelWorldRecordTime", "labelWorldRecordUserName" };
+		Program.Command(new[] { "click", "240", "640" });
+		Assert.Equal("--:--:---", Text(me, "labelWorldRecordTime"));
+		Program.Command(new[] { "click", "120", "640" });
+		Assert.Equal(new[] { "1.", "00:30:500", "[Pu1]" }, fields.Select(f => Text(wr, f)));
+		Assert.True(Shown(wr, "replayButtonObject"));
+		Assert.Equal(new[] { "2.", "00:40:000", "[Me]" }, fields.Select(f => Text(me, f)));
+		Assert.True(Shown(me, "spriteRound"));
 
-		row.OnReplayButtonClicked();
+		wr.OnReplayButtonClicked();
 		EngineHost.Run(0.5f);
 		Assert.Equal("Game", SceneManager.GetActiveScene().name);
 		Assert.Equal(Replay, Game.gameReplay._rawReplayData);
-		Assert.Null(Game.gameTournament);
+		Program.Command(new[] { "tap", "TileManager", "OnWorldMapButtonClicked" });
+		Program.Command(new[] { "click", "120", "640" });
+		Program.Command(new[] { "tap", "WorldMapManager", "OnNationStartButtonClicked" });
+		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+		Assert.Equal("Korea", Game.gameNation);
+		Assert.Null(Game.gameReplay);
 	}
 
 	// Job 9: a finished tournament's result shows rank, time and the reward of its band; Get credits the stars once, a second Get is refused.
@@ -232,7 +241,8 @@ public class NetworkJobTests : GameTest
 		Assert.Equal(175, User.Star);
 	}
 
-	// Job 19: a new best uploads the compressed replay and shows the rank the server gives; a slower time asks for the player's records.
+	// Job 19: a tournament started from its panel and cleared uploads the compressed replay and shows the rank the server gives;
+	// a slower clear, started again from the panel that found the player's row, asks for the player's records.
 	[Fact]
 	public void TournamentClearUploadsTheReplayAndShowsTheRank()
 	{
@@ -240,27 +250,26 @@ public class NetworkJobTests : GameTest
 		Tournament tour = Game.tournamentDataList[0];
 		Record("u1", tour.tournamentKey, "Korea", 50);
 		Post("access.jsp", new { userid = User.UID, username = "Me" });
-		Map.OnTournamentStartButtonClicked(tour);
-		EngineHost.Frame();
-		ReplayManager replay = SceneSingleton<ReplayManager>.Instance;
-		replay.Init();
-		replay.SetMineList(new List<Vector2> { new Vector2(1, 2) });
-		replay.Add(10, 0.5, new Vector2(3, 4), ReplayDataActionType.LClick);
-		replay.Save();
-		Program.Command(new[] { "end", "75.5" });
-		TournamentSuccessPopup popup = Find<TournamentSuccessPopup>();
-		Assert.Equal(new[] { "01:15:500", "01:15:500", "2" }, new[] { "labelCurrentTime", "labelBestTime", "labelBestRank" }.Select(f => Text(popup, f)));
-		var mine = new { userid = User.UID, nation = "Korea", tournamentkey = tour.tournamentKey, index = 0 };
-		mine = mine with { index = (int)Post("selectTournamentMyRecords.jsp", mine)["data"]["records"][0]["idx"] };
-		JToken sent = Post("selectTournamentReplayData.jsp", mine)["data"];
-		Assert.Equal("1", (string)sent["iscompressed"]);
-		Assert.Equal(replay.GetReplayData(), GZipCompressor.Decompress(Convert.FromBase64String((string)sent["replay"])));
-
-		Object.Destroy(popup.gameObject);
-		Find<Nation>().WorldRankingMe = new RankUser { time = 75.5 };
-		Program.Command(new[] { "end", "90" });
-		popup = Find<TournamentSuccessPopup>();
-		Assert.Equal(new[] { "01:30:000", "01:15:500", "2" }, new[] { "labelCurrentTime", "labelBestTime", "labelBestRank" }.Select(f => Text(popup, f)));
+		string[] fields = { "labelCurrentTime", "labelBestTime", "labelBestRank" };
+		foreach (string time in new[] { "75.5", "90" })
+		{
+			Map.OnTournamentButtonClicked();
+			EngineHost.Run(1f);
+			Program.Tap("TournamentUI", "OnTournamentStartButtonClicked");
+			EngineHost.Run(2f);
+			Program.Command(new[] { "end", time });
+			if (time == "75.5")
+			{
+				Assert.Equal(new[] { "01:15:500", "01:15:500", "2" }, fields.Select(f => Text(Find<TournamentSuccessPopup>(), f)));
+				var mine = new { userid = User.UID, nation = "Korea", tournamentkey = tour.tournamentKey, index = 0 };
+				mine = mine with { index = (int)Post("selectTournamentMyRecords.jsp", mine)["data"]["records"][0]["idx"] };
+				JToken sent = Post("selectTournamentReplayData.jsp", mine)["data"];
+				Assert.Equal("1", (string)sent["iscompressed"]);
+				Assert.Equal(SceneSingleton<ReplayManager>.Instance.GetReplayData(), GZipCompressor.Decompress(Convert.FromBase64String((string)sent["replay"])));
+				Program.Command(new[] { "tap", "TournamentSuccessPopup", "OnWorldMapButtonClicked" });
+			}
+		}
+		Assert.Equal(new[] { "01:30:000", "01:15:500", "2" }, fields.Select(f => Text(Find<TournamentSuccessPopup>(), f)));
 		Assert.Equal("2", Text(SceneSingleton<WorldMapManager>.Instance, "labelTournamentRanking"));
 	}
 
