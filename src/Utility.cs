@@ -6,10 +6,10 @@ using CogooJSON;
 
 public static class Utility
 {
-	// This build is made for no Amazon store.
+	// A device whose maker is Amazon (its model reads "<maker> <model>").
 	public static bool IsAmazonDevice
 	{
-		get { return false; }
+		get { return SystemInfo.deviceModel.StartsWith("Amazon"); }
 	}
 
 	static string SavePath(string kind, string key)

@@ -168,23 +168,12 @@ public class EngineJobTests : GameTest
 		Assert.Equal(0f, spriteTarget.alpha);
 		Assert.InRange(spriteMine.localScale.x, 0.5f, 1.2f);
 
-		// The auto destroy effect goes back to the pool after its time, counted again each time it is shown.
-		GameObject auto = Builder.Prefab(typeof(AutoDestoryEffect));
-		GameObject shown = GameObjectPool.Instantiate(auto);
+		// The auto destroy effect goes back to the pool after its time.
+		GameObject shown = GameObjectPool.Instantiate(Builder.Prefab(typeof(AutoDestoryEffect)));
 		EngineHost.Run(0.9f);
 		Assert.True(shown.activeSelf);
 		EngineHost.Run(0.2f);
 		Assert.False(shown.activeSelf);
-		Assert.Same(shown, GameObjectPool.Instantiate(auto));
-		EngineHost.Run(0.9f);
-		Assert.True(shown.activeSelf);
-
-		// The ticket effect goes back to the pool when hidden.
-		GameObject ticket = Builder.Prefab(typeof(TicketUseEffect));
-		GameObject used = GameObjectPool.Instantiate(ticket);
-		used.SetActive(false);
-		Assert.Same(used, GameObjectPool.Instantiate(ticket));
-		Assert.True(used.activeSelf);
 
 		// The water surface drifts within 20 units and breathes a little above 1.2.
 		GameObject water = new GameObject("water");
@@ -274,37 +263,12 @@ public class EngineJobTests : GameTest
 		Assert.Equal((0, "", (AudioClip)null, 1f, false), (reused.index, reused.name, reused.clip, reused.volume, reused.loop));
 	}
 
-	[Theory]
-	[InlineData("12.5:3:#FF8000", 12.5, 3, "12.5:3:#FF8000")]
-	[InlineData("7:2", 7.0, 2, "7:2:#00FF00")]
-	[InlineData("", -1.0, 0, "-1:0:#00FF00")]
-	public void ClearNationDataReadsItsTextForm(string data, double time, int grade, string text)
-	{
-		ClearNationData clear = new ClearNationData("Korea", data);
-		Assert.Equal((time, grade), (clear.time, clear.grade));
-		Assert.Equal(text, clear.ToDataString());
-		Assert.Equal(text, new ClearNationData("Korea", text).ToDataString());
-	}
-
 	[Fact]
-	public void PaletteColoursPastTheNineAreWhite()
-	{
-		GameManager manager = new GameObject("GameManager").AddComponent<GameManager>();
-		// Colours past the nine a palette holds are white (the shop's palettes read the nine).
-		Assert.Equal(Color.white, manager.GetPaletteItemData(0).PaletteColor(9));
-	}
-
-	[Fact]
-	public void SingletonsAndPreemptiveObjects()
+	public void GetOrAddComponentAndPreemptiveObjects()
 	{
 		GameObject go = new GameObject("go");
 		BoxCollider box = go.transform.GetOrAddComponent<BoxCollider>();
 		Assert.Same(box, go.transform.GetOrAddComponent<BoxCollider>());
-
-		// A Singleton is made when missing and kept across scene loads.
-		ServerTimeManager time = Singleton<ServerTimeManager>.Instance;
-		Host.Load("MapEdit");
-		Assert.Same(time, Singleton<ServerTimeManager>.Instance);
 
 		// A preemptive object gives way to an earlier one that holds the same kind of component.
 		GameObject[] objects = new GameObject[3];

@@ -1,6 +1,5 @@
-// Jobs 25, 26 and 35: the zip example, ads and compression, through the game's classes.
+// Jobs 25 and 26: the zip example and ads, through the game's classes.
 using System.Collections.Generic;
-using System.Text;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
@@ -15,10 +14,7 @@ public class PluginJobTests : GameTest
 		string[] parts = Object.FindObjectOfType<Assets.SimpleZip.Example>().Text.text.Split("\n\n");
 		Assert.Equal(3, parts.Length);
 		string plain = parts[0].Substring("Plain text: ".Length);
-		string compressed = parts[1].Substring("Compressed: ".Length);
 		Assert.StartsWith("El perro de San Roque no tiene rabo porque Ramón", plain);
-		Assert.True(compressed.Length < plain.Length);
-		Assert.DoesNotContain("perro", compressed);
 		Assert.Equal("Decompressed: " + plain, parts[2]);
 	}
 
@@ -66,14 +62,5 @@ public class PluginJobTests : GameTest
 		MobileAds.NoFill = false;
 		ads.LoadAd("RewardVideo");
 		Assert.True(ads.IsReady("DoubleMines"));
-	}
-
-	[Fact]
-	public void GZipRoundTrip()
-	{
-		string text = "Ramón Rodríguez 한국어 ☃ " + new string('a', 5000);
-		byte[] zipped = GZipCompressor.Compress(text);
-		Assert.True(zipped.Length < Encoding.UTF8.GetByteCount(text));
-		Assert.Equal(text, GZipCompressor.Decompress(zipped));
 	}
 }

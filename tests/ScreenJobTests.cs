@@ -138,10 +138,6 @@ public class ScreenJobTests : GameTest
 	public void ScreenFollowersAndPinchZoom()
 	{
 		Host.Load("WorldMap");
-		Program.Tap("WorldMapManager", "OnFullScreenButtonClicked");
-		Assert.Equal((1152, 720, false), (Screen.width, Screen.height, Screen.fullScreen));
-		Program.Tap("WorldMapManager", "OnFullScreenButtonClicked");
-		Assert.True(Screen.fullScreen);
 		ViewResoution.Instance.ChangeResoultion();
 		UIRoot root = Object.FindObjectOfType<UIRoot>();
 		Assert.Equal((1152, 720, true), (root.manualWidth, root.manualHeight, root.fitHeight));

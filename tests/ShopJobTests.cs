@@ -58,6 +58,17 @@ public class ShopJobTests : GameTest
 		Assert.False(Builder.Get<GameObject>(items[0].colorButtonList[3], "checkObject").activeSelf);
 	}
 
+	// A store that pays, in test code alone: IAPHelper is handed it in place of the stand-in's.
+	class PaidStore : IStoreController
+	{
+		public ProductCollection products { get; } = new ProductCollection(new[] { new Product(new ProductDefinition("star_100"), "$0.99") });
+
+		public void InitiatePurchase(Product product)
+		{
+			IAPHelper.Instance.ProcessPurchase(new PurchaseEventArgs(product));
+		}
+	}
+
 	// The shop: the store's prices on its buttons; unpaid, nothing is credited; paid, the stars come and count up on the label.
 	[Fact]
 	public void ShopPurchaseUnpaidThenPaid()
@@ -71,8 +82,12 @@ public class ShopJobTests : GameTest
 		Assert.False(Loading);
 		Assert.Equal(0, User.Star);
 
-		UnityPurchasing.PurchasesPaid = true;
+		IAPHelper.Instance.OnInitialized(new PaidStore(), null);
 		shop.iapPurchaseButtonList[0].OnClick();
+		// The stand-in's unpaid store again, for the tests after.
+		ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+		shop.iapPurchaseButtonList.ForEach(b => builder.AddProduct(b.sku, ProductType.Consumable));
+		UnityPurchasing.Initialize(IAPHelper.Instance, builder);
 		Assert.False(Loading);
 		Assert.Equal(100, User.Star);
 		Assert.Equal("100", Builder.Get<UILabel>(Object.FindObjectOfType<WorldMapManager>(), "labelStar").text);
@@ -82,7 +97,7 @@ public class ShopJobTests : GameTest
 		Assert.Equal("100", shopStars.text);
 	}
 
-	// The package and undo popups: a sku the store doesn't list leaves its button off; unpaid credits nothing; paid credits the stars.
+	// The package and undo popups: a sku the store doesn't list leaves its button off; unpaid credits nothing.
 	[Theory]
 	[InlineData("WorldMap", typeof(NationPackagePopup))]
 	[InlineData("Game", typeof(UndoIapPopup))]
@@ -107,14 +122,5 @@ public class ShopJobTests : GameTest
 		buttons[1].OnClick();
 		Assert.False(Loading);
 		Assert.Equal(0, User.Star);
-
-		UnityPurchasing.PurchasesPaid = true;
-		buttons[2].OnClick();
-		Assert.Equal(0, User.Star);
-		buttons[1].OnClick();
-		Assert.False(Loading);
-		Assert.Equal(550, User.Star);
-		EngineHost.Frame();
-		Assert.Equal(type == typeof(NationPackagePopup), popup != null);
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: audio (no sound), meshes and renderers (data only), the Android Java bridge (calls recorded) and screen capture (a blank PNG).
+// Stand-in for the Unity engine: audio (no sound), meshes and renderers (data only), the Android Java bridge (calls recorded), screen capture (a blank PNG) and SystemInfo (this machine's model).
 using System.Collections.Generic;
 using System.IO;
 using BigGustave;
@@ -111,6 +111,21 @@ namespace UnityEngine
 		public AndroidJavaClass(string className)
 		{
 			this.className = className;
+		}
+	}
+
+	public static class SystemInfo
+	{
+		// This machine's "<maker> <model>" from the firmware's tables, or "n/a" where the system shows none.
+		public static string deviceModel
+		{
+			get
+			{
+				string dmi = "/sys/class/dmi/id/";
+				if (!File.Exists(dmi + "sys_vendor"))
+					return "n/a";
+				return File.ReadAllText(dmi + "sys_vendor").Trim() + " " + File.ReadAllText(dmi + "product_name").Trim();
+			}
 		}
 	}
 

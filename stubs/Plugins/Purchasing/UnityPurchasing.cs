@@ -138,17 +138,6 @@ namespace UnityEngine.Purchasing
 		// that a real store's console would list (no real store can be had here).
 		const string CatalogueResource = "Data/IapItems";
 
-		static UnityPurchasing()
-		{
-			EngineHost.Resetting += () => PurchasesPaid = false;
-		}
-
-		/// <summary>
-		/// Host-facing, for tests only: when true a purchase is paid (ProcessPurchase is called);
-		/// by default, and after EngineHost.Reset, every purchase answers unpaid (PaymentDeclined).
-		/// </summary>
-		public static bool PurchasesPaid { get; set; }
-
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
 			Dictionary<string, string> prices = new Dictionary<string, string>();
@@ -203,10 +192,6 @@ namespace UnityEngine.Purchasing
 				if (product == null || !product.availableToPurchase)
 				{
 					listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
-				}
-				else if (PurchasesPaid)
-				{
-					listener.ProcessPurchase(new PurchaseEventArgs(product));
 				}
 				else
 				{
