@@ -18,12 +18,12 @@ public static class Host
 		Scenes.Register();
 	}
 
-	// The server stand-in on 127.0.0.1, fresh each time; the setting that points the game at it.
+	// The server stand-in on 127.0.0.1, its state in a file beside this run's saved data folder; the setting that points the game at it.
 	public static void StartServer()
 	{
 		if (server != null)
 			server.Stop();
-		server = new GameServer.Server();
+		server = new GameServer.Server(Application.persistentDataPath + "-server.json");
 		NetworkHandler.SERVER_IP = server.Start();
 	}
 

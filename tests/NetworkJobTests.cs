@@ -264,6 +264,19 @@ public class NetworkJobTests : GameTest
 		Assert.Equal("2", Text(SceneSingleton<WorldMapManager>.Instance, "labelTournamentRanking"));
 	}
 
+	// The server keeps its state in its own file: restarted on it, it knows the session and the records, and seeds its tournaments once.
+	[Fact]
+	public void RestartedServerKeepsSessionAndRecords()
+	{
+		string key = (string)Post("selectTournament.jsp", new { })["data"]["tournaments"][0]["tournamentkey"];
+		Record("u1", key, "Korea", 61.5);
+		string token = (string)Post("access.jsp", new { userid = "u1" })["data"]["session_token"];
+		Host.StartServer();
+		Assert.Equal("Pu1", (string)Post("selectUserDataForMobile.jsp", new { session_token = token })["data"]["username"]);
+		Assert.Equal(61.5, (double)Post("selectTournamentRecords.jsp", new { tournamentkey = key, nation = "Korea" })["data"]["records"].Single()["record"]);
+		Assert.Equal(3, Post("selectTournament.jsp", new { })["data"]["tournaments"].Count());
+	}
+
 	// Job 30: each call posts its token with the defaults (user and session) and hands on the parsed answer; no network and an empty answer
 	// (a refused answer: the tournament reward's second Get).
 	[Fact]

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: answers NetworkHandler's .jsp methods on 127.0.0.1 and keeps users, records, replays, tournaments and results in memory.
+// Stand-in for the game's server: answers NetworkHandler's .jsp methods on 127.0.0.1 and keeps users, records, replays, tournaments and results in memory, and all but the tournaments (seeded at each start) in a JSON file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -28,11 +28,17 @@ namespace GameServer
 
 		HttpListener listener;
 		Thread thread;
-		readonly Dictionary<string, User> users = new Dictionary<string, User>();
-		readonly Dictionary<string, Record> best = new Dictionary<string, Record>();	// by "tournamentKey|nation|userId" ("" key: nation records)
+		readonly string file;	// the state kept across runs: the fields marked JsonProperty
+		[JsonProperty] readonly Dictionary<string, User> users = new Dictionary<string, User>();
+		[JsonProperty] readonly Dictionary<string, Record> best = new Dictionary<string, Record>();	// by "tournamentKey|nation|userId" ("" key: nation records)
 		readonly List<Tour> tournaments = new List<Tour>();
-		readonly Dictionary<string, Result> results = new Dictionary<string, Result>();	// by "tournamentKey|userId"
-		int nextIdx = 1;
+		[JsonProperty] readonly Dictionary<string, Result> results = new Dictionary<string, Result>();	// by "tournamentKey|userId"
+		[JsonProperty] int nextIdx = 1;
+
+		public Server(string file)
+		{
+			this.file = file;
+		}
 
 		public string Start()
 		{
@@ -41,6 +47,10 @@ namespace GameServer
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
 			string url = "http://127.0.0.1:" + port + "/";
+			if (File.Exists(file))
+			{
+				JsonConvert.PopulateObject(File.ReadAllText(file), this);
+			}
 
 			// Weekly tournaments from Monday 00:00 UTC; keys are "<'yy> W<week>/<nation>", e.g. "25 W23/Korea".
 			DateTime today = DateTime.UtcNow.Date;
@@ -123,6 +133,7 @@ namespace GameServer
 			{
 				return new JObject { ["code"] = "400", ["value"] = "bad params: " + e.Message, ["data"] = new JObject() }.ToString(Formatting.None);
 			}
+			File.WriteAllText(file, JsonConvert.SerializeObject(this));
 			data["servertime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 			return new JObject { ["code"] = "200", ["value"] = "success", ["data"] = data }.ToString(Formatting.None);
 		}
