@@ -11,11 +11,15 @@ public static class Scenes
 
 	public static void Register()
 	{
-		EngineHost.RegisterScene("WorldMap", WorldMap);
+		EngineHost.RegisterScene("WorldMap", () => WorldMap("World", "Korea", "Japan", "France", "Brazil", "Egypt"));
 		EngineHost.RegisterScene("Game", Game);
 		EngineHost.RegisterScene("MapEdit", MapEdit);
 		EngineHost.RegisterScene("PixelColor", PixelColor);
 		EngineHost.RegisterScene("SimpleZip", SimpleZip);
+		// The nation packages' scenes: the world map of the package's nations.
+		EngineHost.RegisterScene("Game_Europe", () => WorldMap("Europe", "Germany", "Spain"));
+		EngineHost.RegisterScene("Game_Africa", () => WorldMap("Africa", "Kenya", "Morocco"));
+		EngineHost.RegisterScene("Game_Oceania", () => WorldMap("Oceania", "Australia", "Fiji"));
 	}
 
 	// Every sprite name the code sets or the data names, 16x16 cells of one texture; buttons have borders.
@@ -101,14 +105,16 @@ public static class Scenes
 		back.methodName = methodName;
 	}
 
-	public static void WorldMap()
+	// The world map of these nations, whose maps and covers lie under the prefix.
+	public static void WorldMap(string resourcePathPrefix, params string[] nationNames)
 	{
 		GameObject ui;
 		GameObject popups = Popups(out ui);
+		(UnityEngine.Object.FindObjectOfType<GameManager>() ?? Builder.Shared<GameManager>()).resourcePathPrefix = resourcePathPrefix;
 		// The nations of the world map: a texture to paint and a collider to tap, side by side.
 		GameObject nations = Builder.Root("Nations");
 		int i = 0;
-		foreach (string nation in new[] { "Korea", "Japan", "France", "Brazil", "Egypt" })
+		foreach (string nation in nationNames)
 		{
 			GameObject go = Builder.Child(nations, nation);
 			go.transform.localPosition = new Vector3(-240 + 120 * i++, 0, 0);

@@ -106,6 +106,25 @@ public class DataJobTests : GameTest
 		Assert.Equal("Game_Europe", SceneManager.GetActiveScene().name);
 	}
 
+	// A package's scene: the world map of its nations, which play on its maps for their rewards; the world map is the world's again.
+	[Fact]
+	public void APackageNationPlaysAndClearsAsAWorldNationDoes()
+	{
+		Host.Load("Game_Europe");
+		Assert.Equal(new[] { "Germany", "Spain" }, Object.FindObjectsOfType<Nation>().Select(n => n.NationName));
+		GameManager game = SceneSingleton<GameManager>.Instance;
+		game.isGameMode = true;
+		game.gameNation = "Spain";
+		Host.Load("Game");
+		SuccessPopup popup = Clear("40");
+		Assert.Equal(new[] { "40", "2" }, Labels(popup, "labelTotalMineCount", "labelTotalStarCount"));
+		Program.Tap("SuccessPopup", "OnCollectButtonClicked");
+		Assert.Equal(2, User.Star);
+		Program.Tap("SuccessPopup", "OnWorldMapButtonClicked");
+		EngineHost.Frame();
+		Assert.Equal("World", game.resourcePathPrefix);
+	}
+
 	static string[] OptionSprites()
 	{
 		WorldMapOptionPopup popup = Open<WorldMapOptionPopup>("OnOptionButtonClicked");
