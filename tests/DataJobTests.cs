@@ -112,10 +112,10 @@ public class DataJobTests : GameTest
 	{
 		Host.Load("Game_Europe");
 		Assert.Equal(new[] { "Germany", "Spain" }, Object.FindObjectsOfType<Nation>().Select(n => n.NationName));
+		Program.Command(new[] { "click", "240", "640" });
+		Program.Command(new[] { "tap", "WorldMapManager", "OnNationStartButtonClicked" });
 		GameManager game = SceneSingleton<GameManager>.Instance;
-		game.isGameMode = true;
-		game.gameNation = "Spain";
-		Host.Load("Game");
+		Assert.Equal("Spain", game.gameNation);
 		SuccessPopup popup = Clear("40");
 		Assert.Equal(new[] { "40", "2" }, Labels(popup, "labelTotalMineCount", "labelTotalStarCount"));
 		Program.Tap("SuccessPopup", "OnCollectButtonClicked");
