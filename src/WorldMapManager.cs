@@ -338,15 +338,15 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 		SceneManager.LoadScene("Game");
 	}
 
-	// The world map's buttons; the shop and the package popups go back to the pool when closed.
+	// The world map's buttons.
 	public void OnShopButtonClicked()
 	{
-		GameObjectPool.Instantiate(shopPopupPrefab).transform.parent = popupParent.transform;
+		NGUITools.AddChild(popupParent, shopPopupPrefab);
 	}
 
 	public void OnNationPackageButtonClicked()
 	{
-		GameObjectPool.Instantiate(nationPackagePopupPrefab).transform.parent = popupParent.transform;
+		NGUITools.AddChild(popupParent, nationPackagePopupPrefab);
 	}
 
 	public void OnOptionButtonClicked()

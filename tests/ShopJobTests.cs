@@ -80,6 +80,12 @@ public class ShopJobTests : GameTest
 		Assert.Equal("0", shopStars.text);
 		EngineHost.Run(3f);
 		Assert.Equal("100", shopStars.text);
+
+		// Closed, then opened again after the stars changed: the shop shows them.
+		Program.Command(new[] { "tap", "ShopPopup", "OnCancelButtonClicked" });
+		User.Star = 150;
+		Program.Command(new[] { "tap", "WorldMapManager", "OnShopButtonClicked" });
+		Assert.Equal("150", Builder.Get<UILabel>(Object.FindObjectOfType<ShopPopup>(), "userStarCountLabel").text);
 	}
 
 	// The package and undo popups: a sku the store doesn't list leaves its button off; unpaid credits nothing; paid credits the stars.
