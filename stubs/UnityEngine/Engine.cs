@@ -57,9 +57,14 @@ namespace UnityEngine
 			foreach (GameObject go in all) World.Refresh(go);
 		}
 
+		/// <summary>Frames for that long, none after the one in which the game quits.</summary>
 		public static void Run(float seconds, float deltaTime = 1f / 60f)
 		{
-			for (float t = 0f; t < seconds - 1e-4f; t += deltaTime) Frame(deltaTime);
+			for (float t = 0f; t < seconds - 1e-4f; t += deltaTime)
+			{
+				Frame(deltaTime);
+				if (Application.quitRequested) return;
+			}
 		}
 
 		/// <summary>One frame: scene load, Start, Update, coroutines, LateUpdate, end of frame.</summary>
@@ -289,7 +294,7 @@ namespace UnityEngine
 					if (Serialized(f)) f.SetValue(to, CopyValue(f.GetValue(from), map));
 		}
 
-		/// <summary>As Unity's serializer does, a new component's serialized strings, lists and arrays are not null.</summary>
+		/// <summary>As Unity's serializer does, a new component's serialized strings, lists, arrays and curves are not null.</summary>
 		internal static void InitSerialized(Component c)
 		{
 			for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
@@ -300,6 +305,7 @@ namespace UnityEngine
 					if (ft == typeof(string)) f.SetValue(c, "");
 					else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+					else if (ft == typeof(AnimationCurve)) f.SetValue(c, new AnimationCurve());
 				}
 		}
 
