@@ -42,6 +42,9 @@ public static class Program
 			{
 				Console.WriteLine("error: " + (e.InnerException ?? e).Message);
 			}
+			// The game quit: the start ends after that frame.
+			if (Application.quitRequested)
+				break;
 		}
 	}
 
@@ -88,7 +91,8 @@ public static class Program
 		return "";
 	}
 
-	// A button's tap: the handler of the topmost (or the n-th) active component of that type, with its arguments.
+	// A button's tap: the handler of the topmost (or the n-th) active component of that type, with its arguments;
+	// a handler is the component's own method, not a property's accessor nor a store or IAP listener's callback.
 	public static void Tap(string component, string method, params string[] args)
 	{
 		string[] parts = component.Split(':');
@@ -96,7 +100,9 @@ public static class Program
 		MonoBehaviour target = parts.Length > 1 ? found.ElementAtOrDefault(int.Parse(parts[1])) : found.LastOrDefault();
 		if (target == null)
 			throw new ArgumentException("no active " + component);
-		MethodInfo m = target.GetType().GetMethods().First(x => x.Name == method && x.GetParameters().Length == args.Length);
+		Type type = target.GetType();
+		MethodInfo[] listeners = new[] { typeof(IIAPHelperListener), typeof(UnityEngine.Purchasing.IStoreListener) }.Where(i => i.IsAssignableFrom(type)).SelectMany(i => type.GetInterfaceMap(i).TargetMethods).ToArray();
+		MethodInfo m = type.GetMethods().First(x => x.Name == method && x.GetParameters().Length == args.Length && !x.IsSpecialName && x.DeclaringType.Assembly == type.Assembly && !listeners.Contains(x));
 		object[] values = m.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
 		m.Invoke(target, values);
 	}

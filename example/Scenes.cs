@@ -53,10 +53,11 @@ public static class Scenes
 		return ui;
 	}
 
-	// Managers both scenes hold; GameManager on a root of its own, as it stays through scene loads.
+	// Managers both scenes hold; GameManager and AdsManager on roots of their own, as they stay through scene loads.
 	static void Managers()
 	{
 		Builder.Add<GameManager>(Builder.Root("GameManager"));
+		Builder.Add<AdsManager>(Builder.Root("AdsManager"));
 		GameObject root = Builder.Root("Managers");
 		Builder.Add<UserDataManager>(root);
 		Builder.Add<NotificationCenter>(root);
@@ -126,6 +127,8 @@ public static class Scenes
 		NationInfoEventUI eventUI = Builder.Get<NationInfoEventUI>(manager, "nationInfoEventUI");
 		tiles.cMeshEvent = Builder.Get<CustomMeshTile>(eventUI, "customMeshImage");
 		PixelEditor painter = Builder.Add<PixelEditor>(Builder.Child(ui, "PixelEditor"));
+		// Until a paint picks a nation, its keys act on the first nation's texture.
+		painter.texture = nations.transform.GetChild(0).GetComponent<UITexture>();
 		PaletteItemObject palette = Builder.Prefab(typeof(PaletteItemObject)).GetComponent<PaletteItemObject>();
 		for (int n = 0; n < 9; n++)
 			palette.colorButtonList.Add(Builder.Add<PaletteColorButton>(Builder.Child(palette.gameObject, "color" + n)));
@@ -173,6 +176,8 @@ public static class Scenes
 		Builder.Add<ReplayControllerUI>(replay);
 		foreach (Type type in new[] { typeof(SuccessPopup), typeof(TournamentSuccessPopup), typeof(ReplaySuccessPopup), typeof(UndoChancePopup), typeof(UndoIapPopup) })
 			Builder.Prefab(type);
+		// The result popup's firework goes back to the pool after its 3 s flight and a second of burst.
+		Builder.Prefab(typeof(MineFireworkEffect)).AddComponent<AutoDestoryEffect>().duration = 4f;
 		Buttons(Builder.Get<List<IapPurchaseButton>>(Builder.Prefab(typeof(UndoIapPopup)).GetComponent<UndoIapPopup>(), "iapPurchaseButtonList"), Builder.Prefab(typeof(UndoIapPopup)));
 		Builder.End();
 	}

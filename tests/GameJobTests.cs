@@ -187,8 +187,8 @@ public class GameJobTests : GameTest
 	public void UndoChance(string popup, string button, bool other, string events)
 	{
 		bool cancel = button == "OnCancelButtonClicked";
-		TileManager tiles = LoadGame(other && cancel ? Tour() : null);
 		GoogleMobileAds.Api.MobileAds.NoFill = other && !cancel;
+		TileManager tiles = LoadGame(other && cancel ? Tour() : null);
 		tiles.isPaused = true;
 		System.Type type = System.Type.GetType(popup + ", Game");
 		Program.Show(type);
