@@ -149,7 +149,8 @@ public class TileManager : SceneSingleton<TileManager>
 		UserDataManager user = SceneSingleton<UserDataManager>.Instance;
 		ClearNationData best = user.GetClearNationData(nation);
 		NGUITools.AddChild(popupParent, successPopupPrefab).GetComponent<SuccessPopup>().SetData(nation, LoadRawMapData(nation.NationName), time);
-		if (IsEventMap())
+		bool eventMap = IsEventMap();
+		if (eventMap)
 		{
 			tracking.GameSuccess_EventMap(nation.NationName);
 			if (nation.NationName == gameManager.GetEventNationName(user.EventStage))
@@ -166,7 +167,7 @@ public class TileManager : SceneSingleton<TileManager>
 		{
 			ClearNationData data = new ClearNationData(nation.NationName, time, user.LastUsedPaletteColor);
 			user.SetClearNationData(data);
-			if (!IsEventMap())
+			if (!eventMap)
 			{
 				string replay = System.Convert.ToBase64String(GZipCompressor.Compress(SceneSingleton<ReplayManager>.Instance.GetReplayData()));
 				SceneSingleton<NetworkHandler>.Instance.updateNationRecordWithReplay(data, replay, true, (result) => { });
