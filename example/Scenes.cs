@@ -106,12 +106,18 @@ public static class Scenes
 		back.methodName = methodName;
 	}
 
+	// The GameManager kept from the scene before, else this scene's own.
+	static GameManager LiveGameManager()
+	{
+		return UnityEngine.Object.FindObjectOfType<GameManager>() ?? Builder.Shared<GameManager>();
+	}
+
 	// The world map of these nations, whose maps and covers lie under the prefix.
 	public static void WorldMap(string resourcePathPrefix, params string[] nationNames)
 	{
 		GameObject ui;
 		GameObject popups = Popups(out ui);
-		(UnityEngine.Object.FindObjectOfType<GameManager>() ?? Builder.Shared<GameManager>()).resourcePathPrefix = resourcePathPrefix;
+		LiveGameManager().resourcePathPrefix = resourcePathPrefix;
 		// The nations of the world map: a texture to paint and a collider to tap, side by side.
 		GameObject nations = Builder.Root("Nations");
 		int i = 0;
@@ -163,7 +169,7 @@ public static class Scenes
 		GameObject ui;
 		GameObject popups = Popups(out ui);
 		// The GameManager kept from the world map; loaded without a game to play, the scene plays Korea.
-		GameManager live = UnityEngine.Object.FindObjectOfType<GameManager>() ?? Builder.Shared<GameManager>();
+		GameManager live = LiveGameManager();
 		if (string.IsNullOrEmpty(live.gameNation))
 		{
 			live.isGameMode = true;
