@@ -13,8 +13,9 @@ public static class Host
 	{
 		Directory.SetCurrentDirectory(AppContext.BaseDirectory);
 		EngineHost.Reset(persistentDataPath);
-		// A new run reads the options again from the saved data, as the app does at its start.
-		typeof(OptionManager).GetField("__instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		// A new run reads the options again from the saved data and asks the store again, as the app does at its start.
+		foreach ((Type type, string field) in new[] { (typeof(OptionManager), "__instance"), (typeof(IAPHelper), "instance") })
+			type.GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		Scenes.Register();
 	}
 

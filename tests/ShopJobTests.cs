@@ -84,10 +84,6 @@ public class ShopJobTests : GameTest
 
 		IAPHelper.Instance.OnInitialized(new PaidStore(), null);
 		shop.iapPurchaseButtonList[0].OnClick();
-		// The stand-in's unpaid store again, for the tests after.
-		ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
-		shop.iapPurchaseButtonList.ForEach(b => builder.AddProduct(b.sku, ProductType.Consumable));
-		UnityPurchasing.Initialize(IAPHelper.Instance, builder);
 		Assert.False(Loading);
 		Assert.Equal(100, User.Star);
 		Assert.Equal("100", Builder.Get<UILabel>(Object.FindObjectOfType<WorldMapManager>(), "labelStar").text);
