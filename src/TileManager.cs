@@ -91,7 +91,7 @@ public class TileManager : SceneSingleton<TileManager>
 			SceneSingleton<ReplayManager>.Instance.Init();
 		}
 		undoAdChance = 1 + gameManager.GetPlateItemData(SceneSingleton<UserDataManager>.Instance.UsingPlate).BonusAd;
-		// The player's tournament row that the world map's tournament panel found.
+		// The player's tournament row that the world map's tournament panel found, or this run's new best since.
 		FindObjectOfType<Nation>().WorldRankingMe = gameManager.gameRankingMe;
 	}
 
@@ -143,6 +143,15 @@ public class TileManager : SceneSingleton<TileManager>
 		{
 			tracking.EventTournamentSuccess(nation.NationName);
 			NGUITools.AddChild(popupParent, tournamentSuccessPopupPrefab).GetComponent<TournamentSuccessPopup>().SetData(nation, gameManager.gameTournament, time);
+			// A new best is the row that the next round of this tournament compares with.
+			if (gameManager.gameRankingMe == null)
+			{
+				gameManager.gameRankingMe = new RankUser { time = time };
+			}
+			else if (time <= gameManager.gameRankingMe.time)
+			{
+				gameManager.gameRankingMe.time = time;
+			}
 			return;
 		}
 

@@ -40,8 +40,6 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 	private GameObject worldMapOptionPopupPrefab;
 	[SerializeField]
 	private GameObject exitPopupPrefab;
-	[SerializeField]
-	private GameObject invalidRecordPopupPrefab;
 
 	[SerializeField]
 	private UILabel labelMine;
@@ -157,8 +155,8 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 			List<RankUser> rankUserList = NetworkHandlerCallback.OnSelectNationRecords(result) ?? new List<RankUser>();
 			nation.WR = rankUserList.Count > 0 ? rankUserList[0] : null;
 			nation.WorldRankingMe = rankUserList.Find((rankUser) => rankUser.userId == SceneSingleton<UserDataManager>.Instance.UID);
-			rankUIWR.SetRankUser(1, nation.WR, ShowInvalidRecordPopup);
-			rankUIMe.SetRankUser(nation.WorldRankingMe != null ? nation.WorldRankingMe.ranking : 0, nation.WorldRankingMe, ShowInvalidRecordPopup);
+			rankUIWR.SetRankUser(1, nation.WR, tournamentUI.ShowInvalidRecordPopup);
+			rankUIMe.SetRankUser(nation.WorldRankingMe != null ? nation.WorldRankingMe.ranking : 0, nation.WorldRankingMe, tournamentUI.ShowInvalidRecordPopup);
 		});
 	}
 
@@ -178,12 +176,6 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 	{
 		GameObject popup = NGUITools.AddChild(popupParent, alertMessagePopupPrefab);
 		popup.GetComponent<AlertMessagePopup>().SetDescription(message);
-	}
-
-	public void ShowInvalidRecordPopup(string description)
-	{
-		GameObject popup = NGUITools.AddChild(popupParent, invalidRecordPopupPrefab);
-		popup.GetComponent<InvalidRecordPopup>().SetDescription(description);
 	}
 
 	public void ShowNoAdsAlertPopup(string zoneId)

@@ -242,7 +242,8 @@ public class NetworkJobTests : GameTest
 	}
 
 	// Job 19: a tournament started from its panel and cleared uploads the compressed replay and shows the rank the server gives;
-	// a slower clear, started again from the panel that found the player's row, asks for the player's records.
+	// a slower restart compares with that best and asks for the player's records, a faster one is a new best and is uploaded,
+	// and a round started again from the panel compares with the row that the panel found.
 	[Fact]
 	public void TournamentClearUploadsTheReplayAndShowsTheRank()
 	{
@@ -250,26 +251,33 @@ public class NetworkJobTests : GameTest
 		Tournament tour = Game.tournamentDataList[0];
 		Record("u1", tour.tournamentKey, "Korea", 50);
 		Post("access.jsp", new { userid = User.UID, username = "Me" });
+		var mine = new { userid = User.UID, nation = "Korea", tournamentkey = tour.tournamentKey, index = 0 };
 		string[] fields = { "labelCurrentTime", "labelBestTime", "labelBestRank" };
-		foreach (string time in new[] { "75.5", "90" })
+		var rounds = new[] { ("75.5", "01:15:500"), ("90", "01:15:500"), ("70", "01:10:000"), ("80", "01:10:000") };
+		foreach ((string time, string best) in rounds)
 		{
-			Map.OnTournamentButtonClicked();
-			EngineHost.Run(1f);
-			Program.Tap("TournamentUI", "OnTournamentStartButtonClicked");
+			if (time == "80")
+				Program.Command(new[] { "tap", "TournamentSuccessPopup", "OnWorldMapButtonClicked" });
+			if (time == "75.5" || time == "80")
+			{
+				Map.OnTournamentButtonClicked();
+				EngineHost.Run(1f);
+				Program.Tap("TournamentUI", "OnTournamentStartButtonClicked");
+			}
+			else
+				Program.Command(new[] { "tap", "TournamentSuccessPopup", "OnRestartButtonClicked" });
 			EngineHost.Run(2f);
 			Program.Command(new[] { "end", time });
+			Assert.Equal(new[] { best, "2" }, fields.Skip(1).Select(f => Text(Find<TournamentSuccessPopup>(), f)));
+			JToken record = Post("selectTournamentMyRecords.jsp", mine)["data"]["records"][0];
+			Assert.Equal(best, TimeSpan.FromSeconds((double)record["record"]).ToString(@"mm\:ss\:fff"));
 			if (time == "75.5")
 			{
-				Assert.Equal(new[] { "01:15:500", "01:15:500", "2" }, fields.Select(f => Text(Find<TournamentSuccessPopup>(), f)));
-				var mine = new { userid = User.UID, nation = "Korea", tournamentkey = tour.tournamentKey, index = 0 };
-				mine = mine with { index = (int)Post("selectTournamentMyRecords.jsp", mine)["data"]["records"][0]["idx"] };
-				JToken sent = Post("selectTournamentReplayData.jsp", mine)["data"];
+				JToken sent = Post("selectTournamentReplayData.jsp", mine with { index = (int)record["idx"] })["data"];
 				Assert.Equal("1", (string)sent["iscompressed"]);
 				Assert.Equal(SceneSingleton<ReplayManager>.Instance.GetReplayData(), GZipCompressor.Decompress(Convert.FromBase64String((string)sent["replay"])));
-				Program.Command(new[] { "tap", "TournamentSuccessPopup", "OnWorldMapButtonClicked" });
 			}
 		}
-		Assert.Equal(new[] { "01:30:000", "01:15:500", "2" }, fields.Select(f => Text(Find<TournamentSuccessPopup>(), f)));
 		Assert.Equal("2", Text(SceneSingleton<WorldMapManager>.Instance, "labelTournamentRanking"));
 	}
 
