@@ -135,6 +135,7 @@ public class MapEditManager : MonoBehaviour {
 		newRawMapData.nation = this.labelMapFile.text;
 	
 		string rawTileData = string.Empty;
+		List<string> rawTileColorData = new List<string>();
 
 		// Fill Raw Data
 		for( int row = newRawMapData.rows - 1; row >= 0; row-- ) {
@@ -147,10 +148,14 @@ public class MapEditManager : MonoBehaviour {
 				}else if( tile.State == EGuideTileState.Tile ) {
 					rawTileData += "o";
 				}
+				rawTileColorData.Add( currentTileColor.ContainsKey( tile ) ? ColorUtility.ToHtmlStringRGB( currentTileColor[ tile ] ) : string.Empty );
 			}
 		}
 		
 		newRawMapData.rawTileData = rawTileData;
+		if( isColorMap ) {
+			newRawMapData.rawTileColorData = string.Join( ";", rawTileColorData.ToArray() );
+		}
 
 		if( bgTexture.mainTexture != null ) {
 			newRawMapData.bgImageName = bgTexture.mainTexture.name;

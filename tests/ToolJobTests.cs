@@ -118,6 +118,22 @@ public class ToolJobTests : GameTest
 		Assert.Equal(MapEditManager.guideColor, MapMesh().colors[0]);
 		Assert.Equal("Cuba", Builder.Get<UITexture>(Editor(), "bgTexture").mainTexture.name);
 
+		// Saved under another name, the colour map keeps its tiles' colours, a recoloured tile its new one.
+		Point(12, 6, 3, 5);
+		Do("key", "Z");
+		Do("type", "labelMapFile", "TestMap");
+		try
+		{
+			Do("tap", "MapEditManager", "OnSaveButtonClicked");
+			string[] colors = CogooJSON.Json.Deserialize<RawMapData>(File.ReadAllText("Assets/Resources/Json/World/Cuba.txt")).rawTileColorData.Split(';');
+			colors[3] = "FFFFFF";
+			Assert.Equal(string.Join(";", colors), CogooJSON.Json.Deserialize<RawMapData>(File.ReadAllText(file)).rawTileColorData);
+		}
+		finally
+		{
+			File.Delete(file);
+		}
+
 		// The next run starts with the last name loaded.
 		Host.Reset(dataPath);
 		Host.Load("MapEdit");
