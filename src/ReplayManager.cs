@@ -120,7 +120,8 @@ public class ReplayManager: SceneSingleton<ReplayManager>
 		
 		foreach (string r in rawStrList) {
 			ReplayData replayData = new ReplayData (r);
-			loadedReplayDataDic.Add (replayData._frameNo, replayData);
+			if(!loadedReplayDataDic.ContainsKey (replayData._frameNo))
+				loadedReplayDataDic.Add (replayData._frameNo, replayData);
 		}			
 	}
 

@@ -307,5 +307,11 @@ public class DataJobTests : GameTest
 		Assert.Same(data, replay.currentNationReplayData);
 		Assert.Equal(mines, replay.loadedReplayMineList);
 		Assert.Equal(text.Split('\n')[1], string.Concat(replay.loadedReplayDataDic.Values.Select(d => d + ";")));
+
+		// Two actions in one frame: the saved replay loads with the first of them.
+		replay.Add(200, 3, new Vector2(1, 1), ReplayDataActionType.LClick);
+		replay.Save();
+		replay.Load();
+		Assert.Equal(text.Split('\n')[1], string.Concat(replay.loadedReplayDataDic.Values.Select(d => d + ";")));
 	}
 }
