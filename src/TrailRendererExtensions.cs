@@ -17,7 +17,9 @@ public static class TrailRendererExtensions
 	/// </summary>
 	public static void Reset(this TrailRenderer trail, MonoBehaviour instance)
 	{
-		instance.StartCoroutine(ResetTrail(trail));
+		// A trail already at zero is being reset this frame; a second reset would keep zero as its time.
+		if (trail.time > 0f)
+			instance.StartCoroutine(ResetTrail(trail));
 	}
 
 	/// <summary>

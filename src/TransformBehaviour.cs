@@ -309,15 +309,12 @@ public class TransformBehaviour : MonoBehaviour
 		}
 
 		target.transform.position = originPosition;
-		// This component's own transform is also placed at the origin, because the direction below
-		// is measured from it.
-		transform.position = originPosition;
 
 		while (true) {
 			// Example: totalDistance 10, time 2, deltaTime 0.02 and TimeScale 1 give a step of 10
 			// * 0.02 / 2 = 0.1 along the direction, so after about 100 frames accumDistance
 			// reaches 10 and the else branch snaps to the goal.
-			dir = (targetPosition - transform.position).normalized * totalDistance;
+			dir = (targetPosition - target.transform.position).normalized * totalDistance;
 			Vector3 deltaPosition = dir * Time.deltaTime * TimeScale / time;
 			accumDistance += deltaPosition.magnitude;
 			// Ending on distance turns the last step into a snap to targetPosition rather than an
@@ -371,7 +368,7 @@ public class TransformBehaviour : MonoBehaviour
 	public virtual IEnumerator TRotateAroundCoroutine(object obj)
 	{
 		// value1 is the pivot and value2 an angular speed in degrees per second around Z, applied
-		// to this component's transform each frame. For example, 90 over time 2 turns about 180
+		// to the target's transform each frame. For example, 90 over time 2 turns about 180
 		// degrees, plus up to one more frame's step as the loop overshoots.
 		TransformData<Vector3, float> tData = (TransformData<Vector3, float>)obj;
 		Vector3 point = tData.value1;
@@ -387,7 +384,7 @@ public class TransformBehaviour : MonoBehaviour
 		float startAngle = Vector3.Angle(point, target.transform.position);
 		while (accumTime < time) {
 			accumTime += Time.deltaTime * TimeScale;
-			transform.RotateAround(point, Vector3.forward, angle * Time.deltaTime * TimeScale);
+			target.transform.RotateAround(point, Vector3.forward, angle * Time.deltaTime * TimeScale);
 			yield return null;
 		}
 	}
@@ -413,11 +410,11 @@ public class TransformBehaviour : MonoBehaviour
 		float targetAngle = startAngle + angle;
 		while (accumTime < time) {
 			accumTime += Time.deltaTime * TimeScale;
-			transform.RotateAround(point, Vector3.forward, Mathf.LerpUnclamped(startAngle, targetAngle, tData.Evaludate( accumTime ) ) ); 
+			target.transform.RotateAround(point, Vector3.forward, Mathf.LerpUnclamped(startAngle, targetAngle, tData.Evaludate( accumTime ) ) ); 
 			yield return null;
 		}
 
-		transform.RotateAround(point, Vector3.forward, Mathf.LerpUnclamped(startAngle, targetAngle, tData.Evaludate( tData.time ) ) ); 
+		target.transform.RotateAround(point, Vector3.forward, Mathf.LerpUnclamped(startAngle, targetAngle, tData.Evaludate( tData.time ) ) ); 
 	}
 
 	/// <summary>

@@ -239,12 +239,14 @@ public class TransformData<T1, T2>
 	// 풀 없이 생성시
 	public TransformData()
 	{
+		curve = TransformData.linearCurve;
 	}
 	
 	// 풀 생성시
 	public TransformData(bool release)													
 	{
 		this.release = release;
+		curve = TransformData.linearCurve;
 	}
 
 	public TransformData(T1 value1, T2 value2, float time)

@@ -184,12 +184,35 @@ public class EngineJobTests : GameTest
 		Assert.InRange(water.transform.localPosition.magnitude, 0.1f, 20.01f);
 		Assert.InRange(water.transform.localScale.x, 1.2f, 1.2251f);
 
-		// A trail is cleared for one frame.
+		// A trail is cleared for one frame, reset twice in it as well.
 		TrailRenderer trail = water.AddComponent<TrailRenderer>();
 		trail.Reset(flag);
 		Assert.Equal(0f, trail.time);
 		EngineHost.Frame();
 		Assert.Equal(5f, trail.time);
+		trail.Reset(flag);
+		trail.Reset(flag);
+		EngineHost.Frame();
+		Assert.Equal(5f, trail.time);
+
+		// Tweens given another target move that one alone: a straight world move, then a quarter turn about the origin (its payload, of two types, started by name).
+		GameObject host = new GameObject("host"), other = new GameObject("other");
+		host.transform.position = new Vector3(50, 0, 0);
+		TransformBehaviour tb = TransformBehaviour.GetTransformBehaviour(host);
+		tb.PlayAnimation(tb.moveWorldFuncLegacy, new TransformData<Vector3>(Vector3.zero, new Vector3(0, 10, 0), 1f, other));
+		EngineHost.Run(1.1f);
+		Assert.Equal(new Vector3(0, 10, 0), other.transform.position);
+		Assert.Equal(new Vector3(50, 0, 0), host.transform.position);
+		TransformData<Vector3, float> turn = TransformData<Vector3, float>.Init();
+		turn.value2 = 90f;
+		turn.time = 1f;
+		turn.target = other;
+		Assert.Equal(0.5f, turn.Evaludate(0.5f), 3);
+		tb.StartCoroutine(tb.rotateAroundFunc.Method.Name, turn);
+		EngineHost.Run(1.1f);
+		Assert.InRange(other.transform.position.x, -10.01f, -9.9f);
+		Assert.InRange(other.transform.position.y, -0.5f, 0.01f);
+		Assert.Equal(new Vector3(50, 0, 0), host.transform.position);
 	}
 
 	[Fact]
