@@ -101,7 +101,11 @@ public class MapEditManager : MonoBehaviour {
 	// Call At Load Button
 	private void Load() {
 		Debug.Log( "Loading Start" );
-		rawMapData = this.LoadRawMapData( labelMapFile.text );
+		RawMapData loadedRawMapData = this.LoadRawMapData( labelMapFile.text );
+		if( loadedRawMapData == null ) {
+			return;
+		}
+		rawMapData = loadedRawMapData;
 		this.CreateTiles();
 		LoadTilesColor ();
 		this.CreateMeshTile();
@@ -116,9 +120,7 @@ public class MapEditManager : MonoBehaviour {
 		bgTexture.MakePixelPerfect();
 		bgTexture.transform.localPosition = new Vector3( rawMapData.bgPostionX, rawMapData.bgPostionY, 0 );
 		
-		if( bgTexture.mainTexture == null ) {
-			bgTexture.gameObject.SetActive( false );
-		}
+		bgTexture.gameObject.SetActive( bgTexture.mainTexture != null );
 		
 		PlayerPrefs.SetString( playerPrefsName, labelMapFile.text );
 
@@ -263,6 +265,7 @@ public class MapEditManager : MonoBehaviour {
 	
 		if( bgTexture.mainTexture != null ) {
 			labelMapFile.text = bgTexture.mainTexture.name;
+			bgTexture.gameObject.SetActive( true );
 		}else{
 			labelMapFile.text = labelBgImageFile.text;
 			bgTexture.gameObject.SetActive( false );
@@ -359,7 +362,8 @@ public class MapEditManager : MonoBehaviour {
 						{
 							string colorValue = colorList[colorIdx];
 							Color setColor = MapEditManager.guideColor;
-							ColorUtility.TryParseHtmlString("#" + colorValue, out setColor);
+							if( !ColorUtility.TryParseHtmlString("#" + colorValue, out setColor) )
+								setColor = MapEditManager.guideColor;
 							this.currentTileColor.Add(tileDict[c],setColor);
 						}
 						colorIdx++;
@@ -556,6 +560,9 @@ public class MapEditManager : MonoBehaviour {
 
 	public RawMapData LoadRawMapData( string fileName ) {
 		TextAsset txt = Resources.Load<TextAsset>( "Json/" + packagePrefix + "/" + fileName );		
+		if( txt == null ) {
+			return null;
+		}
 		return Json.Deserialize<RawMapData>( txt.text );	
 	}
 }

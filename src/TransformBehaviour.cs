@@ -87,9 +87,10 @@ public class TransformBehaviour : MonoBehaviour
 	/// </summary>
 	public void PlayAnimation<T>(Func<IEnumerator, object> func, TransformData<T> tData)
 	{
-		// this != null uses Unity's equality, which is false for a destroyed component; activeSelf
-		// is checked because Unity will not start coroutines on an inactive GameObject.
-		if (func != null && gameObject.activeSelf && this != null) {
+		// this != null uses Unity's equality, which is false for a destroyed component, so it comes
+		// before gameObject; activeSelf is checked because Unity will not start coroutines on an
+		// inactive GameObject.
+		if (func != null && this != null && gameObject.activeSelf) {
 			try {
 				// The string form of StartCoroutine passes a single object argument, which is why
 				// every coroutine takes object and casts it; the caller must supply the
