@@ -10,6 +10,7 @@ public class TournamentFailPopup : MonoBehaviour
     [SerializeField] private GameObject ticketUseEffectPrefabSample;
     [SerializeField] private GameObject ticketEffectStartObject;
     [SerializeField] private GameObject ticketEffectTargetObject;
+    private bool isRestarting;
 
     // === UI Rendering Functions === 
     private void Start()
@@ -33,6 +34,10 @@ public class TournamentFailPopup : MonoBehaviour
 
     public void OnRestartButtonClicked()
     {
+        if (isRestarting)
+        {
+            return;
+        }
         if ((int)SceneSingleton<UserDataManager>.Instance.PMATicket < GameManager.ENTER_TICKET_FEE)
         {
             SceneSingleton<TileManager>.Instance.ShowNotEnoughTicketPopup();
@@ -40,6 +45,7 @@ public class TournamentFailPopup : MonoBehaviour
             return;
         }
 
+        isRestarting = true;
         SceneSingleton<UserDataManager>.Instance.PMATicket -= GameManager.ENTER_TICKET_FEE;
         UpdatePMATicket();
         StartCoroutine(CreateTicketUseEffectCoroutine());

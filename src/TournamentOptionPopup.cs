@@ -18,6 +18,7 @@ public class TournamentOptionPopup : MonoBehaviour
 	GameObject ticketEffectStartObject;
 	[SerializeField]
 	GameObject ticketEffectTargetObject;
+	bool isRestarting;
 
 	void Start()
 	{
@@ -49,12 +50,17 @@ public class TournamentOptionPopup : MonoBehaviour
 	public void OnRestartButtonClicked()
 	{
 
+		if (isRestarting)
+		{
+			return;
+		}
 		if (SceneSingleton<UserDataManager>.Instance.PMATicket < GameManager.ENTER_TICKET_FEE)
 		{
 			SceneSingleton<TileManager>.Instance.ShowNotEnoughTicketPopup();
 			DestroyObject(this.gameObject);
 			return;
 		}
+		isRestarting = true;
 		SceneSingleton<UserDataManager>.Instance.PMATicket -= GameManager.ENTER_TICKET_FEE;
 
 		UpdatePMATicket();

@@ -81,11 +81,12 @@ public class GameJobTests : GameTest
 	}
 
 	// 17, 20: a tournament's restart, from its option popup or its fail popup, spends a ticket and plays
-	// again; without a ticket it opens the ticket popup, whose ad adds tickets.
+	// again, once however often it is tapped during the ticket effect; without a ticket it opens the
+	// ticket popup, whose ad adds tickets.
 	[Theory]
-	[InlineData("TournamentOptionPopup", 1)]
+	[InlineData("TournamentOptionPopup", 2)]
 	[InlineData("TournamentOptionPopup", 0)]
-	[InlineData("TournamentFailPopup", 1)]
+	[InlineData("TournamentFailPopup", 2)]
 	[InlineData("TournamentFailPopup", 0)]
 	public void TournamentRestart(string popup, int tickets)
 	{
@@ -97,11 +98,16 @@ public class GameJobTests : GameTest
 		Assert.Equal("10/10", Builder.Get<UILabel>((Component)Object.FindObjectOfType(System.Type.GetType(popup + ", Game")), "ticketCount").text);
 		Tickets = tickets;
 		Tap(popup, "OnRestartButtonClicked");
+		if (tickets > 0)
+		{
+			EngineHost.Run(0.5f);
+			Tap(popup, "OnRestartButtonClicked");
+		}
 		EngineHost.Run(2f);
 		if (tickets > 0)
 		{
-			Assert.Equal(0, Tickets);
-			Assert.True(Logged("retry_tournament"));
+			Assert.Equal(1, Tickets);
+			Assert.Single(FB.LoggedEvents, e => e.logEvent == "retry_tournament");
 			Assert.NotSame(tiles, SceneSingleton<TileManager>.Instance);
 			Assert.NotNull(Game.gameTournament);
 		}
