@@ -222,7 +222,7 @@ public class NationPackagePopup : MonoBehaviour, IIAPHelperListener
         //update star count
         GameSceneSound.Instance.PlaySound(EGameSceneSound.CollectMine);
 
-        int currentStar = Convert.ToInt32(userStarCountLabel.text.Replace(",", string.Empty));
+        int currentStar = Convert.ToInt32(userStarCountLabel.text.Replace(System.Globalization.NumberFormatInfo.CurrentInfo.NumberGroupSeparator, string.Empty));
         currentStar += collectStarCount;
         userStarCountLabel.text = string.Format("{0:N0}", currentStar);
 

@@ -323,7 +323,7 @@ public class ShopPopup : MonoBehaviour, IIAPHelperListener {
 		GameObjectPool.Destroy(starCollectEffectObject.gameObject);
 		GameSceneSound.Instance.PlaySound(EGameSceneSound.CollectMine);
 
-		int currentStar = System.Convert.ToInt32(userStarCountLabel.text.Replace(",", string.Empty));
+		int currentStar = System.Convert.ToInt32(userStarCountLabel.text.Replace(System.Globalization.NumberFormatInfo.CurrentInfo.NumberGroupSeparator, string.Empty));
 		currentStar += collectStarCount;
 
 		userStarCountLabel.text = string.Format("{0:N0}", currentStar);

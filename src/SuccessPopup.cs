@@ -563,10 +563,10 @@ public class SuccessPopup : MonoBehaviour
 		GameObjectPool.Destroy(starCollectEffectObject.gameObject);
 		GameSceneSound.Instance.PlaySound(EGameSceneSound.CollectMine);
 		
-		// Reads the current value back from the label, stripping the commas that N0 inserts, so it
+		// Reads the current value back from the label, stripping the group separators that N0 inserts, so it
 		// adds on top of whatever the star-collect animations have already shown; this local
 		// shadows the currentStar field, which is left unchanged.
-		int currentStar = System.Convert.ToInt32(userStarCountLabel.text.Replace(",", string.Empty)); 
+		int currentStar = System.Convert.ToInt32(userStarCountLabel.text.Replace(System.Globalization.NumberFormatInfo.CurrentInfo.NumberGroupSeparator, string.Empty)); 
 		currentStar += collectStarCount;
 		userStarCountLabel.text = string.Format("{0:N0}", currentStar);
         

@@ -1,5 +1,6 @@
 // Jobs 3 (shop palettes) and 5 (in-app purchases in the shop, package and undo popups).
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Facebook.Unity;
 using UnityEngine;
@@ -91,6 +92,22 @@ public class ShopJobTests : GameTest
 		Assert.Equal("0", shopStars.text);
 		EngineHost.Run(3f);
 		Assert.Equal("100", shopStars.text);
+
+		// Where the group separator is a dot, a thousand stars and more count up too.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			User.Star = 1000;
+			shop.UpdateMoneyUI();
+			shop.iapPurchaseButtonList[0].OnClick();
+			EngineHost.Run(3f);
+			Assert.Equal("1.100", shopStars.text);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 
 		// Closed, then opened again after the stars changed: the shop shows them.
 		Program.Command(new[] { "tap", "ShopPopup", "OnCancelButtonClicked" });
