@@ -136,6 +136,10 @@ public class TournamentRewardPopup : MonoBehaviour
 		int starCount = (int)obj;
 		int extraStarCount = starCount % 10;
 		int effectCount =(int)Mathf.Ceil(starCount / 10.0f);
+		if (effectCount == 0)
+		{
+			CheckOtherTournamentRestul();
+		}
 
 		for (int i = 0; i < effectCount; ++i)
 		{

@@ -213,24 +213,27 @@ public class NetworkJobTests : GameTest
 	}
 
 	// Job 9: a finished tournament's result shows rank, time and the reward of its band; Get credits the stars once, a second Get is refused.
-	[Fact]
-	public void TournamentRewardIsCreditedOnce()
+	// Past rank 100 the reward is none, and Get closes the popup all the same.
+	[Theory]
+	[InlineData(10, "11", 175)]
+	[InlineData(100, "101", 0)]
+	public void TournamentRewardIsCreditedOnce(int ahead, string rank, int reward)
 	{
 		WorldMap();
 		Tournament closed = Game.tournamentDataList.Single(t => t.status == "finished");
-		for (int i = 1; i <= 10; i++)
-			Record("u" + i, closed.tournamentKey, closed.nation, 60 + i);
+		for (int i = 1; i <= ahead; i++)
+			Record("u" + i, closed.tournamentKey, closed.nation, 60 + i * 0.1);
 		Record(User.UID, closed.tournamentKey, closed.nation, 83.5);
 		Host.Load("WorldMap");
 		EngineHost.Run(0.5f);
 		TournamentRewardPopup popup = Find<TournamentRewardPopup>();
-		Assert.Equal(new[] { "'" + closed.tournamentKey.Split('/')[0] + " PMA TOUR", "01:23:500", "11", "x175" }, new[] { "labelTitle", "labelBestTime", "labelBestRank", "labelRewardAmount" }.Select(f => Text(popup, f)));
+		Assert.Equal(new[] { "'" + closed.tournamentKey.Split('/')[0] + " PMA TOUR", "01:23:500", rank, "x" + reward }, new[] { "labelTitle", "labelBestTime", "labelBestRank", "labelRewardAmount" }.Select(f => Text(popup, f)));
 		TournamentResult result = Builder.Get<TournamentResult>(popup, "tournamentResultData");
 		popup.OnGetButtonClicked();
 		EngineHost.Run(3f);
 		Assert.Null(Find<TournamentRewardPopup>());
-		Assert.Equal(175, User.Star);
-		Assert.Equal("175", Text(Map, "labelStar"));
+		Assert.Equal(reward, User.Star);
+		Assert.Equal(reward.ToString(), Text(Map, "labelStar"));
 
 		Game.tournamentResultDataList.Add(result);
 		Map.MakeTournamentResultPopup();
@@ -238,7 +241,7 @@ public class NetworkJobTests : GameTest
 		EngineHost.Run(0.5f);
 		Assert.Null(Find<TournamentRewardPopup>());
 		Assert.Equal("Failed to get reward!. Please try again later.", Text(Find<AlertMessagePopup>(), "labelDesc"));
-		Assert.Equal(175, User.Star);
+		Assert.Equal(reward, User.Star);
 	}
 
 	// Job 19: a tournament started from its panel and cleared uploads the compressed replay and shows the rank the server gives;
