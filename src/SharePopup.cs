@@ -142,6 +142,10 @@ public class SharePopup : MonoBehaviour
 		Texture2D captureTexture = null;
 		do
 		{
+			if(captureTexture != null)
+			{
+				Destroy(captureTexture);
+			}
 			captureTexture = Utility.LoadTexture(lastScreenShotFileName);
 			yield return new WaitForSeconds(0.2f);
 		}

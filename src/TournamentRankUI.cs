@@ -156,6 +156,7 @@ public class TournamentRankUI : MonoBehaviour
 		replayButtonObject.SetActive(false);
 		spriteNationality.gameObject.SetActive(false);
 		spriteRound.gameObject.SetActive(false);
+		rewardObject.SetActive(false);
 	}
 	public void OnReplayButtonClicked()
 	{

@@ -227,6 +227,7 @@ public class TournamentUI : MonoBehaviour {
         else {
             btnStartCollider.gameObject.SetActive(true);
             labelFinishedTournament.gameObject.SetActive(false);
+            ticketChargerObject.gameObject.SetActive(true);
             
             StartTiemrChargeRemainTimer();
         }
@@ -254,6 +255,10 @@ public class TournamentUI : MonoBehaviour {
         // The callback runs later. Until then loadingObject stays visible and the podium slots
         // stay reset.
         SceneSingleton<NetworkHandler>.Instance.selectTournamentRecords(data.Name, tournamentData.tournamentKey, (result) => {
+            // A late answer for a nation that is no longer shown is dropped.
+            if (nationInfoData != data) {
+                return;
+            }
             loadingObject.SetActive(false);
 
             // A null result means the request failed, an empty list means no entries, and anything
