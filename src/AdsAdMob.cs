@@ -6,6 +6,7 @@
  * path otherwise. SDK events return through shared handlers that report load and watch results to
  * the manager and reload after every close.
  */
+#define USE_AD
 using GoogleMobileAds.Api;
 using System;
 using System.Collections.Generic;
