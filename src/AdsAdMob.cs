@@ -260,8 +260,7 @@ public class AdsAdMob : MonoBehaviour, IAdsPlatform
 	public void HandleOnAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
 	{
 		Debug.Log("RewardVideo Failed to load: " + args.Message);
-		// Any single load failure removes the platform from AdsManager's loaded set, so its other
-		// zones also stop reporting ready until the next success.
+		// AdsManager keeps the platform loaded while another of its ads is still loaded.
 		manager.AdsLoadFail(this);
 	}
 

@@ -41,8 +41,8 @@ public class AdsManager : MonoBehaviour
 	/// </summary>
 	private IAdsPlatform readyAdsPlatform;
 	/// <summary>
-	/// Holds a platform from its first load success until any load failure, so one failed request
-	/// removes it for every zone until the next success.
+	/// Holds a platform from its first load success until a load failure leaves none of its zones
+	/// ready.
 	/// </summary>
 	private Dictionary<string, IAdsPlatform> loadedAdsDict = new Dictionary<string, IAdsPlatform>();
 	/// <summary>
@@ -319,9 +319,17 @@ public class AdsManager : MonoBehaviour
 	[Conditional("USE_AD")]
 	public void AdsLoadFail(IAdsPlatform platform)
 	{
-		// The check avoids touching a platform that never loaded; the notification below is posted
-		// either way.
-		if (loadedAdsDict.ContainsKey(platform.Name))
+		// The platform stays loaded while another of its zones is ready; the notification below is
+		// posted either way.
+		bool zoneReady = false;
+		if (zoneIdDictByAdsPlatform.ContainsKey(platform.Name))
+		{
+			foreach (AdZoneIdType zoneData in zoneIdDictByAdsPlatform[platform.Name].Values)
+			{
+				zoneReady = zoneReady || platform.IsReady(zoneData.zoneId, zoneData.adType);
+			}
+		}
+		if (loadedAdsDict.ContainsKey(platform.Name) && !zoneReady)
 		{
 			loadedAdsDict.Remove(platform.Name);
 		}

@@ -53,14 +53,15 @@ public class PluginJobTests : GameTest
 		Assert.Equal(new[] { "request Ready TournamentEnter" }, heard);
 		heard.Clear();
 
-		// A failed load: NotReady for its zone, and no zone is ready until a load succeeds.
+		// A failed load: NotReady for its zone, which is not ready until a load succeeds; the loaded video stays ready.
 		MobileAds.NoFill = true;
-		ads.LoadAd("RewardVideo");
+		ads.LoadAd("RetryVideo");
 		EngineHost.Run(0.5f);
-		Assert.Equal(new[] { "request NotReady RewardVideo" }, heard);
+		Assert.Equal(new[] { "request NotReady RetryVideo" }, heard);
 		Assert.False(ads.IsReady("RetryVideo"));
-		MobileAds.NoFill = false;
-		ads.LoadAd("RewardVideo");
 		Assert.True(ads.IsReady("DoubleMines"));
+		MobileAds.NoFill = false;
+		ads.LoadAd("RetryVideo");
+		Assert.True(ads.IsReady("RetryVideo"));
 	}
 }
