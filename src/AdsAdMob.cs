@@ -40,6 +40,10 @@ public class AdsAdMob : MonoBehaviour, IAdsPlatform
 
 	private RewardBasedVideoAd rewardBasedVideoAd;
 	/// <summary>
+	/// Set when the shown video rewards, so its close reports no Skipped.
+	/// </summary>
+	private bool rewarded;
+	/// <summary>
 	/// Keyed by unit id, not zone name, because Show, Load and the close handler receive unit ids.
 	/// </summary>
 	Dictionary<string, InterstitialAd> interstitialAdDict;
@@ -279,8 +283,8 @@ public class AdsAdMob : MonoBehaviour, IAdsPlatform
 		string type = args.Type;
 		double amount = args.Amount;
 		Debug.Log("User rewarded with: " + amount.ToString() + " " + type);
-		// Reports Finished when the reward arrives; the close that follows reports Skipped as
-		// well.
+		// Reports Finished when the reward arrives; the close that follows reports nothing more.
+		rewarded = true;
 		manager.AdsCallbackhandler(EAdsResult.Finished);
 	}
 
@@ -321,8 +325,11 @@ public class AdsAdMob : MonoBehaviour, IAdsPlatform
 
 			LoadInterstitialAd(zoneId);
 		}
-		// Sent on every close, including after a reward, so listeners get Skipped even for fully
-		// watched rewarded videos.
-		manager.AdsCallbackhandler(EAdsResult.Skipped);
+		// Sent on every close but one after a reward, which has reported Finished.
+		if (!rewarded)
+		{
+			manager.AdsCallbackhandler(EAdsResult.Skipped);
+		}
+		rewarded = false;
 	}
 }

@@ -39,7 +39,7 @@ public class PluginJobTests : GameTest
 		Assert.True(ads.IsReady("DoubleMines"));
 		Program.Tap("AdsManager", "ShowAds", "DoubleMines");
 		EngineHost.Run(0.5f);
-		Assert.Equal(new[] { "watch Finished DoubleMines", "watch Skipped DoubleMines", "request Ready DoubleMines" }, heard);
+		Assert.Equal(new[] { "watch Finished DoubleMines", "request Ready DoubleMines" }, heard);
 		heard.Clear();
 
 		Assert.True(ads.IsReady("RetryVideo"));
