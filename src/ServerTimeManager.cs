@@ -82,7 +82,7 @@ public class ServerTimeManager : Singleton<ServerTimeManager>
 	{
 		if( isServerTimeSet )
 		{
-			serverdt += Time.deltaTime;
+			serverdt += Time.unscaledDeltaTime;
 		}
 	}
 	

@@ -99,9 +99,12 @@ public class EngineJobTests : GameTest
 		Assert.InRange(manager.serverTime, client - 5, client + 5);
 		manager.setServerTime(new Dictionary<string, object> { { "servertime", 1500000000000L } });
 		Assert.Equal(new DateTime(2017, 7, 14, 2, 40, 0, DateTimeKind.Utc), manager.serverDateTime);
-		Assert.Equal(1500000000.0, manager.serverTime);
+		double server = 1500000000.0;
+		Assert.Equal(server, manager.serverTime);
+		// Real time, also while a replay plays at four times the speed.
+		Time.timeScale = 4f;
 		EngineHost.Run(1f);
-		Assert.Equal(1500000001.0, manager.serverTime, 2);
+		Assert.Equal(server + 1, manager.serverTime, 2);
 		Assert.Equal(1500000000L, ServerTimeManager.ToUnixTime(manager.serverDateTime));
 	}
 

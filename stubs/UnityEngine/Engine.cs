@@ -350,16 +350,18 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; private set; }
+		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static int frameCount { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 
-		internal static void Reset() { deltaTime = time = unscaledTime = 0f; frameCount = 0; timeScale = 1f; }
+		internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = 0f; frameCount = 0; timeScale = 1f; }
 		internal static void Advance(float dt)
 		{
 			deltaTime = dt * timeScale;
 			time += deltaTime;
+			unscaledDeltaTime = dt;
 			unscaledTime += dt;
 			frameCount++;
 		}
