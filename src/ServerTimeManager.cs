@@ -45,7 +45,7 @@ public class ServerTimeManager : Singleton<ServerTimeManager>
 			receivedServerTimeStr = serverDateTime.ToString();
 			clientTimeStr = DateTime.Now.ToString();
 
-			serverdt = receivedServerTime / 1000.0;
+			serverdt = new TimeSpan(FromUnixTime(0).Ticks).TotalSeconds + receivedServerTime / 1000.0;
 			isServerTimeSet = true;
 		}
 	}

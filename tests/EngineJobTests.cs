@@ -99,8 +99,9 @@ public class EngineJobTests : GameTest
 		Assert.InRange(manager.serverTime, client - 5, client + 5);
 		manager.setServerTime(new Dictionary<string, object> { { "servertime", 1500000000000L } });
 		Assert.Equal(new DateTime(2017, 7, 14, 2, 40, 0, DateTimeKind.Utc), manager.serverDateTime);
-		double server = 1500000000.0;
-		Assert.Equal(server, manager.serverTime);
+		// Seconds from year one, as the other setter and the client's time count them.
+		double server = new TimeSpan(manager.serverDateTime.Ticks).TotalSeconds;
+		Assert.Equal(server, manager.serverTime, 3);
 		// Real time, also while a replay plays at four times the speed.
 		Time.timeScale = 4f;
 		EngineHost.Run(1f);
