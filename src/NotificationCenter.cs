@@ -288,7 +288,9 @@ public class NotificationCenter : SceneSingleton<NotificationCenter> {
 			List<Observing> observings = messageObservings[notification.message];
 			for (int i = 0; i < observings.Count; i++) {
 				Observing observing = observings[i];
-				observing.observer(notification);
+				if (observing.Observe(notification.message, notification.sender)) {
+					observing.observer(notification);
+				}
 			}
 		} else if (notification.sender != null && senderObservings.ContainsKey(notification.sender)) {
 			List<Observing> observings = senderObservings[notification.sender];
@@ -304,7 +306,7 @@ public class NotificationCenter : SceneSingleton<NotificationCenter> {
 			Delaying delaying = delayings[i];
 			if (delaying.awakeTime <= RealTime.time) {
 				ProcessNotification(delaying.notification);
-				delayings.RemoveAt(i);
+				delayings.Remove(delaying);
 				i--;
 			}
 		}
