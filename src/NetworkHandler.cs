@@ -266,6 +266,7 @@ public class NetworkHandler : SceneSingleton<NetworkHandler>
         yield return www;
 
         string response = www.text;
+        www.Dispose();
 
         if (dicTransaction.ContainsKey(tid))
         {

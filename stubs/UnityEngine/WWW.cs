@@ -16,7 +16,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class WWW : CustomYieldInstruction
+	public class WWW : CustomYieldInstruction, System.IDisposable
 	{
 		static readonly HttpClient client = new HttpClient();
 
@@ -41,6 +41,11 @@ namespace UnityEngine
 
 		// The answer's body (also under an error status), empty when the request failed or is not done.
 		public string text { get { return task.IsCompleted ? Encoding.UTF8.GetString(task.Result) : ""; } }
+
+		// Nothing is held beyond the task.
+		public void Dispose()
+		{
+		}
 
 		// Waits (up to 30 s) for the answer at the first check, so the yielding coroutine goes on in the next frame step.
 		public override bool keepWaiting
