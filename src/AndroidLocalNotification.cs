@@ -55,6 +55,7 @@ internal class AndroidLocalNotification
 		// The argument order must match the Java method's parameters, and message is passed twice.
 		// The colour packs without alpha: (255,128,0) gives 16711680+32768+0 = 16744448.
 		jc.CallStatic("SetNotification", id, delay*1000, title, message, message, sound?1:0, vibrate?1:0, lights?1:0, bigIcon, "noti_icon", bgColor.r*65536+bgColor.g*256+bgColor.b, (int)executeMode, mainActivityClassName);
+		jc.Dispose();
     }
 
 	/// <summary>
@@ -70,6 +71,7 @@ internal class AndroidLocalNotification
 		}
 		
 		jc.CallStatic("CancelNotification", id);
+		jc.Dispose();
     }
 
 	/// <summary>
@@ -84,5 +86,6 @@ internal class AndroidLocalNotification
 		}
 		
 		jc.CallStatic("CancelAll");
+		jc.Dispose();
     }
 }

@@ -87,7 +87,7 @@ namespace UnityEngine
 		public float time { get { return m_Time; } set { m_Time = value; } }
 	}
 
-	public class AndroidJavaObject
+	public class AndroidJavaObject : System.IDisposable
 	{
 		// host-facing: every CallStatic, in order.
 		public static readonly List<(string className, string methodName, object[] args)> Calls = new List<(string className, string methodName, object[] args)>();
@@ -98,6 +98,11 @@ namespace UnityEngine
 		{
 			Calls.Add((className, methodName, args));
 			Debug.Log("AndroidJavaClass " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
+		}
+
+		// No Java reference is held.
+		public void Dispose()
+		{
 		}
 
 		internal static void HostReset()
