@@ -6,6 +6,7 @@
  * path otherwise. SDK events return through shared handlers that report load and watch results to
  * the manager and reload after every close.
  */
+#define USE_AD
 using GoogleMobileAds.Api;
 using System;
 using System.Collections.Generic;
@@ -38,6 +39,10 @@ public class AdsAdMob : MonoBehaviour, IAdsPlatform
 	private string appId = "YOUR_ADMOB_APP_ID";
 
 	private RewardBasedVideoAd rewardBasedVideoAd;
+	/// <summary>
+	/// Set when the shown video rewards, so its close reports no Skipped.
+	/// </summary>
+	private bool rewarded;
 	/// <summary>
 	/// Keyed by unit id, not zone name, because Show, Load and the close handler receive unit ids.
 	/// </summary>
@@ -259,8 +264,7 @@ public class AdsAdMob : MonoBehaviour, IAdsPlatform
 	public void HandleOnAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
 	{
 		Debug.Log("RewardVideo Failed to load: " + args.Message);
-		// Any single load failure removes the platform from AdsManager's loaded set, so its other
-		// zones also stop reporting ready until the next success.
+		// AdsManager keeps the platform loaded while another of its ads is still loaded.
 		manager.AdsLoadFail(this);
 	}
 
@@ -279,8 +283,8 @@ public class AdsAdMob : MonoBehaviour, IAdsPlatform
 		string type = args.Type;
 		double amount = args.Amount;
 		Debug.Log("User rewarded with: " + amount.ToString() + " " + type);
-		// Reports Finished when the reward arrives; the close that follows reports Skipped as
-		// well.
+		// Reports Finished when the reward arrives; the close that follows reports nothing more.
+		rewarded = true;
 		manager.AdsCallbackhandler(EAdsResult.Finished);
 	}
 
@@ -321,8 +325,11 @@ public class AdsAdMob : MonoBehaviour, IAdsPlatform
 
 			LoadInterstitialAd(zoneId);
 		}
-		// Sent on every close, including after a reward, so listeners get Skipped even for fully
-		// watched rewarded videos.
-		manager.AdsCallbackhandler(EAdsResult.Skipped);
+		// Sent on every close but one after a reward, which has reported Finished.
+		if (!rewarded)
+		{
+			manager.AdsCallbackhandler(EAdsResult.Skipped);
+		}
+		rewarded = false;
 	}
 }
