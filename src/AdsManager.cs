@@ -165,19 +165,19 @@ public class AdsManager : MonoBehaviour
 	{
 		for (int i = 0; i < priority.Length; i++)
 		{
-			string adsPlatForm = priority[i];
-			Debug.Log(@"ads platform check = " + adsPlatForm);
+			string platformName = priority[i];
+			Debug.Log(@"ads platform check = " + platformName);
 
-			if (loadedAdsDict.ContainsKey(adsPlatForm))
+			if (loadedAdsDict.ContainsKey(platformName))
 			{
-				IAdsPlatform adsPlatform = loadedAdsDict[adsPlatForm];
+				IAdsPlatform adsPlatform = loadedAdsDict[platformName];
 
 				// When the zone is null or unmapped, the check falls back to the platform's
 				// parameterless IsReady, which AdsAdMob always answers with false.
-				if (zoneId != null && zoneIdDictByAdsPlatform.ContainsKey(adsPlatForm) && zoneIdDictByAdsPlatform[adsPlatForm].ContainsKey(zoneId))
+				if (zoneId != null && zoneIdDictByAdsPlatform.ContainsKey(platformName) && zoneIdDictByAdsPlatform[platformName].ContainsKey(zoneId))
 				{
 					currentZoneId = zoneId;
-					AdZoneIdType zoneData = zoneIdDictByAdsPlatform[adsPlatForm][zoneId];
+					AdZoneIdType zoneData = zoneIdDictByAdsPlatform[platformName][zoneId];
 					string placementId = zoneData.zoneId;
 					if (adsPlatform.IsReady(placementId, zoneData.adType) == true)  //zone이 ready상태면..
 					{
@@ -206,7 +206,7 @@ public class AdsManager : MonoBehaviour
 			}
 			else
 			{
-				Debug.LogWarning(@"not exist platform name : " + adsPlatForm);
+				Debug.LogWarning(@"not exist platform name : " + platformName);
 			}
 		}
 		// Nothing ready: the cache is cleared so a later ShowAds only logs a warning.
@@ -223,21 +223,21 @@ public class AdsManager : MonoBehaviour
 		Debug.Log("AdsManager.LoadAd :" + zoneId);
 		for (int i = 0; i < priority.Length; i++)
 		{
-			string adsPlatForm = priority[i];
-			Debug.Log(@"ads platform check = " + adsPlatForm);
+			string platformName = priority[i];
+			Debug.Log(@"ads platform check = " + platformName);
 
-			if (adsPlatformDict.ContainsKey(adsPlatForm))
+			if (adsPlatformDict.ContainsKey(platformName))
 			{
-				IAdsPlatform adsPlatform = adsPlatformDict[adsPlatForm];
+				IAdsPlatform adsPlatform = adsPlatformDict[platformName];
 
 				currentZoneId = zoneId;
-				AdZoneIdType zoneData = zoneIdDictByAdsPlatform[adsPlatForm][zoneId];
+				AdZoneIdType zoneData = zoneIdDictByAdsPlatform[platformName][zoneId];
 				string placementId = zoneData.zoneId;
 				adsPlatform.Load(placementId);
 			}
 			else
 			{
-				Debug.LogWarning(@"not exist platform name : " + adsPlatForm);
+				Debug.LogWarning(@"not exist platform name : " + platformName);
 			}
 		}
 	}
@@ -260,10 +260,10 @@ public class AdsManager : MonoBehaviour
 	{
 		if (readyAdsPlatform != null)
 		{
-			string adsPlatform = readyAdsPlatform.Name;
-			if (zoneIdDictByAdsPlatform.ContainsKey(adsPlatform) == true)
+			string platformName = readyAdsPlatform.Name;
+			if (zoneIdDictByAdsPlatform.ContainsKey(platformName) == true)
 			{
-				Dictionary<string, AdZoneIdType> zoneDict = zoneIdDictByAdsPlatform[adsPlatform];
+				Dictionary<string, AdZoneIdType> zoneDict = zoneIdDictByAdsPlatform[platformName];
 				if (zoneDict.ContainsKey(zoneId))
 				{
 					currentZoneId = zoneId;

@@ -25,7 +25,7 @@ public class NetworkHandler : SceneSingleton<NetworkHandler>
 
     }
 
-    private void getDefaultParam( Dictionary<string, object> dicParam)
+    private void addDefaultParams( Dictionary<string, object> dicParam)
     {
         dicParam.Add("platform", "GL");
 
@@ -60,7 +60,7 @@ public class NetworkHandler : SceneSingleton<NetworkHandler>
         Debug.Log("NetworkHandler::version()");
 
         Dictionary<string, object> param = new Dictionary<string, object>();
-        getDefaultParam(param);
+        addDefaultParams(param);
 
         string str = getLoggableToken(param);
         Debug.Log("Token = " + str);
@@ -90,7 +90,7 @@ public class NetworkHandler : SceneSingleton<NetworkHandler>
         }
 
         Dictionary<string, object> param = new Dictionary<string, object>();
-        getDefaultParam(param);
+        addDefaultParams(param);
 
         // 기본 파라메터에서 userid를 삭제하고 여기에서 다시 추가해준다.
         if (param.ContainsKey("userid"))
@@ -119,7 +119,7 @@ public class NetworkHandler : SceneSingleton<NetworkHandler>
         Debug.Log("NetworkHandler::selectNationRecords(" + nation + ")");
 
         Dictionary<string, object> param = new Dictionary<string, object>();
-        getDefaultParam(param);
+        addDefaultParams(param);
 
         param.Add("nation", nation);
 
@@ -151,7 +151,7 @@ public class NetworkHandler : SceneSingleton<NetworkHandler>
         }
 
         Dictionary<string, object> param = new Dictionary<string, object>();
-        getDefaultParam(param);
+        addDefaultParams(param);
 
 
         // 기본 파라메터에서 userid를 삭제한다.
@@ -177,7 +177,7 @@ public class NetworkHandler : SceneSingleton<NetworkHandler>
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
 
-        getDefaultParam(param);
+        addDefaultParams(param);
 
         List<string> nations = new List<string>();
         List<double> records = new List<double>();
@@ -209,7 +209,7 @@ public class NetworkHandler : SceneSingleton<NetworkHandler>
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
 
-        getDefaultParam(param);
+        addDefaultParams(param);
 
         param.Add("username", UserDataManager.Instance.UNick);
         param.Add("nation", clearNationData.nation);
@@ -241,7 +241,7 @@ public class NetworkHandler : SceneSingleton<NetworkHandler>
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
 
-        getDefaultParam(param);
+        addDefaultParams(param);
 
         param.Add("mine", mine);
         param.Add("star", star);
@@ -294,7 +294,7 @@ public class NetworkHandler : SceneSingleton<NetworkHandler>
         Debug.Log("NetworkHandler::selectNationReplayData(" + rankuser.recordIndex + ")");
 
         Dictionary<string, object> param = new Dictionary<string, object>();
-        getDefaultParam(param);
+        addDefaultParams(param);
 
         param.Add("nation", rankuser.nation);
         if (param.ContainsKey("userid"))
@@ -322,7 +322,7 @@ public class NetworkHandler : SceneSingleton<NetworkHandler>
         Debug.Log("NetworkHandler::selectTournamentRecords(" + nation + "/" + tournamentkey + ")");
 
         Dictionary<string, object> param = new Dictionary<string, object>();
-        getDefaultParam(param);
+        addDefaultParams(param);
 
         param.Add("nation", nation);
         param.Add("tournamentkey", tournamentkey);
@@ -344,7 +344,7 @@ public class NetworkHandler : SceneSingleton<NetworkHandler>
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
 
-        getDefaultParam(param);
+        addDefaultParams(param);
 
         param.Add("username", UserDataManager.Instance.UNick);
         param.Add("nation", clearNationData.nation);
@@ -377,7 +377,7 @@ public class NetworkHandler : SceneSingleton<NetworkHandler>
         Debug.Log("NetworkHandler::selectTournamentReplayData(" + rankuser.recordIndex + ")");
 
         Dictionary<string, object> param = new Dictionary<string, object>();
-        getDefaultParam(param);
+        addDefaultParams(param);
 
         param.Add("nation", rankuser.nation);
         if (param.ContainsKey("userid"))
@@ -406,7 +406,7 @@ public class NetworkHandler : SceneSingleton<NetworkHandler>
         Debug.Log("NetworkHandler::selectTournament");
 
         Dictionary<string, object> param = new Dictionary<string, object>();
-        getDefaultParam(param);
+        addDefaultParams(param);
 
         // 기본 파라메터에서 userid를 삭제한다.
         if (param.ContainsKey("userid"))
@@ -432,7 +432,7 @@ public class NetworkHandler : SceneSingleton<NetworkHandler>
         Debug.Log("NetworkHandler::selectTournamentRecords(" + nation + "/" + tournamentkey + ")");
 
         Dictionary<string, object> param = new Dictionary<string, object>();
-        getDefaultParam(param);
+        addDefaultParams(param);
 
         param.Add("nation", nation);
         param.Add("tournamentkey", tournamentkey);
@@ -455,7 +455,7 @@ public class NetworkHandler : SceneSingleton<NetworkHandler>
         Debug.Log("NetworkHandler::selectTournamentMyResult()");
 
         Dictionary<string, object> param = new Dictionary<string, object>();
-        getDefaultParam(param);
+        addDefaultParams(param);
 
         string str = getLoggableToken(param);
         Debug.Log("Token = " + str);
@@ -473,7 +473,7 @@ public class NetworkHandler : SceneSingleton<NetworkHandler>
     public void updateTournamentResultReceivedAt( int index, string tournamentkey, OnNetworkResult responseCallback)
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
-        getDefaultParam(param);
+        addDefaultParams(param);
 
         param.Add("result_idx", index);
         param.Add("tournamentkey", tournamentkey);

@@ -24,11 +24,11 @@ public class NetworkResult
     {
         this.response = response;
 
-        Dictionary<string, object> R = Json.Deserialize(response) as Dictionary<string, object>;
+        Dictionary<string, object> json = Json.Deserialize(response) as Dictionary<string, object>;
 
-        if (R != null && R.ContainsKey("code"))
+        if (json != null && json.ContainsKey("code"))
         {
-            _code = R["code"] as string;
+            _code = json["code"] as string;
             if (_code.Equals("200"))
             {
                 _success = true;
@@ -44,14 +44,14 @@ public class NetworkResult
             return;
         }
 
-        if (R.ContainsKey("value"))
+        if (json.ContainsKey("value"))
         {
-            _value = R["value"] as string;
+            _value = json["value"] as string;
         }
 
-        if (R.ContainsKey("data"))
+        if (json.ContainsKey("data"))
         {
-            _data = R["data"] as Dictionary<string, object>;
+            _data = json["data"] as Dictionary<string, object>;
         }
     }
 

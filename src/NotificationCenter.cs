@@ -11,7 +11,7 @@ using UnityEngine;
 //	// NotificationHandler
 //	public void NotificationHandler(Notification notification)
 //	{
-//		Debug.Log("Received Notification: " + notification.name);
+//		Debug.Log("Received Notification: " + notification.message);
 //	}
 
 
