@@ -100,8 +100,8 @@ public class CustomMeshTile : MonoBehaviour
 			x1 = (updatedTextureRect.x + magic) / x;
 			y1 = (updatedTextureRect.y + magic) / y;
 			
-			x2 = (float)(updatedTextureRect.x + updatedTextureRect.width - magic)  / (float)x;
-			y2 = (float)(updatedTextureRect.y + updatedTextureRect.height - magic)  / (float)y;
+			x2 = (updatedTextureRect.x + updatedTextureRect.width - magic)  / x;
+			y2 = (updatedTextureRect.y + updatedTextureRect.height - magic)  / y;
 			
 			uvList.Add(new Vector2(x1, y1));
 			uvList.Add(new Vector2(x2, y1));
@@ -160,8 +160,8 @@ public class CustomMeshTile : MonoBehaviour
 			x1 = (updatedTextureRect.x + magic) / x;
 			y1 = (updatedTextureRect.y + magic) / y;
 
-			x2 = (float)(updatedTextureRect.x + updatedTextureRect.width - magic)  / (float)x;
-			y2 = (float)(updatedTextureRect.y + updatedTextureRect.height - magic)  / (float)y;
+			x2 = (updatedTextureRect.x + updatedTextureRect.width - magic)  / x;
+			y2 = (updatedTextureRect.y + updatedTextureRect.height - magic)  / y;
 
 			uvList.Add(new Vector2(x1, y1));
 			uvList.Add(new Vector2(x2, y1));
@@ -221,8 +221,8 @@ public class CustomMeshTile : MonoBehaviour
 			x1 = (updatedTextureRect.x + magic) / x;
 			y1 = (updatedTextureRect.y + magic) / y;
 			
-			x2 = (float)(updatedTextureRect.x + updatedTextureRect.width - magic)  / (float)x;
-			y2 = (float)(updatedTextureRect.y + updatedTextureRect.height - magic)  / (float)y;
+			x2 = (updatedTextureRect.x + updatedTextureRect.width - magic)  / x;
+			y2 = (updatedTextureRect.y + updatedTextureRect.height - magic)  / y;
 			
 			uvList.Add(new Vector2(x1, y1));
 			uvList.Add(new Vector2(x2, y1));
@@ -251,8 +251,8 @@ public class CustomMeshTile : MonoBehaviour
 			x1 = (updatedTextureRect.x + magic) / x;
 			y1 = (updatedTextureRect.y + magic) / y;
 			
-			x2 = (float)(updatedTextureRect.x + updatedTextureRect.width - magic)  / (float)x;
-			y2 = (float)(updatedTextureRect.y + updatedTextureRect.height - magic)  / (float)y;
+			x2 = (updatedTextureRect.x + updatedTextureRect.width - magic)  / x;
+			y2 = (updatedTextureRect.y + updatedTextureRect.height - magic)  / y;
 			
 			uvList2.Add(new Vector2(x1, y1));
 			uvList2.Add(new Vector2(x2, y1));

@@ -31,13 +31,13 @@ public class MineCollectEffect : MonoBehaviour
     }
     IEnumerator PlayAnimationCoroutine()
     {
-        TransformBehaviour tbFlag = TransformBehaviour.GetTransformBehaviour(spriteMine.gameObject);
+        TransformBehaviour tbMine = TransformBehaviour.GetTransformBehaviour(spriteMine.gameObject);
 
         // Unity's float Random.Range includes both ends, so the final scale lies anywhere from 0.5
         // to 1.2.
         float targetSize = Random.Range(0.5f, 1.2f);
 
-        tbFlag.PlayAnimation(tbFlag.scaleFunc, new TransformData<float>(0, targetSize, animationTime, TransformMethod.EaseIn));
+        tbMine.PlayAnimation(tbMine.scaleFunc, new TransformData<float>(0, targetSize, animationTime, TransformMethod.EaseIn));
         
         yield return null;
     }

@@ -32,10 +32,10 @@ public class StarCollectEffect : MonoBehaviour {
 
 	private IEnumerator PlayAnimationCoroutine ()
 	{
-		TransformBehaviour tbFlag = TransformBehaviour.GetTransformBehaviour(spriteStar.gameObject);
+		TransformBehaviour tbStar = TransformBehaviour.GetTransformBehaviour(spriteStar.gameObject);
 
 		float targetSize = Random.Range(0.5f, 1.2f);
-		tbFlag.PlayAnimation(tbFlag.scaleFunc, new TransformData<float>(0f, targetSize, animationTime, TransformMethod.EaseIn));
+		tbStar.PlayAnimation(tbStar.scaleFunc, new TransformData<float>(0f, targetSize, animationTime, TransformMethod.EaseIn));
 
 		yield return null;
 	}

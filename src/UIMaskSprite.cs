@@ -37,22 +37,22 @@ public class UIMaskSprite : UISprite {
         bool extend = true;
         if (extend)
         {
-            Rect inner = new Rect(mSprite.x + 0.5f, mSprite.y + 0.5f, mSprite.width - 1f, mSprite.height - 1f);
-            Rect boderRect = new Rect(mSprite.x + mSprite.borderLeft - 1f, 
+            Rect outer = new Rect(mSprite.x + 0.5f, mSprite.y + 0.5f, mSprite.width - 1f, mSprite.height - 1f);
+            Rect middle = new Rect(mSprite.x + mSprite.borderLeft - 1f, 
                 mSprite.y + mSprite.borderTop - 1f, 
                 mSprite.width - mSprite.borderLeft - mSprite.borderRight + 2f, 
                 mSprite.height - mSprite.borderBottom - mSprite.borderTop + 2f);
             float e = 3.3f;
-            Rect middle = new Rect(mSprite.x + mSprite.borderLeft * e, 
+            Rect inner = new Rect(mSprite.x + mSprite.borderLeft * e, 
                 mSprite.y + mSprite.borderTop * e, 
                 mSprite.width - mSprite.borderLeft * e - mSprite.borderRight * e, 
                 mSprite.height - mSprite.borderBottom * e - mSprite.borderTop * e);
 
+            outer = NGUIMath.ConvertToTexCoords(outer, tex.width, tex.height);
             inner = NGUIMath.ConvertToTexCoords(inner, tex.width, tex.height);
             middle = NGUIMath.ConvertToTexCoords(middle, tex.width, tex.height);
-            boderRect = NGUIMath.ConvertToTexCoords(boderRect, tex.width, tex.height);
             int start = verts.Count;
-            Fill2(verts, uvs, cols, inner, middle, boderRect);
+            Fill2(verts, uvs, cols, outer, inner, middle);
 
             if (onPostFill != null) onPostFill(this, start, verts, uvs, cols);
         }
