@@ -77,7 +77,7 @@ public class GameSceneSound : SoundManager
 			return;
 		}
 		
-		SoundCanPlay(sfxClipDict[sound].clip, _volume, false);
+		PlaySFX(sfxClipDict[sound].clip, _volume, false);
 	}
 	
 	public void PlaySound(EGameSceneSound sound)
@@ -97,7 +97,7 @@ public class GameSceneSound : SoundManager
 			return;
 		}
 		
-		SoundCanPlay(sfxClipDict[sound].clip, sfxClipDict[sound].volume, false);
+		PlaySFX(sfxClipDict[sound].clip, sfxClipDict[sound].volume, false);
 	}
 	
 	public void PlaySound(EGameSceneSound sound, float delay)
@@ -117,7 +117,7 @@ public class GameSceneSound : SoundManager
 			return;
 		}
 		
-		SoundCanPlay(sfxClipDict[sound].clip, sfxClipDict[sound].volume, loop);
+		PlaySFX(sfxClipDict[sound].clip, sfxClipDict[sound].volume, loop);
 	}
 	
 	public void StopSound(EGameSceneSound sound)
@@ -158,7 +158,7 @@ public class GameSceneSound : SoundManager
 			yield break;
 		}
 		
-		SoundCanPlay(sfxClipDict[sound].clip, sfxClipDict[sound].volume, false);
+		PlaySFX(sfxClipDict[sound].clip, sfxClipDict[sound].volume, false);
 	}
 	
 	private IEnumerator DelayPlaySoundCoroutine(EGameSceneSound sound, float delay)
@@ -180,7 +180,7 @@ public class GameSceneSound : SoundManager
 			yield break;
 		}
 		
-		SoundCanPlay(sfxClipDict[sound].clip, sfxClipDict[sound].volume, false);
+		PlaySFX(sfxClipDict[sound].clip, sfxClipDict[sound].volume, false);
 	}
 
 }

@@ -12,11 +12,11 @@ public class SoundManager : MonoBehaviour
 
     protected HashSet<AudioClip> playingClipHashSet = new HashSet<AudioClip>();
 
-    protected bool SoundCanPlay(AudioClip _clip, bool _loop) {
-        return SoundCanPlay(_clip, 1f, _loop);
+    protected bool PlaySFX(AudioClip _clip, bool _loop) {
+        return PlaySFX(_clip, 1f, _loop);
     }
 
-    protected bool SoundCanPlay(AudioClip _clip, float _volume, bool _loop) {
+    protected bool PlaySFX(AudioClip _clip, float _volume, bool _loop) {
         if (!OptionManager.Instance.SFX)
             return false;
 
