@@ -84,7 +84,7 @@ public class GameManager : SceneSingleton<GameManager>
 	public string GetEventNationName(int eventStage)
 	{
 		LoadTables();
-		List<NationInfoData> eventNations = nationInfoDataList.FindAll(data => data.MapType == 1);
+		List<NationInfoData> eventNations = nationInfoDataList.FindAll(data => data.MapType == (int)EMapType.eventmap);
 		if (eventStage < 1 || eventStage > eventNations.Count)
 			return null;
 		return eventNations[eventStage - 1].Name;

@@ -78,7 +78,7 @@ public class NationInfoEventUI : TransformBehaviour
 		nationInfoData = data;
 
 		string stage = string.Empty;
-		if (data.MapType == 1) {
+		if (data.MapType == (int)EMapType.eventmap) {
 			stage = SceneSingleton<UserDataManager>.Instance.EventStage.ToString () + ".";
 		}
 

@@ -180,7 +180,7 @@ public class SuccessPopup : MonoBehaviour
         var nationInfoData = SceneSingleton<GameManager>.Instance.GetNationInfoData(_nation.NationName);
         // MapType 1 maps offer a next button and all others a retry button, shown beside the home
         // button.
-        if (nationInfoData.MapType == 1)
+        if (nationInfoData.MapType == (int)EMapType.eventmap)
 		{
 			nextButtonObject.SetActive(true);
 		}
@@ -196,11 +196,11 @@ public class SuccessPopup : MonoBehaviour
         var nationInfoData = SceneSingleton<GameManager>.Instance.GetNationInfoData(_nation.NationName);
         // The tracking event is chosen by MapType: 0 and 1 each report to their own event, and
         // other types send none.
-        if (nationInfoData.MapType == 0)
+        if (nationInfoData.MapType == (int)EMapType.nation)
         {
             SceneSingleton<EventTrackingManager>.Instance.EventDoubleMineAd(_nation.NationName);
         }
-        else if (nationInfoData.MapType == 1)
+        else if (nationInfoData.MapType == (int)EMapType.eventmap)
         {
             SceneSingleton<EventTrackingManager>.Instance.Double_Mine_Ad_EventMap(_nation.NationName);
         }
@@ -284,7 +284,7 @@ public class SuccessPopup : MonoBehaviour
         // The base star reward is the nation's grade, fixed at 5 on MapType 1 maps and set to zero
         // once the nation has been cleared before, so only a first clear earns it; the plate's
         // bonus star is always added.
-        if (nationInfoData.MapType == 1)
+        if (nationInfoData.MapType == (int)EMapType.eventmap)
 		{
 			reward_star = 5;
 		}

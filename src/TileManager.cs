@@ -114,7 +114,7 @@ public class TileManager : SceneSingleton<TileManager>
 	bool IsEventMap()
 	{
 		NationInfoData data = SceneSingleton<GameManager>.Instance.GetNationInfoData(SceneSingleton<GameManager>.Instance.gameNation);
-		return data != null && data.MapType == 1;
+		return data != null && data.MapType == (int)EMapType.eventmap;
 	}
 
 	void LoadScene(string sceneName)

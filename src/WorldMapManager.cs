@@ -137,7 +137,7 @@ public class WorldMapManager : SceneSingleton<WorldMapManager>
 				{
 					touchPosIntexture = nation.NationTexture.transform.InverseTransformPoint(hit.point);
 				}
-				else if (worldmapMode == EWorldMapMode.NationSelectMode && Input.GetMouseButtonDown(0) && SceneSingleton<GameManager>.Instance.GetNationInfoData(nation.NationName).MapType == 0)
+				else if (worldmapMode == EWorldMapMode.NationSelectMode && Input.GetMouseButtonDown(0) && SceneSingleton<GameManager>.Instance.GetNationInfoData(nation.NationName).MapType == (int)EMapType.nation)
 				{
 					ShowNationRanking(nation);
 				}
