@@ -542,11 +542,11 @@ public class MapEditManager : MonoBehaviour {
 	// 카메라의 크기가 변경되면 호출되어서 스크롤뷰의 영역을 갱신한다.
 	private void UpdateScrollRect() {
 		float curCameraSize = Camera.main.orthographicSize;
-		float halfWidth = orignalScrollviewHeight * Screen.width / Screen.height; 
+		float scrollviewWidth = orignalScrollviewHeight * Screen.width / Screen.height; 
 		
 		scrollviewPanel.SetScreenRect( (int)(80f * curCameraSize),
 		                              (int)(80f * curCameraSize),
-		                              (int)((halfWidth - 80f * 2) * curCameraSize),
+		                              (int)((scrollviewWidth - 80f * 2) * curCameraSize),
 		                              (int)((orignalScrollviewHeight -  80f * 2) * curCameraSize) );
 	}
 

@@ -1,7 +1,7 @@
 /*
  * Paints cells of a UITexture's Texture2D in place. Update maps keys and the left mouse button to
  * actions. A button release casts a ray through mainCamera2 and turns the hit into a pixel
- * position, and GetCell fills the grid cell around that position with fillColor. Every edit reads
+ * position, and FillCell fills the grid cell around that position with fillColor. Every edit reads
  * and writes the same mainTexture, skips fully transparent pixels so the picture's outline stays,
  * and ends with Apply. Save and load store each opaque pixel as a text line keyed by the texture's
  * name.
@@ -18,7 +18,7 @@ public class PixelColorChange : MonoBehaviour {
     private Vector3 touchedPosition;
     public GameObject pixelTextureParent;
     /// <summary>
-    /// Cell size in pixels. Both must be nonzero, because GetCell divides by them and DrawGrid
+    /// Cell size in pixels. Both must be nonzero, because FillCell divides by them and DrawGrid
     /// takes remainders; zero throws DivideByZeroException.
     /// </summary>
     [SerializeField]
@@ -101,7 +101,7 @@ public class PixelColorChange : MonoBehaviour {
                         continue;
                     }
                     
-                    GetCell((int)relPosPoint.x, (int)relPosPoint.y);
+                    FillCell((int)relPosPoint.x, (int)relPosPoint.y);
 
                 }
                 else
@@ -110,7 +110,7 @@ public class PixelColorChange : MonoBehaviour {
                     Vector3 initPos = texture.transform.localPosition + texture.transform.parent.transform.localPosition;
                     var relPosPoint = pixelPoint - (initPos) + new Vector3(texture.width / 2, texture.height / 2, 0) + pixelTextureParent.transform.transform.localPosition;
 
-                    GetCell((int)relPosPoint.x, (int)relPosPoint.y);
+                    FillCell((int)relPosPoint.x, (int)relPosPoint.y);
                     break;
 
                 }
@@ -150,7 +150,7 @@ public class PixelColorChange : MonoBehaviour {
         tex.Apply();
     }
 
-    void GetCell(int x, int y)
+    void FillCell(int x, int y)
     {
         // GetPixel and SetPixel need a readable Texture2D; if mainTexture is another texture type,
         // the as-cast yields null.
