@@ -90,7 +90,7 @@ public class BuyEventPopup : MonoBehaviour
 	public void ShowNotEnoughMoneyPopup(EMoneyType coinType)
 	{
 		//원석부족 화면 띄우기.
-		GameObject popup = (GameObject)NGUITools.AddChild (gameObject.transform.parent.gameObject, notEnoughMoneyPopupPrefabSample.gameObject);
+		GameObject popup = NGUITools.AddChild (gameObject.transform.parent.gameObject, notEnoughMoneyPopupPrefabSample.gameObject);
 		if (popup != null) {
 			NotEnoughMoneyPopup moneyPopup = popup.GetComponent<NotEnoughMoneyPopup> ();
 			if (moneyPopup != null) {

@@ -20,12 +20,12 @@ public class ClearNationData
     {
         this.nation = nation;
 
-        string[] array = data.Split(new[] { ':' });
+        string[] fields = data.Split(new[] { ':' });
 
-        if (array.Length < 3)
+        if (fields.Length < 3)
         {
             // コンティニュクリア以前に作られたものは-1を入れとけばいいのかな？？
-            if (array.Length < 2)
+            if (fields.Length < 2)
             {
                 time = -1;
                 grade = 0;
@@ -34,18 +34,18 @@ public class ClearNationData
             }
             else
             {
-                time = Convert.ToDouble(array[0]);
-                grade = Convert.ToInt32(array[1]);
+                time = Convert.ToDouble(fields[0]);
+                grade = Convert.ToInt32(fields[1]);
 
                 paletteColor = Color.green;
             }
         }
         else
         {
-            time = Convert.ToDouble(array[0]);
-            grade = Convert.ToInt32(array[1]);
+            time = Convert.ToDouble(fields[0]);
+            grade = Convert.ToInt32(fields[1]);
 
-            string htmlColor = array[2];
+            string htmlColor = fields[2];
 
             ColorUtility.TryParseHtmlString(htmlColor, out paletteColor);
         }
@@ -65,8 +65,6 @@ public class ClearNationData
     {
         string htmlColor = ColorUtility.ToHtmlStringRGB(paletteColor);
 
-        string str = String.Format("{0}:{1}:#{2}", time, grade, htmlColor);
-
-        return str;
+        return String.Format("{0}:{1}:#{2}", time, grade, htmlColor);
     }
 }

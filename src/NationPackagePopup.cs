@@ -161,7 +161,7 @@ public class NationPackagePopup : MonoBehaviour, IIAPHelperListener
     {
         int starCount = (int)obj;
         int extraStarCount = starCount % 10; //to make last star effect numbering
-        int effectCount = (int)Mathf.Ceil((float)starCount / 10.0f);
+        int effectCount = (int)Mathf.Ceil(starCount / 10.0f);
 
         for (int i = 0; i < effectCount; ++i)
         {

@@ -1,4 +1,4 @@
-// A palette in the shop's palette list (after PlateItemObject): its name, price and nine colours, bought with mines or stars.
+// A palette in the shop's palette list: its name, price and nine colours, bought with mines or stars.
 using UnityEngine;
 using System.Collections.Generic;
 
