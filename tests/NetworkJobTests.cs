@@ -1,4 +1,4 @@
-// Jobs 1, 7, 8, 9, 19 and 30: the game's server calls and the screens built on them, against the server stand-in.
+// The game's server calls and the screens built on them, against the server stand-in.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,7 +56,7 @@ public class NetworkJobTests : GameTest
 		EngineHost.Run(0.5f);
 	}
 
-	// Job 1: the first run asks for a nickname; a flag from section K; OK keeps both and registers with the server.
+	// The first run asks for a nickname; a flag from section K; OK keeps both and registers with the server.
 	[Fact]
 	public void NicknameAndNationalityRegisterWithTheServer()
 	{
@@ -88,7 +88,7 @@ public class NetworkJobTests : GameTest
 		Assert.Equal("Korea", (string)me["nationality"]);
 	}
 
-	// Job 7: the open tournament's panel: labels, the ranking sorted into podium, list and own row; start spends a ticket and starts the game.
+	// The open tournament's panel: labels, the ranking sorted into podium, list and own row; start spends a ticket and starts the game.
 	[Fact]
 	public void TournamentPanelShowsRankingsAndStartsTheGame()
 	{
@@ -124,7 +124,7 @@ public class NetworkJobTests : GameTest
 		Assert.Equal(9, User.PMATicket);
 	}
 
-	// Job 7: too few tickets open the ticket popup, whose ad adds tickets; a finished tournament shows its closed state.
+	// Too few tickets open the ticket popup, whose ad adds tickets; a finished tournament shows its closed state.
 	[Fact]
 	public void TournamentPanelTicketsAndClosedState()
 	{
@@ -150,7 +150,7 @@ public class NetworkJobTests : GameTest
 		Assert.False(Shown(ui, "btnStartCollider"));
 	}
 
-	// Job 8: a tournament row shows time, name, flag and reward; another map version's replay is refused, the row's compressed replay is played.
+	// A tournament row shows time, name, flag and reward; another map version's replay is refused, the row's compressed replay is played.
 	[Fact]
 	public void TournamentRowsPlayTheirReplays()
 	{
@@ -178,7 +178,7 @@ public class NetworkJobTests : GameTest
 		Assert.True(Builder.Get<GameObject>(SceneSingleton<TileManager>.Instance, "replayControllerObject").activeSelf);
 	}
 
-	// Job 8: two players clear Korea, this one through the game screen, which uploads its best with its replay; a tap on Korea shows the
+	// Two players clear Korea, this one through the game screen, which uploads its best with its replay; a tap on Korea shows the
 	// faster as the world record with its replay and the player's own row, an uncleared nation no time; the replay and the start play Korea.
 	[Fact]
 	public void NationRankingRowsPlayTheReplayAndTheNation()
@@ -212,7 +212,7 @@ public class NetworkJobTests : GameTest
 		Assert.Null(Game.gameReplay);
 	}
 
-	// Job 9: a finished tournament's result shows rank, time and the reward of its band; Get credits the stars once, a second Get is refused.
+	// A finished tournament's result shows rank, time and the reward of its band; Get credits the stars once, a second Get is refused.
 	// Past rank 100 the reward is none, and Get closes the popup all the same.
 	[Theory]
 	[InlineData(10, "11", 175)]
@@ -244,7 +244,7 @@ public class NetworkJobTests : GameTest
 		Assert.Equal(reward, User.Star);
 	}
 
-	// Job 19: a tournament started from its panel and cleared uploads the compressed replay and shows the rank the server gives;
+	// A tournament started from its panel and cleared uploads the compressed replay and shows the rank the server gives;
 	// a slower restart compares with that best and asks for the player's records, a faster one is a new best and is uploaded,
 	// and a round started again from the panel compares with the row that the panel found.
 	[Fact]
@@ -297,7 +297,7 @@ public class NetworkJobTests : GameTest
 		Assert.Equal(3, Post("selectTournament.jsp", new { })["data"]["tournaments"].Count());
 	}
 
-	// Job 30: each call posts its token with the defaults (user and session) and hands on the parsed answer; no network and an empty answer
+	// Each call posts its token with the defaults (user and session) and hands on the parsed answer; no network and an empty answer
 	// (a refused answer: the tournament reward's second Get).
 	[Fact]
 	public void ServerCallsPostTheTokenAndParseTheAnswer()

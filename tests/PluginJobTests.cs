@@ -1,4 +1,4 @@
-// Jobs 25 and 26: the zip example and ads, through the game's classes.
+// The zip example and ads, through the game's classes.
 using System.Collections.Generic;
 using GoogleMobileAds.Api;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 3 (shop palettes) and 5 (in-app purchases in the shop, package and undo popups).
+// The shop's palettes, and in-app purchases in the shop, package and undo popups.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;

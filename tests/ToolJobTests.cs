@@ -1,4 +1,4 @@
-// Jobs 23 and 24: the map editor and the pixel painter, by the clicks, keys and buttons of their scenes (the editor's zoom buttons: EngineJobTests.CameraZoomsAndShakesInShrinkingJolts).
+// The map editor and the pixel painter, by the clicks, keys and buttons of their scenes (the editor's zoom buttons: EngineJobTests.CameraZoomsAndShakesInShrinkingJolts).
 using System.IO;
 using System.Linq;
 using UnityEngine;
