@@ -28,10 +28,10 @@ public class PMATourNotiPopup : MonoBehaviour {
         {
             return;
         }
-        string[] nationAlpha = tournamentData.tournamentKey.Split('/');
-        string nationname = nationAlpha[0];
-        string alpha = nationAlpha[1];
-        pmaTourTitle.text = string.Format("'{0} PMA TOUR", nationname);
+        string[] tournamentKeyArr = tournamentData.tournamentKey.Split('/');
+        string tournamentWeek = tournamentKeyArr[0];
+        string tournamentNation = tournamentKeyArr[1];
+        pmaTourTitle.text = string.Format("'{0} PMA TOUR", tournamentWeek);
 
         string startDate = string.Format("{0}.{1}.{2}", tournamentData.startedAt.Year, tournamentData.startedAt.Month, tournamentData.startedAt.Day);
         string endDate = string.Format("{0}.{1}", tournamentData.finishedAt.Month, tournamentData.finishedAt.Day);

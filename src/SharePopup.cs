@@ -40,7 +40,7 @@ public class SharePopup : MonoBehaviour
 
 		int height = 600;
 		imageLoading.height = height;
-		imageLoading.width = (int)(height * Screen.width / Screen.height);
+		imageLoading.width = height * Screen.width / Screen.height;
 
 		imageFrame.height = imageLoading.height + 20;
 		imageFrame.width = imageLoading.width + 20;
@@ -155,7 +155,7 @@ public class SharePopup : MonoBehaviour
 
 		int previewHeight = 600;
 		captureImageTexture.height = previewHeight;
-		captureImageTexture.width = (int)(previewHeight * captureTexture.width / captureTexture.height);
+		captureImageTexture.width = previewHeight * captureTexture.width / captureTexture.height;
 
 		imageFrame.height = captureImageTexture.height + 20;
 		imageFrame.width = captureImageTexture.width + 20;

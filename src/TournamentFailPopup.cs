@@ -65,13 +65,13 @@ public class TournamentFailPopup : MonoBehaviour
     public void UpdatePMATicket()
     {
         int maxPMATicket = 10;
-        ticketCount.text = string.Format("{0}/{1}", (int)SceneSingleton<UserDataManager>.Instance.PMATicket, maxPMATicket);
+        ticketCount.text = string.Format("{0}/{1}", SceneSingleton<UserDataManager>.Instance.PMATicket, maxPMATicket);
     }
 
     IEnumerator CreateTicketUseEffectCoroutine()
     {
         GameSceneSound.Instance.PlaySound(EGameSceneSound.Flag);
-        GameObject ticketUseEffectObject = GameObjectPool.Instantiate(ticketUseEffectPrefabSample.gameObject) as GameObject;
+        GameObject ticketUseEffectObject = GameObjectPool.Instantiate(ticketUseEffectPrefabSample.gameObject);
         ticketUseEffectObject.transform.parent = this.gameObject.transform;
         ticketUseEffectObject.transform.localScale = Vector3.one;
         ticketUseEffectObject.transform.position = ticketEffectStartObject.gameObject.transform.position;
@@ -81,8 +81,8 @@ public class TournamentFailPopup : MonoBehaviour
 
         float animationTime = 0.4f;
         TransformBehaviour tbEffect = TransformBehaviour.GetTransformBehaviour(effect.gameObject);
-        Vector3 randomPos = new Vector3(-50, 0, 0);
-        Vector3 effectPos = ticketUseEffectObject.transform.localPosition + randomPos;
+        Vector3 driftOffset = new Vector3(-50, 0, 0);
+        Vector3 effectPos = ticketUseEffectObject.transform.localPosition + driftOffset;
         tbEffect.PlayAnimation<Vector3>(tbEffect.moveLocalFunc, new TransformData<Vector3>(ticketUseEffectObject.transform.localPosition, effectPos, animationTime, TransformMethod.EaseIn));
         tbEffect.PlayAnimation<float>(tbEffect.scaleFunc, new TransformData<float>(ticketEffectStartObject.transform.localScale.x, ticketEffectTargetObject.transform.localScale.x, 0.2f, TransformMethod.EaseIn));
         yield return new WaitForSeconds(0.2f);

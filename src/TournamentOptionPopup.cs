@@ -119,8 +119,8 @@ public class TournamentOptionPopup : MonoBehaviour
 
 		float animationTime = 0.4f;
 		TransformBehaviour tbEffect = TransformBehaviour.GetTransformBehaviour(effect.gameObject);
-		Vector3 randomPos = new Vector3(-15, -15, 0);
-		Vector3 effectPos = ticketUseEffectObject.transform.localPosition + randomPos;
+		Vector3 driftOffset = new Vector3(-15, -15, 0);
+		Vector3 effectPos = ticketUseEffectObject.transform.localPosition + driftOffset;
 
 		tbEffect.PlayAnimation<Vector3>(
 			tbEffect.moveLocalFunc,

@@ -53,8 +53,8 @@ public class TournamentRewardPopup : MonoBehaviour
 		SceneSingleton<NetworkHandler>.Instance.updateTournamentResultReceivedAt(tournamentResultData.resultIndex, tournamentResultData.tournamentKey, 
 			(NetworkResult result) =>
 			{
-				bool error = NetworkHandlerCallback.OnUpdateTournamentResultReceivedAt(result);
-				if (error)
+				bool received = NetworkHandlerCallback.OnUpdateTournamentResultReceivedAt(result);
+				if (received)
 				{
 					Debug.Log("Failed to update tournament clear data");
 					int starCount = reward;
@@ -85,10 +85,10 @@ public class TournamentRewardPopup : MonoBehaviour
 
 
 		string[] keys = tournamentResultData.tournamentKey.Split('/');
-		string nationName = keys[0];
-		string date = keys[1];
+		string tournamentWeek = keys[0];
+		string tournamentNation = keys[1];
 
-		labelTitle.text = string.Format("'{0} PMA TOUR", nationName);
+		labelTitle.text = string.Format("'{0} PMA TOUR", tournamentWeek);
 
 		labelNation.text = Localization.Get(tournamentResultData.nation);
 

@@ -70,7 +70,7 @@ public class TournamentSuccessPopup : MonoBehaviour
 
 		bool thisRecord = false;
 		double bestTime = 0;
-		if (_nation.WorldRankingMe == null || (double)currentTime <= _nation.WorldRankingMe.time)
+		if (_nation.WorldRankingMe == null || currentTime <= _nation.WorldRankingMe.time)
 		{
 			bestTime= currentTime;
 			thisRecord = true;

@@ -211,10 +211,10 @@ public class TournamentUI : MonoBehaviour {
         rewardAmount.text = string.Format("{0}", tournamentData.reward);
         // Each grade gets a fixed percentage of the pool (2.5, 1.75, 1 and 0.25), cut down to an
         // int. For example, a reward of 10000 gives 250, 175, 100 and 25.
-        labelGrade1RewardAmount.text = string.Format("{0:N0}", (int)((float)tournamentData.reward*2.5f/100f));
-        labelGrade2RewardAmount.text = string.Format("{0:N0}", (int)((float)tournamentData.reward * 1.75f / 100f));
-        labelGrade3RewardAmount.text = string.Format("{0:N0}", (int)((float)tournamentData.reward * 1.00f / 100f));
-        labelGrade4RewardAmount.text = string.Format("{0:N0}", (int)((float)tournamentData.reward * 0.25f / 100f));
+        labelGrade1RewardAmount.text = string.Format("{0:N0}", (int)(tournamentData.reward*2.5f/100f));
+        labelGrade2RewardAmount.text = string.Format("{0:N0}", (int)(tournamentData.reward * 1.75f / 100f));
+        labelGrade3RewardAmount.text = string.Format("{0:N0}", (int)(tournamentData.reward * 1.00f / 100f));
+        labelGrade4RewardAmount.text = string.Format("{0:N0}", (int)(tournamentData.reward * 0.25f / 100f));
 
         // Must be stored before StartTournamentTimer, whose coroutine reads it at once.
         this.tournamentData = tournamentData;
@@ -589,9 +589,9 @@ public class TournamentUI : MonoBehaviour {
 
         TransformBehaviour tbEffect = TransformBehaviour.GetTransformBehaviour(effect.gameObject);
 
-        // A fixed offset of -15 on each axis is used as the drift, despite the variable name.
-        Vector3 randomPos = new Vector3(-15, -15, 0);
-        Vector3 effectPos = ticketUseEffectObject.transform.localPosition + randomPos;
+        // A fixed offset of -15 on each axis is used as the drift.
+        Vector3 driftOffset = new Vector3(-15, -15, 0);
+        Vector3 effectPos = ticketUseEffectObject.transform.localPosition + driftOffset;
         tbEffect.PlayAnimation(tbEffect.moveLocalFunc, new TransformData<Vector3>(ticketUseEffectObject.transform.localPosition, effectPos, animationTime, TransformMethod.EaseIn));
 
         float startSizeX = ticketEffectStartObject.GetComponent<UISprite>().width * ticketEffectStartObject.transform.localScale.x;
